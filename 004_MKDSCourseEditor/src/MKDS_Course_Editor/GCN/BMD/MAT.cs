@@ -1,0 +1,9 @@
+namespace MKDS_Course_Editor.GCN.BMD
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class MAT
+    {
+    }
+}

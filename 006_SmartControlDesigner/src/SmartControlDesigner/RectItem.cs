@@ -1,0 +1,19 @@
+using System.Drawing;
+
+namespace SmartControlDesigner
+{
+    public class RectItem : Item
+    {
+        private Color color = Color.Black;
+        public Color Color
+        {
+            get { return color; }
+            set { color = value; }
+        }
+        public override void Draw(Graphics g)
+        {
+            // The whole Bounds area is filled with one solid colour; the default is black.
+            g.FillRectangle(new SolidBrush(color),rect);
+        }
+    }
+}
