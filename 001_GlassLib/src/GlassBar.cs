@@ -406,7 +406,7 @@ namespace GlassLib
 			// Where no button is under the pointer, HTTRANSPARENT makes Windows pass mouse input
 			// to the window underneath, so empty bar space behaves like the form behind it. While
 			// m_fSuspendActions is set, the bar keeps all mouse input.
-			if (m.Msg == (int)Msg.WM_NCHITTEST
+			if (m.Msg == NativeMethods.WM_NCHITTEST
 				&& !m_fSuspendActions
 				&& GetItem() == null)
 			{

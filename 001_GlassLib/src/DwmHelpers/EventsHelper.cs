@@ -206,28 +206,28 @@ namespace GlassLib.DwmHelpers
 
                 switch (m.Msg)
                 {
-                    case (int)WindowMessage.DWMComposition:
+                    case NativeMethods.WM_DWMCOMPOSITIONCHANGED:
                         if (this.m_ea.CompositionChanged != null)
                             this.m_ea.CompositionChanged(m_ea,
                                 new DwmEventArgs(DwmEvent.CompositionChanged));
                         break;
-                    case (int)WindowMessage.DWMColorization:
+                    case NativeMethods.WM_DWMCOLORIZATIONCOLORCHANGED:
                         if (this.m_ea.ColorizationChanged != null)
                             this.m_ea.ColorizationChanged(m_ea,
                                 new DwmEventArgs(DwmEvent.ColorizationChanged));
                         break;
-                    case (int)WindowMessage.DWMNCRendering:
+                    case NativeMethods.WM_DWMNCRENDERINGCHANGED:
                         if (this.m_ea.NonClientRenderingChanged != null)
                             this.m_ea.NonClientRenderingChanged(m_ea,
                                 new DwmEventArgs(DwmEvent.NonClientRenderingChanged));
                         break;
-                    case (int)WindowMessage.DWMWindowMaximized:
+                    case NativeMethods.WM_DWMWINDOWMAXIMIZEDCHANGE:
                         if (this.m_ea.WindowMaximizedChange != null)
                             this.m_ea.WindowMaximizedChange(m_ea,
                                 new DwmEventArgs(DwmEvent.WindowMaximizedChange,
                                 m.WParam != NativeMethods.FALSE));
                         break;
-                    case (int)WindowMessage.NCHitTest:
+                    case NativeMethods.WM_NCHITTEST:
 
                         // Only client-area hits are changed; borders, buttons and caption keep
                         // their result.

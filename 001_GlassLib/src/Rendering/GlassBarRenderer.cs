@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.ComponentModel.Design;
+using GlassLib.Internal;
 
 	namespace GlassLib.Rendering
 	{
