@@ -33,6 +33,7 @@ namespace NSMBe4
             return dest;
         }
 
+        /// <summary>The same LZ77 as LZ77_FastCompress; callers always pass false.</summary>
         public static byte[] LZ77_Compress(byte[] data, bool header)
         {
             return LZ77_FastCompress(data);

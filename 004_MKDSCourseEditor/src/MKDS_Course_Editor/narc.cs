@@ -11,8 +11,8 @@ namespace MKDS_Course_Editor
     /// <summary>
     /// NARC archives: a header, FATB (file start/end offsets into GMIF), FNTB (folder and file
     /// names) and GMIF (the file data). unpack writes the files under their names and, beside the
-    /// folder, a list of the folders and files in archive order (folder.txt), which pack reads
-    /// back so the file IDs stay the same.
+    /// folder, a list of its folders and files in archive order ("unpack.txt" for "unpack"),
+    /// which pack reads back so the file IDs stay the same.
     /// </summary>
     public class narc
     {
