@@ -173,5 +173,27 @@ namespace Tests
                 Assert.Equal(8, f.Controls.OfType<PictureBox>().Single().Image.Width);
             }
         }
+
+        [Fact]
+        public void TextureSrtAnimationReads()
+        {
+            // One material over 4 frames: constant S scale 2 and rotation 90 degrees (sin 1, cos 0), T scale 1,
+            // S translation per frame as fx32, T translation every 2nd frame as fx16.
+            byte[] mat = Cat(U32(0x20000000), U32(8192), U32(0x20000000), U32(4096), U32(0x20000000), U32(4096), U32(0), U32(88), U32(0x50000000), U32(104));
+            byte[] anmDict = Dict(new[] { "mat" }, 40, new[] { mat });
+            byte[] anm = Cat(Encoding.ASCII.GetBytes("M\0AT"), new byte[] { 4, 0, 0, 0 }, anmDict);
+            anm = Cat(anm, U32(0), U32(1024), U32(2048), U32(3072), new byte[] { 0, 16, 0, 32 });
+            byte[] srt0 = Cat(Encoding.ASCII.GetBytes("SRT0"), U32(0), Dict(new[] { "anim" }, 4, new[] { U32(8 + 4 + 8 + 8 + 4 + 20) }), anm);
+            string path = Path.Combine(TempDir(), "a.nsbta");
+            File.WriteAllBytes(path, Cat(Encoding.ASCII.GetBytes("BTA0"), new byte[] { 0xFF, 0xFE, 1, 0 }, U32(0x14 + srt0.Length), new byte[] { 0x10, 0, 1, 0 }, U32(0x14), srt0));
+
+            MKDS_Course_Editor.NSBTA.NSBTA.MAT_ m = MKDS_Course_Editor.NSBTA.NSBTA.Read(path).MAT;
+            Assert.Equal(1, m.num_objs);
+            Assert.Equal("mat", m.names[0]);
+            Assert.Equal(new float[] { 2, 2, 2, 2 }, m.scaleS[0]);
+            Assert.Equal(Math.PI / 2, m.rotate[0][3], 3);
+            Assert.Equal(new[] { 0, 0.25f, 0.5f, 0.75f }, m.transS[0]);
+            Assert.Equal(new float[] { 1, 1, 2, 2 }, m.transT[0]);
+        }
     }
 }
