@@ -73,7 +73,6 @@ namespace Tao.OpenGl
 
         public static void glMatrixMode(int mode) { GL.MatrixMode((MatrixMode)mode); }
         public static void glLoadIdentity() { GL.LoadIdentity(); }
-        public static void glMultMatrixf(float[] m) { GL.MultMatrix(m); }
         public static void glPushMatrix() { GL.PushMatrix(); }
         public static void glPopMatrix() { GL.PopMatrix(); }
         public static void glTranslatef(float x, float y, float z) { GL.Translate(x, y, z); }

@@ -1,0 +1,16 @@
+// Replacement of the LibNDSFormats helper library: one object of an HBDF/MDLF model.
+namespace LibNDSFormats
+{
+    public class MDLFObject
+    {
+        public MDLFMesh Mesh = new MDLFMesh();
+    }
+
+    public class MDLFMesh
+    {
+        /// <summary>
+        /// The object's packed GX command list.
+        /// </summary>
+        public byte[] primitives;
+    }
+}
