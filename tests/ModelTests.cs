@@ -54,7 +54,7 @@ namespace Tests
             Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), m.Materials[0].Diffuse.ToArgb());
             Assert.Equal(Color.FromArgb(Q(3 * 32), Q(5 * 32), Q(200)).ToArgb(), m.Materials[1].Pixels[5 * 8 + 3].ToColor().ToArgb());
 
-            NsbmdObjExporter.Export(m, outObj);
+            new NsbmdGlRenderer { Model = m }.RipModel(outObj);
             string[] lines = File.ReadAllLines(outObj);
             List<float[]> v = lines.Where(l => l.StartsWith("v ")).Select(l => l.Split(' ').Skip(1).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray()).ToList();
             List<string> vt = lines.Where(l => l.StartsWith("vt ")).ToList();
