@@ -73,8 +73,8 @@ namespace Tests
         {
             int n = names.Length;
             List<byte> o = new List<byte> { 0, (byte)n, 0, 0, 8, 0, (byte)(8 + 4 * (n + 1)), 0, 0x7F, 1, 0, 0 };
-            o.AddRange(new byte[4 * (n + 1)]);
-            o.AddRange(BitConverter.GetBytes((ushort)unit)); o.AddRange(BitConverter.GetBytes((ushort)(4 + (unit + 16) * n)));
+            o.AddRange(new byte[4 * n]);
+            o.AddRange(BitConverter.GetBytes((ushort)unit)); o.AddRange(BitConverter.GetBytes((ushort)(4 + unit * n)));
             foreach (byte[] d in data) o.AddRange(d);
             foreach (string s in names) o.AddRange(Encoding.ASCII.GetBytes(s.PadRight(16, '\0')));
             return o.ToArray();
@@ -179,11 +179,11 @@ namespace Tests
         {
             // One material over 4 frames: constant S scale 2 and rotation 90 degrees (sin 1, cos 0), T scale 1,
             // S translation per frame as fx32, T translation every 2nd frame as fx16.
-            byte[] mat = Cat(U32(0x20000000), U32(8192), U32(0x20000000), U32(4096), U32(0x20000000), U32(4096), U32(0), U32(88), U32(0x50000000), U32(104));
+            byte[] mat = Cat(U32(0x20000000), U32(8192), U32(0x20000000), U32(4096), U32(0x20000000), U32(4096), U32(0), U32(84), U32(0x50000000), U32(100));
             byte[] anmDict = Dict(new[] { "mat" }, 40, new[] { mat });
             byte[] anm = Cat(Encoding.ASCII.GetBytes("M\0AT"), new byte[] { 4, 0, 0, 0 }, anmDict);
             anm = Cat(anm, U32(0), U32(1024), U32(2048), U32(3072), new byte[] { 0, 16, 0, 32 });
-            byte[] srt0 = Cat(Encoding.ASCII.GetBytes("SRT0"), U32(0), Dict(new[] { "anim" }, 4, new[] { U32(8 + 4 + 8 + 8 + 4 + 20) }), anm);
+            byte[] srt0 = Cat(Encoding.ASCII.GetBytes("SRT0"), U32(0), Dict(new[] { "anim" }, 4, new[] { U32(8 + 40) }), anm);
             string path = Path.Combine(TempDir(), "a.nsbta");
             File.WriteAllBytes(path, Cat(Encoding.ASCII.GetBytes("BTA0"), new byte[] { 0xFF, 0xFE, 1, 0 }, U32(0x14 + srt0.Length), new byte[] { 0x10, 0, 1, 0 }, U32(0x14), srt0));
 

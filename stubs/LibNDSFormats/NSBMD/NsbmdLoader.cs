@@ -46,7 +46,7 @@ namespace LibNDSFormats.NSBMD
         {
             List<KeyValuePair<string, int>> r = new List<KeyValuePair<string, int>>();
             int num = d[off + 1];
-            int info = off + 4 + Utils.Read2BytesAsUInt16(d, off + 6);
+            int info = off + Utils.Read2BytesAsUInt16(d, off + 6);
             int unit = Utils.Read2BytesAsUInt16(d, info);
             int names = info + 4 + unit * num;
             for (int i = 0; i < num; i++)

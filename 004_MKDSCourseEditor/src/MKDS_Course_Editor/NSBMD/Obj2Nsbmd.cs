@@ -121,19 +121,39 @@ namespace MKDS_Course_Editor.NSBMD
             return Concat(Encoding.ASCII.GetBytes(magic), U32(body.Length + 8), body);
         }
 
-        static int DictSize(int num, int unit) { return 4 + 8 + 4 * (num + 1) + 4 + (unit + 16) * num; }
+        static int DictSize(int num, int unit) { return 8 + 4 * (num + 1) + 4 + (unit + 16) * num; }
 
-        /// <summary>A NITRO name dictionary; data(i) gives entry i's unit bytes. The search-tree words are left zero.</summary>
+        static byte[] Name16(string s) { byte[] b = new byte[16]; Encoding.ASCII.GetBytes(s, 0, s.Length, b, 0); return b; }
+        static int Bit(byte[] k, int n) { return n > 127 ? 0 : k[n >> 3] >> (n & 7) & 1; }
+
+        /// <summary>A NITRO name dictionary: header, the Patricia search tree over the 128-bit names
+        /// (node 0 is the root, node i+1 leads to entry i), the entries (data(i) gives entry i's unit bytes) and the names.</summary>
         static byte[] Dict(string[] names, int unit, Func<int, byte[]> data)
         {
             int n = names.Length;
+            List<int[]> t = new List<int[]> { new[] { 127, 0, 0, 0 } }; // refBit, left, right, entry
+            List<byte[]> keys = new List<byte[]>();
+            foreach (string s in names)
+            {
+                byte[] k = Name16(s);
+                int p = 0, x = t[0][1];
+                while (t[x][0] < t[p][0]) { p = x; x = t[x][1 + Bit(k, t[x][0])]; }
+                byte[] near = x == 0 ? new byte[16] : keys[t[x][3]];
+                int b = 127;
+                while (b > 0 && Bit(k, b) == Bit(near, b)) b--;
+                p = 0; x = t[0][1];
+                while (t[x][0] > b && t[x][0] < t[p][0]) { p = x; x = t[x][1 + Bit(k, t[x][0])]; }
+                int z = t.Count;
+                t.Add(Bit(k, b) == 1 ? new[] { b, x, z, keys.Count } : new[] { b, z, x, keys.Count });
+                if (p == 0) t[0][1] = z; else t[p][1 + Bit(k, t[p][0])] = z;
+                keys.Add(k);
+            }
             List<byte> o = new List<byte> { 0, (byte)n };
-            o.AddRange(U16(DictSize(n, unit)));
-            o.AddRange(U16(8)); o.AddRange(U16(8 + 4 * (n + 1))); o.AddRange(U32(0x17F));
-            o.AddRange(new byte[4 * (n + 1)]);
-            o.AddRange(U16(unit)); o.AddRange(U16(4 + (unit + 16) * n));
+            o.AddRange(U16(DictSize(n, unit))); o.AddRange(U16(8)); o.AddRange(U16(8 + 4 * (n + 1)));
+            foreach (int[] node in t) o.AddRange(new[] { (byte)node[0], (byte)node[1], (byte)node[2], (byte)node[3] });
+            o.AddRange(U16(unit)); o.AddRange(U16(4 + unit * n));
             for (int i = 0; i < n; i++) o.AddRange(data(i));
-            foreach (string s in names) { byte[] b = new byte[16]; Encoding.ASCII.GetBytes(s, 0, s.Length, b, 0); o.AddRange(b); }
+            keys.ForEach(o.AddRange);
             return o.ToArray();
         }
 
