@@ -1,0 +1,7 @@
+namespace Examples
+{
+    static class VIAShapeExample
+    {
+        public static int Run() { return 0; }
+    }
+}
