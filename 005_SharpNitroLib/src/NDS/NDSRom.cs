@@ -164,10 +164,9 @@ namespace SharpNitroLib.NDS
                         // Every cached file path is also written to the console.
                         Console.WriteLine(string2);
 						this._inodeCache[string2] = fileId;
+						// File IDs run in order from firstFileId; subdirectory entries take none.
+						fileId++;
 					}
-					// File IDs run in order from firstFileId, and subdirectory entries advance the
-					// counter too.
-					fileId++;
 				}
 			}
 			reader.BaseStream.Seek(pos, SeekOrigin.Begin);
