@@ -64,9 +64,12 @@ namespace SDAT
                 for (int i = 0; i < count; i++) o.AddRange(BitConverter.GetBytes(s[start + i]));
             else
             {
-                int pcm = count > 0 ? s[start] : 0, index = 0;
+                // The first step fits the block's opening slope.
+                int pcm = count > 0 ? s[start] : 0, index = 0, slope = 0;
+                for (int i = 1; i < Math.Min(count, 8); i++) slope = Math.Max(slope, Math.Abs(s[start + i] - s[start + i - 1]));
+                while (index < 88 && StepTable[index] * 2 < slope) index++;
                 o.AddRange(BitConverter.GetBytes((short)pcm));
-                o.Add(0); o.Add(0);
+                o.Add((byte)index); o.Add(0);
                 byte b = 0;
                 for (int i = 0; i < count; i++)
                 {

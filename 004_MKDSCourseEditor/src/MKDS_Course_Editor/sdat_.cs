@@ -52,6 +52,7 @@ namespace MKDS_Course_Editor
                         node.Nodes.Add(Symbol(symb, r, i, j) ?? "SSEQ_" + j).Tag = new Entry { Record = r, Index = i, FileId = e.FileId, Archive = e.Archive, Sequence = j };
                 }
             }
+            treeView1.ExpandAll();
         }
 
         int I32(int offset)
