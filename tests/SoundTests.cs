@@ -140,6 +140,16 @@ namespace Tests
             return path;
         }
 
+        static bool NoteOn(MusicPlayer.MidiEvent e)
+        {
+            return (e.Message & 0xF0) == 0x90 && (e.Message >> 16) != 0;
+        }
+
+        static int Key(MusicPlayer.MidiEvent e)
+        {
+            return (int)(e.Message >> 8) & 0x7F;
+        }
+
         [Fact]
         public void MidiBecomesSseqThatPlaysItsNotesInOrder()
         {
@@ -148,13 +158,13 @@ namespace Tests
 
             MusicPlayer player = new MusicPlayer();
             player.LoadSSEQ(File.ReadAllBytes(sseqPath));
-            MusicPlayer.MidiEvent[] notes = player.Events.Where(e => e.IsNoteOn).ToArray();
-            Assert.Equal(new[] { 60, 67, 64 }, notes.Select(e => e.Key));
+            MusicPlayer.MidiEvent[] notes = player.Events.Where(e => NoteOn(e)).ToArray();
+            Assert.Equal(new[] { 60, 67, 64 }, notes.Select(e => Key(e)));
             Assert.Equal(new[] { 0, 24, 48 }, notes.Select(e => e.Tick));
             Assert.Equal(new[] { 0, 1, 0 }, notes.Select(e => e.Track));
             Assert.Equal(150, player.Events.First(e => e.Message == 0).Tempo);
             Assert.Contains(player.Events, e => e.Message == 0xC0 + (5 << 8) && e.Tick == 0);
-            Assert.Equal(96, player.Events.Single(e => e.Key == 64 && !e.IsNoteOn).Tick);
+            Assert.Equal(96, player.Events.Single(e => Key(e) == 64 && !NoteOn(e)).Tick);
 
             sseq form = new sseq(sseqPath, player);
             Show(form);
@@ -166,6 +176,17 @@ namespace Tests
             Assert.Equal(File.ReadAllBytes(sseqPath), form.getBytes());
         }
     
+        [Fact]
+        public void PlayerFollowsCallsLoopsAndEndsOnTheLoopBack()
+        {
+            byte[] data = { 0xC7, 1, 0x95, 16, 0, 0, 0xD4, 2, 60, 100, 10, 0xFC, 0x94, 0, 0, 0, 62, 100, 5, 0xFD };
+            MusicPlayer player = new MusicPlayer();
+            player.Load(data, 0);
+            MusicPlayer.MidiEvent[] notes = player.Events.Where(e => NoteOn(e)).ToArray();
+            Assert.Equal(new[] { 62, 60, 60 }, notes.Select(e => Key(e)));
+            Assert.Equal(new[] { 0, 5, 15 }, notes.Select(e => e.Tick));
+        }
+
         /// <summary>A Nitro file header and one block per (magic, contents), each block's size in its header.</summary>
         static byte[] Nitro(string magic, params object[] blocks)
         {
@@ -234,7 +255,7 @@ namespace Tests
             tree.SelectedNode = tree.Nodes[1].Nodes[0].Nodes[0];
             Assert.Equal("SUB_A", tree.SelectedNode.Text);
             form.Controls.OfType<ToolStrip>().Single().Items[0].PerformClick();
-            Assert.Equal(new[] { 72 }, player.Events.Where(e => e.IsNoteOn).Select(e => e.Key));
+            Assert.Equal(new[] { 72 }, player.Events.Where(e => NoteOn(e)).Select(e => Key(e)));
             form.Close();
         }
 

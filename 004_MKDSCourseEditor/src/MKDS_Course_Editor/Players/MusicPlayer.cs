@@ -22,9 +22,6 @@ namespace MKDS_Course_Editor.Players
             public uint Message;
             public int Tempo;
 
-            public bool IsNoteOn { get { return (Message & 0xF0) == 0x90 && (Message >> 16) != 0; } }
-            public int Key { get { return (int)(Message >> 8) & 0x7F; } }
-
             public override string ToString()
             {
                 uint data1 = (Message >> 8) & 0x7F, data2 = Message >> 16;
@@ -49,7 +46,6 @@ namespace MKDS_Course_Editor.Players
             public Stack<int[]> Loops = new Stack<int[]>();
         }
 
-        public List<DeviceInfo> Devices = new List<DeviceInfo>();
         public List<MidiEvent> Events = new List<MidiEvent>();
         COutputPort port = new COutputPort();
         Thread thread;
@@ -60,13 +56,14 @@ namespace MKDS_Course_Editor.Players
 
         public MusicPlayer()
         {
+            List<DeviceInfo> devices = new List<DeviceInfo>();
             for (uint i = 0; i < port.GetNumPorts(); i++)
             {
                 INFOPORT info = new INFOPORT();
                 port.GetPortInfo(i, ref info);
-                Devices.Add(new DeviceInfo { Name = info.szPortDescription, PortInfo = info });
+                devices.Add(new DeviceInfo { Name = info.szPortDescription, PortInfo = info });
             }
-            if (Devices.Count > 0) port.ActivatePort(Devices[0].PortInfo);
+            if (devices.Count > 0) port.ActivatePort(devices[0].PortInfo);
         }
 
         public bool Playing { get { return thread != null && thread.IsAlive; } }
