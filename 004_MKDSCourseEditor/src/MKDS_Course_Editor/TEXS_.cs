@@ -451,7 +451,7 @@ namespace MKDS_Course_Editor
         /// background filled with bkColor. A transparent background forces 32bpp ARGB so the alpha
         /// survives.
         /// </summary>
-        public Bitmap RotateImg(Bitmap bmp, float angle, Color bkColor)
+        public static Bitmap RotateImg(Bitmap bmp, float angle, Color bkColor)
         {
             int w = bmp.Width;
             int h = bmp.Height;

@@ -184,10 +184,10 @@ namespace MKDS_Course_Editor
 
         private void nlcr_viewer_Load(object sender, EventArgs e)
         {
+            // Clears the swatches the Colors setter may have added before the control loaded.
+            this.Controls.Clear();
             int yOffset = 0;
             int xOffset = 0;
-            // Builds swatches without clearing Controls first, so any swatches already added
-            // through the Colors setter are duplicated here.
             for (int i = 0; i < colors_.Count; i++)
             {
                 ColorPanel colorBox = new ColorPanel();

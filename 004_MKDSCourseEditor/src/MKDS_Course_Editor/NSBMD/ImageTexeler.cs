@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using NSMBe4;
+
+namespace MKDS_Course_Editor.NSBMD
+{
+    /// <summary>
+    /// Encodes a picture as a 4x4-texel compressed texture: each 4x4 block gets 2-bit indices
+    /// (texdata, one 32-bit word a block) into a few palette colours picked by one 16-bit word
+    /// (f5data: palette offset in pairs of colours in bits 0-13, mode in bits 14-15). Blocks with
+    /// transparent pixels use mode 0 (three colours, index 3 transparent), the others mode 2
+    /// (four colours); with interpolate, modes 1 and 3 store two colours and blend the rest.
+    /// Identical block palettes are shared; once the palette is full, blocks reuse the closest
+    /// palette already there.
+    /// </summary>
+    public class ImageTexeler
+    {
+        public byte[] texdata;
+        public byte[] f5data;
+        public Color[] finalPalette;
+
+        public ImageTexeler(Bitmap image, int paletteMaxSize, ref BackgroundWorker worker, bool interpolate)
+        {
+            int bw = image.Width / 4, bh = image.Height / 4;
+            texdata = new byte[bw * bh * 4];
+            f5data = new byte[bw * bh * 2];
+            List<Color> palette = new List<Color>();
+            Dictionary<string, int> known = new Dictionary<string, int>();
+
+            for (int by = 0; by < bh; by++)
+            {
+                if (worker.CancellationPending)
+                    return;
+                worker.ReportProgress(10 + 90 * by / bh, "Block row " + (by + 1) + " of " + bh);
+                for (int bx = 0; bx < bw; bx++)
+                {
+                    Bitmap block = image.Clone(new Rectangle(bx * 4, by * 4, 4, 4), System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    bool transparent = false;
+                    for (int i = 0; i < 16; i++)
+                        if (block.GetPixel(i % 4, i / 4).A < 128)
+                            transparent = true;
+
+                    Color[] colors;
+                    int mode;
+                    if (interpolate)
+                    {
+                        Color[] ends = ImageIndexer.createPaletteForImage(Opaque(block), 2);
+                        Color a = ends[0], b = ends[ends.Length - 1];
+                        mode = transparent ? 1 : 3;
+                        colors = transparent
+                            ? new Color[] { a, b, Mix(a, b, 4, 4) }
+                            : new Color[] { a, b, Mix(a, b, 5, 3), Mix(a, b, 3, 5) };
+                    }
+                    else
+                    {
+                        // The block without its transparent pixels has no transparent slot 0.
+                        mode = transparent ? 0 : 2;
+                        colors = new Color[transparent ? 3 : 4];
+                        Color[] found = ImageIndexer.createPaletteForImage(Opaque(block), colors.Length);
+                        for (int i = 0; i < colors.Length; i++)
+                            colors[i] = found[Math.Min(i, found.Length - 1)];
+                    }
+                    int stored = (mode == 1 || mode == 3) ? 2 : 4;
+
+                    // Colours as the hardware keeps them, so equal palettes share an entry.
+                    for (int i = 0; i < colors.Length; i++)
+                        colors[i] = Color.FromArgb(colors[i].R & 0xF8, colors[i].G & 0xF8, colors[i].B & 0xF8);
+                    string key = mode + ":" + string.Join(",", Array.ConvertAll(colors, c => c.ToArgb().ToString()));
+                    int offset;
+                    if (!known.TryGetValue(key, out offset))
+                    {
+                        if (palette.Count + stored <= paletteMaxSize)
+                        {
+                            offset = palette.Count / 2;
+                            for (int i = 0; i < stored; i++)
+                                palette.Add(i < colors.Length ? colors[i] : Color.Black);
+                            known[key] = offset;
+                        }
+                        else
+                            offset = Closest(palette, known, mode, colors, out colors);
+                    }
+
+                    uint word = 0;
+                    for (int i = 0; i < 16; i++)
+                    {
+                        Color c = block.GetPixel(i % 4, i / 4);
+                        int index = 3;
+                        if (!(transparent && c.A < 128))
+                        {
+                            float best = float.MaxValue;
+                            for (int j = 0; j < colors.Length; j++)
+                            {
+                                float d = ImageIndexer.colorDifferenceWithoutAlpha(colors[j], c);
+                                if (d < best)
+                                {
+                                    best = d;
+                                    index = j;
+                                }
+                            }
+                        }
+                        word |= (uint)index << (i * 2);
+                    }
+                    block.Dispose();
+                    int n = by * bw + bx;
+                    BitConverter.GetBytes(word).CopyTo(texdata, n * 4);
+                    BitConverter.GetBytes((ushort)(offset | mode << 14)).CopyTo(f5data, n * 2);
+                }
+            }
+            finalPalette = palette.ToArray();
+        }
+
+        /// <summary>The block with its transparent pixels left out.</summary>
+        static Bitmap Opaque(Bitmap block)
+        {
+            List<Color> colors = new List<Color>();
+            for (int i = 0; i < 16; i++)
+                if (block.GetPixel(i % 4, i / 4).A >= 128)
+                    colors.Add(block.GetPixel(i % 4, i / 4));
+            Bitmap b = new Bitmap(Math.Max(1, colors.Count), 1);
+            for (int i = 0; i < colors.Count; i++)
+                b.SetPixel(i, 0, Color.FromArgb(255, colors[i]));
+            return b;
+        }
+
+        static Color Mix(Color a, Color b, int wa, int wb)
+        {
+            return Color.FromArgb((a.R * wa + b.R * wb) / 8, (a.G * wa + b.G * wb) / 8, (a.B * wa + b.B * wb) / 8);
+        }
+
+        /// <summary>The stored block palette of the same mode nearest to the wanted colours.</summary>
+        static int Closest(List<Color> palette, Dictionary<string, int> known, int mode, Color[] wanted, out Color[] used)
+        {
+            int bestOffset = 0;
+            float best = float.MaxValue;
+            used = wanted;
+            foreach (KeyValuePair<string, int> k in known)
+            {
+                if (!k.Key.StartsWith(mode + ":"))
+                    continue;
+                Color[] have = Array.ConvertAll(k.Key.Substring(2).Split(','), s => Color.FromArgb(int.Parse(s)));
+                float d = 0;
+                for (int i = 0; i < wanted.Length; i++)
+                    d += ImageIndexer.colorDifferenceWithoutAlpha(wanted[i], have[i]);
+                if (d < best)
+                {
+                    best = d;
+                    bestOffset = k.Value;
+                    used = have;
+                }
+            }
+            return bestOffset;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+// Replacement of the PropertyGridEx control: a PropertyGrid that shows a list of named custom properties.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace PropertyGridEx
+{
+    public class PropertyGridEx : PropertyGrid
+    {
+        CustomPropertyCollection items = new CustomPropertyCollection();
+        bool showCustom;
+        Label docTitle = new Label(), docDescription = new Label();
+
+        /// <summary>The custom properties, shown when ShowCustomProperties is set.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public CustomPropertyCollection Item { get { return items; } }
+
+        public bool ShowCustomProperties
+        {
+            get { return showCustom; }
+            set
+            {
+                showCustom = value;
+                SelectedObject = value ? items : null;
+            }
+        }
+
+        public Label DocCommentTitle { get { return docTitle; } }
+        public Label DocCommentDescription { get { return docDescription; } }
+        public Image DocCommentImage { get; set; }
+
+        /// <summary>The grid's own tool strip.</summary>
+        public ToolStrip ToolStrip
+        {
+            get
+            {
+                foreach (FieldInfo f in typeof(PropertyGrid).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (typeof(ToolStrip).IsAssignableFrom(f.FieldType) && f.GetValue(this) != null)
+                        return (ToolStrip)f.GetValue(this);
+                return toolStrip ?? (toolStrip = new ToolStrip());
+            }
+        }
+        ToolStrip toolStrip;
+
+        /// <summary>Asks the items again, so changed values, types and read-only flags show.</summary>
+        public override void Refresh()
+        {
+            if (showCustom)
+                SelectedObject = items;
+            base.Refresh();
+        }
+    }
+
+    public class CustomProperty
+    {
+        public string Name;
+        public object Value { get; set; }
+        public bool IsReadOnly { get; set; }
+        public string Category;
+        public string Description;
+        public bool Visible;
+    }
+
+    /// <summary>The item list, which describes itself to the grid as one property per visible item.</summary>
+    public class CustomPropertyCollection : List<CustomProperty>, ICustomTypeDescriptor
+    {
+        public void Add(string name, object value, bool isReadOnly, string category, string description, bool visible)
+        {
+            Add(new CustomProperty() { Name = name, Value = value, IsReadOnly = isReadOnly, Category = category, Description = description, Visible = visible });
+        }
+
+        public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            List<PropertyDescriptor> props = new List<PropertyDescriptor>();
+            foreach (CustomProperty p in this)
+                if (p.Visible)
+                    props.Add(new CustomPropertyDescriptor(p));
+            return new PropertyDescriptorCollection(props.ToArray());
+        }
+        public PropertyDescriptorCollection GetProperties() { return GetProperties(null); }
+        public AttributeCollection GetAttributes() { return AttributeCollection.Empty; }
+        public string GetClassName() { return null; }
+        public string GetComponentName() { return null; }
+        public TypeConverter GetConverter() { return new TypeConverter(); }
+        public EventDescriptor GetDefaultEvent() { return null; }
+        public PropertyDescriptor GetDefaultProperty() { return null; }
+        public object GetEditor(Type editorBaseType) { return null; }
+        public EventDescriptorCollection GetEvents(Attribute[] attributes) { return EventDescriptorCollection.Empty; }
+        public EventDescriptorCollection GetEvents() { return EventDescriptorCollection.Empty; }
+        public object GetPropertyOwner(PropertyDescriptor pd) { return this; }
+    }
+
+    /// <summary>One item as a grid property, labelled by its name and typed by its current value.</summary>
+    class CustomPropertyDescriptor : PropertyDescriptor
+    {
+        CustomProperty item;
+
+        public CustomPropertyDescriptor(CustomProperty item)
+            : base(item.Name, new Attribute[] { new CategoryAttribute(item.Category), new DescriptionAttribute(item.Description) })
+        {
+            this.item = item;
+        }
+
+        public override Type ComponentType { get { return typeof(CustomPropertyCollection); } }
+        public override bool IsReadOnly { get { return item.IsReadOnly; } }
+        public override Type PropertyType { get { return item.Value == null ? typeof(object) : item.Value.GetType(); } }
+        public override bool CanResetValue(object component) { return false; }
+        public override object GetValue(object component) { return item.Value; }
+        public override void ResetValue(object component) { }
+        public override void SetValue(object component, object value) { item.Value = value; OnValueChanged(component, EventArgs.Empty); }
+        public override bool ShouldSerializeValue(object component) { return false; }
+    }
+}
