@@ -499,8 +499,9 @@ namespace MKDS_Course_Editor.MDLF
                     }
                 }
                 // Each case must advance index by exactly its parameter size, or the commands that
-                // follow are read out of step.
-                for (int j = 0; j < 4 && index < top; j++)
+                // follow are read out of step. An END_VTXS last in the list has no parameters and
+                // still runs.
+                for (int j = 0; j < 4 && (index < top || cmd[j] == 0x41); j++)
                 {
                     switch (cmd[j])
                     {
