@@ -12,6 +12,11 @@ namespace PropertyGridEx
     {
         CustomPropertyCollection items = new CustomPropertyCollection();
         bool showCustom;
+
+        public PropertyGridEx()
+        {
+            items.owner = this;
+        }
         Label docTitle = new Label(), docDescription = new Label();
 
         /// <summary>The custom properties, shown when ShowCustomProperties is set.</summary>
@@ -67,9 +72,13 @@ namespace PropertyGridEx
     /// <summary>The item list, which describes itself to the grid as one property per visible item.</summary>
     public class CustomPropertyCollection : List<CustomProperty>, ICustomTypeDescriptor
     {
+        internal PropertyGridEx owner;
+
         public void Add(string name, object value, bool isReadOnly, string category, string description, bool visible)
         {
             Add(new CustomProperty() { Name = name, Value = value, IsReadOnly = isReadOnly, Category = category, Description = description, Visible = visible });
+            if (owner != null && owner.ShowCustomProperties)
+                owner.Refresh();
         }
 
         public PropertyDescriptorCollection GetProperties(Attribute[] attributes)

@@ -52,10 +52,9 @@ namespace MKDS_Course_Editor
             nclr_e.Write(nclr, palette, true, 0);
             if (writePal)
             {
-                nclr_e enc = new nclr_e();
                 List<byte> raw = new List<byte>();
                 foreach (Color c in palette)
-                    raw.AddRange(BitConverter.GetBytes((ushort)enc.encodeColor(c.ToArgb(), enc.BGR555)));
+                    raw.AddRange(BitConverter.GetBytes((ushort)nclr_e.ToBGR555(c)));
                 File.WriteAllBytes(pal, raw.ToArray());
             }
 

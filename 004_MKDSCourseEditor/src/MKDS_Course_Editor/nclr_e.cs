@@ -46,13 +46,17 @@ namespace MKDS_Course_Editor
         /// </summary>
         public int encodeColor(int argb, ColorFormat format)
         {
-            Color c = Color.FromArgb(argb);
             switch (format)
             {
                 case ColorFormat.BGR555:
                 default:
-                    return (c.R >> 3) | (c.G >> 3) << 5 | (c.B >> 3) << 10;
+                    return ToBGR555(Color.FromArgb(argb));
             }
+        }
+
+        public static int ToBGR555(Color c)
+        {
+            return (c.R >> 3) | (c.G >> 3) << 5 | (c.B >> 3) << 10;
         }
 
         /// <summary>
@@ -61,7 +65,6 @@ namespace MKDS_Course_Editor
         /// </summary>
         public static void Write(string file, Color[] colors, bool is8bpp, uint unknown1)
         {
-            nclr_e enc = new nclr_e();
             BinaryWriter bw = new BinaryWriter(File.Create(file));
             Tinke.Cabecera.Escribir(bw, "RLCN", (uint)(0x18 + colors.Length * 2));
             bw.Write(Encoding.ASCII.GetBytes("TTLP"));
@@ -71,7 +74,7 @@ namespace MKDS_Course_Editor
             bw.Write((uint)(colors.Length * 2));
             bw.Write(0x10u);
             foreach (Color c in colors)
-                bw.Write((ushort)enc.encodeColor(c.ToArgb(), enc.BGR555));
+                bw.Write((ushort)ToBGR555(c));
             bw.Close();
         }
 

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using MKDS_Course_Editor;
+using PluginInterface;
+using Tinke;
+using Xunit;
+
+namespace Tests
+{
+    public class GraphicsTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+        public GraphicsTests()
+        {
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        static Color Grid(int r, int g, int b)
+        {
+            return Color.FromArgb(r * 8, g * 8, b * 8);
+        }
+
+        static readonly Color[] Colors = { Grid(31, 0, 0), Grid(0, 31, 0), Grid(0, 0, 31), Grid(5, 10, 15), Grid(31, 31, 31), Grid(1, 2, 3) };
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        static NCGR Graphic(ColorDepth depth, uint tiled, params byte[][] tiles)
+        {
+            NCGR g = new NCGR();
+            g.rahc = new RAHC() { depth = depth, nTilesX = (ushort)tiles.Length, nTilesY = 1, unknown1 = 0x10, tiledFlag = tiled };
+            g.rahc.tileData = new Tiles() { tiles = tiles, nPaleta = new byte[tiles.Length] };
+            return g;
+        }
+
+        /// <summary>A cell file of one cell holding the given OAM words (three a object).</summary>
+        static byte[] Ncer(params ushort[] oam)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter bw = new BinaryWriter(ms);
+            uint size = (uint)(0x20 + 8 + oam.Length * 2);
+            Cabecera.Escribir(bw, "RECN", size);
+            bw.Write(Encoding.ASCII.GetBytes("KBEC"));
+            bw.Write(size);
+            bw.Write((ushort)1);
+            bw.Write((ushort)0);
+            bw.Write(0x18u);
+            bw.Write(new byte[16]);
+            bw.Write((ushort)(oam.Length / 3));
+            bw.Write((ushort)0);
+            bw.Write(0u);
+            foreach (ushort a in oam)
+                bw.Write(a);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void CreatorFilesComposeToThePicture()
+        {
+            // Eight tiles: A, A mirrored, A upside down, solid, A, solid, another, A mirrored.
+            Func<int, int, int> a = (x, y) => (x + 2 * y) % 5;
+            Func<int, int, int>[] tiles = {
+                a, (x, y) => a(7 - x, y), (x, y) => a(x, 7 - y), (x, y) => 5,
+                a, (x, y) => 5, (x, y) => x * y % 3, (x, y) => a(7 - x, y) };
+            Bitmap picture = new Bitmap(32, 16);
+            for (int t = 0; t < 8; t++)
+                for (int p = 0; p < 64; p++)
+                    picture.SetPixel((t % 4) * 8 + p % 8, (t / 4) * 8 + p / 8, Colors[tiles[t](p % 8, p / 8)]);
+
+            string name = Path.Combine(dir, "bg");
+            NSCR_Creator.Generate(picture, name + ".nclr", name + ".ncgr", name + ".nscr", true, name + ".pal");
+
+            NCGR ncgr = Imagen_NCGR.Leer(name + ".ncgr");
+            NSCR nscr = Imagen_NSCR.Leer(name + ".nscr");
+            NCLR nclr = Imagen_NCLR.Leer(name + ".nclr");
+            Assert.Equal(3, ncgr.rahc.tileData.tiles.Length);
+            ncgr.rahc.tileData = Imagen_NSCR.Modificar_Tile(nscr, ncgr.rahc.tileData);
+            ncgr.rahc.nTilesX = (ushort)(nscr.section.width / 8);
+            ncgr.rahc.nTilesY = (ushort)(nscr.section.height / 8);
+            Bitmap shown = Imagen_NCGR.Crear_Imagen(ncgr, nclr);
+            for (int y = 0; y < 16; y++)
+                for (int x = 0; x < 32; x++)
+                    Assert.Equal(picture.GetPixel(x, y).ToArgb(), shown.GetPixel(x, y).ToArgb());
+            Assert.Equal(nclr.pltt.paletas[0].colores, Convertir.BGR555(File.ReadAllBytes(name + ".pal")));
+        }
+
+        [Fact]
+        public void GraphicWriteReadRoundTrip()
+        {
+            Random r = new Random(4);
+            byte[][] tiles = Enumerable.Range(0, 3).Select(i => Enumerable.Range(0, 64).Select(p => (byte)r.Next(16)).ToArray()).ToArray();
+            byte[] file = Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, tiles));
+            NCGR back = Imagen_NCGR.Leer(file);
+            Assert.Equal(tiles, back.rahc.tileData.tiles);
+            Assert.Equal(ColorDepth.Depth4Bit, back.rahc.depth);
+            Assert.Equal(file, Imagen_NCGR.Write(back));
+        }
+
+        [Fact]
+        public void LinearGraphicIsStoredRowByRow()
+        {
+            byte[] t0 = Enumerable.Range(0, 64).Select(p => (byte)p).ToArray();
+            byte[] t1 = Enumerable.Range(0, 64).Select(p => (byte)(100 + p)).ToArray();
+            byte[] file = Imagen_NCGR.Write(Graphic(ColorDepth.Depth8Bit, 1, t0, t1));
+            // The first picture row is row 0 of tile 0, then row 0 of tile 1.
+            Assert.Equal(t0.Take(8).Concat(t1.Take(8)), file.Skip(0x30).Take(16));
+            Assert.Equal(new[] { t0, t1 }, Imagen_NCGR.Leer(file).rahc.tileData.tiles);
+        }
+
+        [Fact]
+        public void Bgr555DecodeIsTheInverseOfTheEditorEncode()
+        {
+            nclr_e encoder = new nclr_e();
+            for (int v = 0; v < 0x8000; v++)
+            {
+                Color c = Convertir.BGR555((byte)v, (byte)(v >> 8));
+                Assert.Equal(255, c.A);
+                Assert.Equal(v, encoder.encodeColor(c.ToArgb(), encoder.BGR555));
+            }
+            Assert.Equal(new[] { Grid(31, 0, 0), Grid(0, 0, 31) }, Convertir.BGR555(new byte[] { 0x1F, 0x00, 0x00, 0x7C }));
+        }
+
+        [Fact]
+        public void CellRendersWithTransparentSurroundings()
+        {
+            NCLR nclr = Imagen_NCLR.Leer(WritePalette(false));
+            byte[] tile = Enumerable.Range(0, 64).Select(p => (byte)(p < 8 ? 0 : 2)).ToArray();
+            NCGR ncgr = Imagen_NCGR.Leer(Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, tile)));
+            // One 8x8 object at (-4, -4), palette 1, flipped upside down.
+            NCER ncer = Imagen_NCER.Leer(Ncer(0xFC, 0x1FC | 0x2000, 0x1000));
+
+            Bitmap cell = Imagen_NCER.Obtener_Imagen(ncer.cebk.banks[0], ncer.cebk.block_size, ncgr, nclr, false, false, false, false, true);
+            Assert.Equal(0, cell.GetPixel(0, 0).A);
+            Assert.Equal(0, cell.GetPixel(256 + 4, 128).A);
+            Assert.Equal(nclr.pltt.paletas[1].colores[2].ToArgb(), cell.GetPixel(256 - 4, 128 - 4).ToArgb());
+            Assert.Equal(nclr.pltt.paletas[1].colores[0].ToArgb(), cell.GetPixel(256 - 4, 128 + 3).ToArgb());
+        }
+
+        /// <summary>Two 16-colour palettes (32 colours) written by the palette editor.</summary>
+        string WritePalette(bool bpp8)
+        {
+            string file = Path.Combine(dir, "p.nclr");
+            nclr_e.Write(file, Enumerable.Range(0, 32).Select(i => Grid(i, 31 - i, i / 2)).ToArray(), bpp8, 7);
+            return file;
+        }
+
+        [Fact]
+        public void PaletteEditorSavesWhatItShows()
+        {
+            Color[] colors = Enumerable.Range(0, 20).Select(i => Grid(i, i, 31 - i)).ToArray();
+            nclr_e editor = new nclr_e(colors, false, 7);
+            editor.Show();
+            Application.DoEvents();
+            nlcr_viewer grid = (nlcr_viewer)Field(editor, "nlcr_viewer1");
+            Assert.Equal(colors, grid.getPallete());
+
+            string file = Path.Combine(dir, "e.nclr");
+            nclr_e.Write(file, grid.getPallete(), grid.bpp8, 7);
+            editor.Close();
+            NCLR back = Imagen_NCLR.Leer(file);
+            Assert.Equal(7u, back.pltt.unknown1);
+            Assert.Equal(ColorDepth.Depth4Bit, back.pltt.profundidad);
+            Assert.Equal(colors, back.pltt.paletas.SelectMany(p => p.colores));
+        }
+
+        [Fact]
+        public void TexsOpensAndSavesUnchanged()
+        {
+            MemoryStream block = new MemoryStream();
+            BinaryWriter bw = new BinaryWriter(block);
+            Action<string> tag = s => bw.Write(Encoding.ASCII.GetBytes(s));
+            Action<string> named = s => { tag("NAME"); bw.Write(s.Length); tag(s); };
+            tag("TEXO"); bw.Write(40); bw.Write(new byte[8]); named("tex0"); named("tex0_pl");
+            // A 16-colour 8x8 picture: the left half colour 1, the right half colour 2.
+            tag("IMGO"); bw.Write(68); named("tex0");
+            bw.Write(3); bw.Write((short)8); bw.Write((short)8); bw.Write((short)0); bw.Write((byte)0); bw.Write((byte)0);
+            bw.Write(32); bw.Write(0); bw.Write(0);
+            for (int i = 0; i < 32; i++)
+                bw.Write((byte)(i % 4 < 2 ? 0x11 : 0x22));
+            tag("PLTO"); bw.Write(56); named("tex0_pl"); bw.Write(32); bw.Write(0);
+            for (int i = 0; i < 16; i++)
+                bw.Write((ushort)(i * 0x421));
+            byte[] records = block.ToArray();
+
+            MemoryStream ms = new MemoryStream();
+            bw = new BinaryWriter(ms);
+            bw.Write(Encoding.ASCII.GetBytes("HEAD"));
+            bw.Write(Encoding.ASCII.GetBytes("TEXS"));
+            bw.Write(records.Length + 8);
+            bw.Write((short)1); bw.Write((short)1); bw.Write(1);
+            bw.Write(records);
+            bw.Write(Encoding.ASCII.GetBytes("TAIL"));
+            string file = Path.Combine(dir, "t.bin");
+            byte[] original = ms.ToArray();
+            File.WriteAllBytes(file, original);
+
+            TEXS_ form = new TEXS_(file);
+            form.Show();
+            Application.DoEvents();
+            ListBox list = (ListBox)Field(form, "listBox1");
+            Assert.Equal(new object[] { "tex0" }, list.Items.Cast<object>());
+            list.SelectedIndex = 0;
+            Bitmap shown = (Bitmap)((PictureBox)Field(form, "pictureBox1")).Image;
+            Assert.Equal(Convertir.BGR555(0x21, 0x04).ToArgb(), shown.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Convertir.BGR555(0x42, 0x08).ToArgb(), shown.GetPixel(7, 7).ToArgb());
+
+            Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
+            form.Close();
+            Assert.Equal(original, File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void LayoutEditorOpensSelectsAndSaves()
+        {
+            string nclr = WritePalette(false), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
+            File.WriteAllBytes(ncgr, Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, Enumerable.Repeat((byte)3, 64).ToArray())));
+            // One 8x8 object at the cell origin.
+            File.WriteAllBytes(ncer, Ncer(0, 0, 0));
+            byte[] layout = { (byte)'J', (byte)'N', (byte)'C', (byte)'L', 0, 0, 2, 0,
+                100, 0, 50, 0, 0, 0, 0, 0,
+                200, 0x20, 20, 0, 0, 0, 0, 0 };
+            File.WriteAllBytes(bncl, layout);
+
+            BNCL form = new BNCL(bncl, ncer, ncgr, nclr);
+            form.Show();
+            Application.DoEvents();
+            Bitmap painted = new Bitmap(form.ClientSize.Width, form.ClientSize.Height);
+            form.DrawToBitmap(painted, new Rectangle(Point.Empty, painted.Size));
+            Assert.Equal(Grid(3, 28, 1).ToArgb(), painted.GetPixel(104, 54).ToArgb());
+            Assert.Equal(Grid(3, 28, 1).ToArgb(), painted.GetPixel(195, 24).ToArgb());
+
+            // Clicking the first object fills the grid with its position.
+            Call(form, "BNCL_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 104, 54, 0));
+            PropertyGridEx.PropertyGridEx grid = (PropertyGridEx.PropertyGridEx)Field(form, "propertyGridEx1");
+            Assert.Equal(100, grid.Item[1].Value);
+            Assert.Equal(50, grid.Item[2].Value);
+            Assert.False(grid.Item[1].IsReadOnly);
+
+            Call(form, "toolStripButton1_Click_1", null, EventArgs.Empty);
+            form.Close();
+            Assert.Equal(layout, File.ReadAllBytes(bncl));
+        }
+    }
+}
