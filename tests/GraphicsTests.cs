@@ -259,5 +259,32 @@ namespace Tests
             form.Close();
             Assert.Equal(layout, File.ReadAllBytes(bncl));
         }
+
+        [Fact]
+        public void TexelEncoderOutputDecodesToThePicture()
+        {
+            // Four 4x4 blocks: four colours, two colours with transparent pixels, one colour, and
+            // two colours again.
+            Bitmap picture = new Bitmap(8, 8);
+            for (int y = 0; y < 8; y++)
+                for (int x = 0; x < 8; x++)
+                {
+                    int block = (y / 4) * 2 + x / 4;
+                    Color c = block == 0 ? Colors[(x + y) % 4] : block == 1 ? ((x + y) % 3 == 0 ? Color.Transparent : Colors[4 + x % 2])
+                        : block == 2 ? Colors[3] : Colors[(x * y) % 2];
+                    picture.SetPixel(x, y, c);
+                }
+            System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker() { WorkerReportsProgress = true };
+            MKDS_Course_Editor.NSBMD.ImageTexeler texeler = new MKDS_Course_Editor.NSBMD.ImageTexeler(picture, 1024, ref worker, false);
+
+            Bitmap decoded = new Bitmap(8, 8);
+            Call(new TEXS_("unused"), "convert_4x4texel_b", texeler.texdata, 8, 8, texeler.f5data, texeler.finalPalette, decoded);
+            for (int y = 0; y < 8; y++)
+                for (int x = 0; x < 8; x++)
+                {
+                    Color c = picture.GetPixel(x, y);
+                    Assert.Equal(c.A == 0 ? 0 : c.ToArgb(), c.A == 0 ? decoded.GetPixel(x, y).A : decoded.GetPixel(x, y).ToArgb());
+                }
+        }
     }
 }

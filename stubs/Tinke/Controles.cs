@@ -142,17 +142,11 @@ namespace Tinke
     /// <summary>Lists the cells of a cell file and draws the chosen one.</summary>
     public class iNCER : UserControl
     {
-        NCER ncer;
-        NCGR tile;
-        NCLR paleta;
         ComboBox cells = new ComboBox();
         PictureBox pic = new PictureBox();
 
         public iNCER(NCER ncer, NCGR tile, NCLR paleta)
         {
-            this.ncer = ncer;
-            this.tile = tile;
-            this.paleta = paleta;
             cells.DropDownStyle = ComboBoxStyle.DropDownList;
             cells.Location = new Point(3, 3);
             for (int i = 0; i < ncer.cebk.banks.Length; i++)

@@ -6,7 +6,7 @@ using System.Drawing;
 using Tao.OpenGl;
 using LibNDSFormats;
 using LibNDSFormats.NSBMD;
-using static MKDS_Course_Editor.MDLF.TEXS_;
+using static MKDS_Course_Editor.TEXS_;
 using System.Text;
 
 namespace MKDS_Course_Editor.MDLF
