@@ -1,6 +1,9 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MKDS_Course_Editor.NSBTA;
+using MKDS_Course_Editor.NSBTP;
 using Xunit;
 
 namespace Tests
@@ -59,6 +62,93 @@ namespace Tests
             st.Load(imd);
             Assert.Equal(new[] { "6008.000000 -40.000000", "6018.500000 -20.000000", "8.000000 8.000000" },
                 st.GetElementsByTagName("tex").Cast<System.Xml.XmlElement>().Select(e => e.GetAttribute("st")));
+        }
+
+        static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>A model with the textured materials "red" and "blue" (8x8 direct colour).</summary>
+        static string Model()
+        {
+            foreach (string c in new[] { "red", "blue" })
+                using (Bitmap b = new Bitmap(8, 8))
+                {
+                    using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.FromName(c));
+                    b.Save(Temp(c + ".png"));
+                }
+            File.WriteAllText(Temp("m.mtl"), "newmtl red\nmap_Kd red.png\nnewmtl blue\nmap_Kd blue.png\n");
+            File.WriteAllText(Temp("m.obj"), "mtllib m.mtl\nv 0 0 0\nv 1 0 0\nv 0 1 0\nvt 0 0\nvt 1 0\nvt 0 1\n"
+                + "usemtl red\nf 1/1 2/2 3/3\nusemtl blue\nf 1/1 3/3 2/2\n");
+            new MKDS_Course_Editor.NSBMD.Obj2Nsbmd().Convert(Temp("m.obj"), Temp("m.nsbmd"));
+            return Temp("m.nsbmd");
+        }
+
+        [Fact]
+        public void WizardAnimationOpensInEditorWithItsFrames()
+        {
+            string model = Model(), nsbtp = Temp("m.nsbtp");
+            var wizard = new Wizard();
+            wizard.Show();
+            wizard.LoadTextures(model);
+            var textures = Find<CheckedListBox>(wizard, "checkedListBox1");
+            textures.SetItemChecked(0, true);
+            textures.SetItemChecked(1, true);
+            Find<NumericUpDown>(wizard, "numericUpDown1").Value = 5;
+            wizard.Save(nsbtp);
+
+            var editor = new NSBPT_Edit(nsbtp, model);
+            editor.Show();
+            Application.DoEvents();
+            var frames = Find<ListViewFrameControl>(editor, "listViewFrameControl1");
+            Assert.Equal(new[] { "0", "5" }, frames.Items.Cast<ListViewItem>().Select(i => i.Text));
+            Assert.Equal(Color.Red.ToArgb(), ((Bitmap)Find<PictureBox>(editor, "pictureBox1").Image).GetPixel(4, 4).ToArgb());
+
+            // The second frame moves to frame 7 and shows red too.
+            frames.SelectedIndices.Clear();
+            frames.SelectedIndices.Add(1);
+            Find<ComboBox>(editor, "comboBox1").SelectedItem = "red";
+            Find<NumericUpDown>(editor, "numericUpDown1").Value = 7;
+            ((ToolStrip)editor.Controls.Find("toolStrip1", true)[0]).Items[0].PerformClick();
+            editor.Close();
+            var anim = NSBTP.Read(nsbtp).Animations.Single();
+            Assert.Equal(10, anim.Frames);
+            Assert.Equal(new[] { 0, 7 }, anim.Materials.Single().Keys.Select(k => k.Frame));
+            Assert.Equal(new[] { "red", "red" }, anim.Materials.Single().Keys.Select(k => anim.Textures[k.Texture]));
+        }
+
+        [Fact]
+        public void NsbtaEditorSavesKeysThatReadBack()
+        {
+            string model = Model(), nsbta = Temp("m.nsbta");
+            var f = new NSBTA.NSBTA_File { Name = "anim" };
+            f.MAT.num_objs = 1;
+            f.MAT.frames = 3;
+            f.MAT.names = new[] { "blue" };
+            f.MAT.scaleS = new[] { new float[] { 1, 1, 1 } };
+            f.MAT.scaleT = new[] { new float[] { 1, 2, 4 } };
+            f.MAT.rotate = new[] { new float[] { 0, 0.5f, 1 } };
+            f.MAT.transS = new[] { new float[] { 0, 0, 0 } };
+            f.MAT.transT = new[] { new float[] { 0.25f, 0.5f, 0.75f } };
+            NSBTA.Write(f, nsbta);
+
+            var editor = new MKDS_Course_Editor.NSBTA_editor(nsbta, model);
+            editor.Show();
+            Application.DoEvents();
+            var rows = Find<ListView>(editor, "listView1");
+            Assert.Equal(new[] { "1", "2", "4" }, rows.Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text));
+            rows.Items[1].Selected = true;
+            Find<NumericUpDown>(editor, "numericUpDown1").Value = 2.5m;
+            ((ToolStrip)editor.Controls.Find("toolStrip1", true)[0]).Items[0].PerformClick();
+            editor.Close();
+
+            var m = NSBTA.Read(nsbta).MAT;
+            Assert.Equal(new[] { "blue" }, m.names);
+            Assert.Equal(new float[] { 1, 2.5f, 1 }, m.scaleS[0]);
+            Assert.Equal(new float[] { 1, 2, 4 }, m.scaleT[0]);
+            Assert.Equal(0.5, m.rotate[0][1], 3);
+            Assert.Equal(new float[] { 0.25f, 0.5f, 0.75f }, m.transT[0]);
         }
     }
 }

@@ -42,26 +42,23 @@ namespace MKDS_Course_Editor.NSBTP
         }
 
         /// <summary>
-        /// Textures and palettes of a .nsbtx, or those a .nsbmd carries; returns the material names
-        /// (for a .nsbtx, those of its textures).
+        /// Textures and palettes of a .nsbtx, or those a .nsbmd carries, and the materials with
+        /// their textures (for a .nsbtx, one per texture).
         /// </summary>
-        internal static List<string> LoadTextures(string path, out List<NsbmdTexture> textures, out List<NsbmdPalette> palettes)
+        internal static List<NsbmdMaterial> LoadTextures(string path, out List<NsbmdTexture> textures, out List<NsbmdPalette> palettes)
         {
-            List<string> materials = new List<string>();
             using (FileStream s = File.OpenRead(path))
             {
                 if (Path.GetExtension(path).ToLower() == ".nsbtx")
-                    foreach (NsbmdMaterial m in NsbtxLoader.LoadNsbtx(s, out textures, out palettes)) materials.Add(m.Name);
-                else
-                {
-                    Nsbmd m = NsbmdLoader.LoadNsbmd(s);
-                    textures = m.Textures;
-                    palettes = m.Palettes;
-                    foreach (NsbmdModel model in m.models)
-                        foreach (NsbmdMaterial mat in model.Materials) materials.Add(mat.Name);
-                }
+                    return NsbtxLoader.LoadNsbtx(s, out textures, out palettes);
+                Nsbmd m = NsbmdLoader.LoadNsbmd(s);
+                m.MatchTextures();
+                textures = m.Textures;
+                palettes = m.Palettes;
+                List<NsbmdMaterial> materials = new List<NsbmdMaterial>();
+                foreach (NsbmdModel model in m.models) materials.AddRange(model.Materials);
+                return materials;
             }
-            return materials;
         }
 
         /// <summary>The named texture in the named palette; null when the file lacks the texture.</summary>

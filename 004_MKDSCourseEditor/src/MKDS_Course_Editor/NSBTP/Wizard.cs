@@ -27,11 +27,11 @@ namespace MKDS_Course_Editor.NSBTP
 
         public void LoadTextures(string path)
         {
-            List<string> materials = NSBPT_Edit.LoadTextures(path, out textures, out palettes);
+            List<NsbmdMaterial> materials = NSBPT_Edit.LoadTextures(path, out textures, out palettes);
             comboBox1.Items.Clear();
             checkedListBox1.Items.Clear();
             comboBox2.Items.Clear();
-            foreach (string m in materials) comboBox1.Items.Add(m);
+            foreach (NsbmdMaterial m in materials) comboBox1.Items.Add(m.Name);
             foreach (NsbmdTexture t in textures) checkedListBox1.Items.Add(t.Name);
             foreach (NsbmdPalette p in palettes) comboBox2.Items.Add(p.Name);
             if (comboBox1.Items.Count != 0) comboBox1.SelectedIndex = 0;
