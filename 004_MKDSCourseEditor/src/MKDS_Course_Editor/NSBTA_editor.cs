@@ -109,7 +109,7 @@ namespace MKDS_Course_Editor
                 b.Transform = m;
                 e.Graphics.FillRectangle(b, pictureBox1.ClientRectangle);
             }
-            e.Graphics.DrawRectangle(Pens.Red, square.X, square.Y, square.Width, square.Height);
+            e.Graphics.DrawRectangle(Pens.Black, square.X, square.Y, square.Width, square.Height);
         }
 
         private void toolStripButton1_Click(object sender, EventArgs e)
