@@ -45,6 +45,29 @@ namespace Tests
         }
 
         [Fact]
+        public void CrowdedCubesSplitUntilEveryLeafIsSmall()
+        {
+            // 200 small triangles on a 40x40 floor and one far away, so the root cubes are large:
+            // far more triangles than one cube may list.
+            var obj = new System.Text.StringBuilder("v 400 0 0\nv 400 0 4\nv 404 0 0\nf -3 -2 -1\n");
+            for (int x = 0; x <= 10; x++)
+                for (int z = 0; z <= 10; z++) obj.Append("v " + x * 4 + " 0 " + z * 4 + "\n");
+            for (int x = 0; x < 10; x++)
+                for (int z = 0; z < 10; z++)
+                {
+                    int a = x * 11 + z + 4;
+                    obj.Append("f " + a + " " + (a + 1) + " " + (a + 12) + "\nf " + a + " " + (a + 12) + " " + (a + 11) + "\n");
+                }
+            File.WriteAllText(Temp("grid.obj"), obj.ToString());
+            new MKDS_Course_Editor.KCL.Obj2Kcl().ConvertToKcl(Temp("grid.obj"), Temp("grid.kcl"));
+
+            var viewer = new MKDS_Course_Editor.kcl(new MemoryStream(File.ReadAllBytes(Temp("grid.kcl"))), true);
+            Assert.Equal(201, viewer.Planes.Count);
+            Assert.Equal(201, viewer.Octree.SelectMany(l => l).Distinct().Count());
+            Assert.All(viewer.Octree, l => Assert.True(l.Length <= 32));
+        }
+
+        [Fact]
         public void FixUVMovesCoordinatesByWholeRepeats()
         {
             string imd = Temp("model.imd");

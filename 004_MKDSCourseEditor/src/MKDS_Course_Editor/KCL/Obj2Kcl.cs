@@ -18,6 +18,7 @@ namespace MKDS_Course_Editor.KCL
 
         List<Vector3> vertices = new List<Vector3>();
         List<Vector3> normals = new List<Vector3>();
+        Dictionary<Vector3, int> vertexIndex = new Dictionary<Vector3, int>(), normalIndex = new Dictionary<Vector3, int>();
         List<int[]> prisms = new List<int[]>(); // position, face normal, edge normals 1-3, attribute
         List<float> heights = new List<float>();
         List<Vector3[]> triangles = new List<Vector3[]>();
@@ -66,14 +67,15 @@ namespace MKDS_Course_Editor.KCL
             Vector3 e2 = Vector3.Normalize(Vector3.Cross(b - a, n));
             Vector3 e3 = Vector3.Normalize(Vector3.Cross(c - b, n));
             heights.Add(Vector3.Dot(b - a, e3));
-            prisms.Add(new int[] { Index(vertices, a), Index(normals, n), Index(normals, e1), Index(normals, e2), Index(normals, e3), attribute });
+            prisms.Add(new int[] { Index(vertices, vertexIndex, a), Index(normals, normalIndex, n), Index(normals, normalIndex, e1), Index(normals, normalIndex, e2), Index(normals, normalIndex, e3), attribute });
             triangles.Add(new Vector3[] { a, b, c });
         }
 
-        static int Index(List<Vector3> list, Vector3 value)
+        static int Index(List<Vector3> list, Dictionary<Vector3, int> index, Vector3 value)
         {
-            int i = list.IndexOf(value);
-            if (i >= 0) return i;
+            int i;
+            if (index.TryGetValue(value, out i)) return i;
+            index[value] = list.Count;
             list.Add(value);
             return list.Count - 1;
         }
