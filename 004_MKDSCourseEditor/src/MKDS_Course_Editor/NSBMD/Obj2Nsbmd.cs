@@ -121,14 +121,14 @@ namespace MKDS_Course_Editor.NSBMD
             return Concat(Encoding.ASCII.GetBytes(magic), U32(body.Length + 8), body);
         }
 
-        static int DictSize(int num, int unit) { return 8 + 4 * (num + 1) + 4 + (unit + 16) * num; }
+        internal static int DictSize(int num, int unit) { return 8 + 4 * (num + 1) + 4 + (unit + 16) * num; }
 
         static byte[] Name16(string s) { byte[] b = new byte[16]; Encoding.ASCII.GetBytes(s, 0, s.Length, b, 0); return b; }
         static int Bit(byte[] k, int n) { return n > 127 ? 0 : k[n >> 3] >> (n & 7) & 1; }
 
         /// <summary>A NITRO name dictionary: header, the Patricia search tree over the 128-bit names
         /// (node 0 is the root, node i+1 leads to entry i), the entries (data(i) gives entry i's unit bytes) and the names.</summary>
-        static byte[] Dict(string[] names, int unit, Func<int, byte[]> data)
+        internal static byte[] Dict(string[] names, int unit, Func<int, byte[]> data)
         {
             int n = names.Length;
             List<int[]> t = new List<int[]> { new[] { 127, 0, 0, 0 } }; // refBit, left, right, entry

@@ -14,7 +14,7 @@ namespace MKDS_Course_Editor.NSBTA
         public static void Write(NSBTA_File f, string path)
         {
             MAT_ m = f.MAT;
-            int tracks = 8 + NSBTP.NSBTP.DictSize(m.num_objs, 40), at = tracks;
+            int at = 8 + NSBMD.Obj2Nsbmd.DictSize(m.num_objs, 40);
             MemoryStream data = new MemoryStream();
             BinaryWriter dw = new BinaryWriter(data);
             List<byte[]> entries = new List<byte[]>();
@@ -44,10 +44,10 @@ namespace MKDS_Course_Editor.NSBTA
             aw.Write(Encoding.ASCII.GetBytes("M\0AT"));
             aw.Write((ushort)m.frames);
             aw.Write((ushort)0);
-            aw.Write(NSBTP.NSBTP.Dict(new List<string>(m.names), entries));
+            aw.Write(NSBMD.Obj2Nsbmd.Dict(m.names, 40, i => entries[i]));
             aw.Write(data.ToArray());
 
-            int offset = 8 + NSBTP.NSBTP.DictSize(1, 4);
+            int offset = 8 + NSBMD.Obj2Nsbmd.DictSize(1, 4);
             MemoryStream o = new MemoryStream();
             BinaryWriter w = new BinaryWriter(o);
             w.Write(Encoding.ASCII.GetBytes("BTA0"));
@@ -59,7 +59,7 @@ namespace MKDS_Course_Editor.NSBTA
             w.Write(0x14);
             w.Write(Encoding.ASCII.GetBytes("SRT0"));
             w.Write(offset + (int)anm.Length);
-            w.Write(NSBTP.NSBTP.Dict(new List<string> { f.Name }, new List<byte[]> { System.BitConverter.GetBytes(offset) }));
+            w.Write(NSBMD.Obj2Nsbmd.Dict(new[] { f.Name }, 4, i => System.BitConverter.GetBytes(offset)));
             w.Write(anm.ToArray());
             File.WriteAllBytes(path, o.ToArray());
         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using LibNDSFormats;
 using LibNDSFormats.NSBMD;
+using MKDS_Course_Editor.NSBMD;
 
 namespace MKDS_Course_Editor.NSBTP
 {
@@ -74,7 +75,7 @@ namespace MKDS_Course_Editor.NSBTP
             foreach (Animation a in f.Animations)
             {
                 // Header, material dictionary, keys, then the texture and palette names.
-                int keys = 12 + DictSize(a.Materials.Count, 8), key = keys;
+                int key = 12 + Obj2Nsbmd.DictSize(a.Materials.Count, 8);
                 List<byte[]> entries = new List<byte[]>();
                 MemoryStream body = new MemoryStream();
                 BinaryWriter w = new BinaryWriter(body);
@@ -97,13 +98,13 @@ namespace MKDS_Course_Editor.NSBTP
                 w.Write((byte)a.Palettes.Count);
                 w.Write((ushort)key);
                 w.Write((ushort)(key + a.Textures.Count * 16));
-                w.Write(Dict(a.Materials.ConvertAll(m => m.Name), entries));
+                w.Write(Obj2Nsbmd.Dict(a.Materials.ConvertAll(m => m.Name).ToArray(), 8, i => entries[i]));
                 w.Write(body.ToArray());
                 foreach (string n in a.Textures) w.Write(Name16(n));
                 foreach (string n in a.Palettes) w.Write(Name16(n));
                 anims.Add(s.ToArray());
             }
-            int offset = 8 + DictSize(anims.Count, 4);
+            int offset = 8 + Obj2Nsbmd.DictSize(anims.Count, 4);
             List<byte[]> offsets = new List<byte[]>();
             foreach (byte[] a in anims)
             {
@@ -121,7 +122,7 @@ namespace MKDS_Course_Editor.NSBTP
             bw.Write(0x14);
             bw.Write(Encoding.ASCII.GetBytes("PAT0"));
             bw.Write(offset);
-            bw.Write(Dict(f.Animations.ConvertAll(a => a.Name), offsets));
+            bw.Write(Obj2Nsbmd.Dict(f.Animations.ConvertAll(a => a.Name).ToArray(), 4, i => offsets[i]));
             foreach (byte[] a in anims) bw.Write(a);
             File.WriteAllBytes(path, o.ToArray());
         }
@@ -138,65 +139,6 @@ namespace MKDS_Course_Editor.NSBTP
             byte[] b = new byte[16];
             Encoding.ASCII.GetBytes(name, 0, System.Math.Min(16, name.Length), b, 0);
             return b;
-        }
-
-        internal static int DictSize(int count, int unit)
-        {
-            return 20 + count * (4 + unit + 16);
-        }
-
-        /// <summary>
-        /// A name dictionary: the search tree over the names' bits, one data entry of equal size
-        /// per name, then the names (16 bytes each). Entries are padded to 4 bytes.
-        /// </summary>
-        internal static byte[] Dict(List<string> names, List<byte[]> entries)
-        {
-            int unit = entries.Count == 0 ? 4 : entries[0].Length;
-            MemoryStream s = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(s);
-            w.Write((byte)0);
-            w.Write((byte)names.Count);
-            w.Write((ushort)DictSize(names.Count, unit));
-            w.Write((ushort)8);
-            w.Write((ushort)(12 + 4 * names.Count));
-            w.Write(0x17F);
-            foreach (byte[] node in Tree(names.ConvertAll(Name16))) w.Write(node);
-            w.Write((ushort)unit);
-            w.Write((ushort)(4 + unit * names.Count));
-            foreach (byte[] e in entries) w.Write(e);
-            foreach (string n in names) w.Write(Name16(n));
-            return s.ToArray();
-        }
-
-        static int Bit(byte[] name, int bit)
-        {
-            return bit >= 128 ? 0 : name[bit >> 3] >> (bit & 7) & 1;
-        }
-
-        /// <summary>
-        /// Patricia tree nodes (reference bit, left, right, entry); node 0 is the root with bit 127
-        /// and only a left link, node i + 1 holds name i.
-        /// </summary>
-        static List<byte[]> Tree(List<byte[]> names)
-        {
-            List<byte[]> nodes = new List<byte[]> { new byte[] { 0x7F, 0, 0, 0 } };
-            List<byte[]> keys = new List<byte[]> { new byte[16] };
-            for (int n = 0; n < names.Count; n++)
-            {
-                byte[] name = names[n];
-                int p = 0, x = nodes[0][1];
-                while (nodes[p][0] > nodes[x][0]) { p = x; x = nodes[x][Bit(name, nodes[x][0]) + 1]; }
-                int i = 127;
-                while (i > 0 && Bit(name, i) == Bit(keys[x], i)) i--;
-                p = 0; x = nodes[0][1];
-                while (nodes[p][0] > nodes[x][0] && nodes[x][0] > i) { p = x; x = nodes[x][Bit(name, nodes[x][0]) + 1]; }
-                int t = nodes.Count;
-                nodes.Add(Bit(name, i) == 1 ? new byte[] { (byte)i, (byte)x, (byte)t, (byte)n } : new byte[] { (byte)i, (byte)t, (byte)x, (byte)n });
-                keys.Add(name);
-                if (p == 0) nodes[0][1] = (byte)t;
-                else nodes[p][Bit(name, nodes[p][0]) + 1] = (byte)t;
-            }
-            return nodes;
         }
     }
 }
