@@ -61,7 +61,11 @@ namespace Tests
             File.WriteAllText(Temp("grid.obj"), obj.ToString());
             new MKDS_Course_Editor.KCL.Obj2Kcl().ConvertToKcl(Temp("grid.obj"), Temp("grid.kcl"));
 
-            var viewer = new MKDS_Course_Editor.kcl(new MemoryStream(File.ReadAllBytes(Temp("grid.kcl"))), true);
+            // Opened as the main window opens an LZ77-compressed collision file.
+            var lz77 = new libWiiSharp.Lz77();
+            File.WriteAllBytes(Temp("grid.kcl"), lz77.Compress(File.ReadAllBytes(Temp("grid.kcl"))));
+            Assert.True(libWiiSharp.Lz77.IsLz77Compressed(Temp("grid.kcl")));
+            var viewer = new MKDS_Course_Editor.kcl(new MemoryStream(lz77.Decompress(File.ReadAllBytes(Temp("grid.kcl")))), true);
             Assert.Equal(201, viewer.Planes.Count);
             Assert.Equal(201, viewer.Octree.SelectMany(l => l).Distinct().Count());
             Assert.All(viewer.Octree, l => Assert.True(l.Length <= 32));
