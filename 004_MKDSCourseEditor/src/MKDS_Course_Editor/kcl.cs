@@ -104,7 +104,7 @@ namespace MKDS_Course_Editor
 
         static Color TypeColor(int type)
         {
-            // Spreads the 32 types around the colour wheel: 0 red, 1 green, 2 blue, ...
+            // Spreads the 32 types around the colour wheel, neighbouring types far apart.
             double h = (type * 7 % 32) / 32.0 * 6;
             int i = (int)h;
             int f = (int)((h - i) * 200) + 40, q = 240 - f + 40;
