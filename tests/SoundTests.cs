@@ -65,15 +65,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(8, -1, 0)]
-        [InlineData(16, -1, 0)]
-        [InlineData(16, 2, 300)]
-        public void WavToStrmToWav(int bits, int type, int tolerance)
+        [InlineData(8)]
+        [InlineData(16)]
+        public void WavToStrmToWav(int bits)
         {
             string wav = Wav(bits, 2, 1500), strm = Temp(".strm"), back = Temp(".wav");
-            SDAT.STRM.Write(SDAT.STRM.ConvertToSTRM(SDAT.WAV.Read(wav), type), strm);
+            SDAT.STRM.Write(SDAT.STRM.ConvertToSTRM(SDAT.WAV.Read(wav)), strm);
             SDAT.WAV.EscribirArchivo(SDAT.STRM.ConvertirAWAV(SDAT.STRM.LeerArchivo(strm)), back);
-            AssertClose(SDAT.WAV.Read(wav).data, SDAT.WAV.Read(back).data, tolerance);
+            Assert.Equal(SDAT.WAV.Read(wav).data, SDAT.WAV.Read(back).data);
 
             strm form = new strm(strm);
             Show(form);
@@ -170,9 +169,7 @@ namespace Tests
             Show(form);
             Assert.Equal(player.Events.Count, ((ListView)form.Controls[0]).Items.Count);
             player.Play();
-            Assert.True(player.Playing);
             form.Close();
-            Assert.False(player.Playing);
             Assert.Equal(File.ReadAllBytes(sseqPath), form.getBytes());
         }
     

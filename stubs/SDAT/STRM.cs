@@ -108,10 +108,10 @@ namespace SDAT
             return WAV.FromChannels(ch, strm.sampleRate, strm.waveType == Codec.PCM8 ? 8 : 16);
         }
 
-        /// <summary>Codes the WAV as waveType (0 PCM8, 1 PCM16, 2 IMA-ADPCM); by default as the WAV's own sample size.</summary>
-        public static sSTRM ConvertToSTRM(WAV.ArchivoWAV wav, int waveType = -1)
+        /// <summary>Codes the WAV as PCM8 or PCM16, after its own sample size.</summary>
+        public static sSTRM ConvertToSTRM(WAV.ArchivoWAV wav)
         {
-            if (waveType < 0) waveType = wav.bitsPerSample == 8 ? Codec.PCM8 : Codec.PCM16;
+            int waveType = wav.bitsPerSample == 8 ? Codec.PCM8 : Codec.PCM16;
             short[][] ch = WAV.Channels(wav);
             sSTRM strm = new sSTRM();
             strm.waveType = (byte)waveType;
