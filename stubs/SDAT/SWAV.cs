@@ -47,12 +47,7 @@ namespace SDAT
         {
             using (BinaryWriter bw = new BinaryWriter(File.Create(path)))
             {
-                bw.Write(Encoding.ASCII.GetBytes("SWAV"));
-                bw.Write((ushort)0xFEFF);
-                bw.Write((ushort)0x0100);
-                bw.Write((uint)(0x10 + 8 + 12 + swav.data.Length));
-                bw.Write((ushort)0x10);
-                bw.Write((ushort)1);
+                Tinke.Cabecera.Escribir(bw, "SWAV", (uint)(8 + 12 + swav.data.Length));
                 bw.Write(Encoding.ASCII.GetBytes("DATA"));
                 bw.Write((uint)(8 + 12 + swav.data.Length));
                 bw.Write(swav.nWaveType);

@@ -122,12 +122,7 @@ namespace MKDS_Course_Editor
 
             using (BinaryWriter bw = new BinaryWriter(File.Create(sseqPath)))
             {
-                bw.Write(System.Text.Encoding.ASCII.GetBytes("SSEQ"));
-                bw.Write((ushort)0xFEFF);
-                bw.Write((ushort)0x0100);
-                bw.Write((uint)(0x1C + data.Length));
-                bw.Write((ushort)0x10);
-                bw.Write((ushort)1);
+                Tinke.Cabecera.Escribir(bw, "SSEQ", (uint)(0xC + data.Length));
                 bw.Write(System.Text.Encoding.ASCII.GetBytes("DATA"));
                 bw.Write((uint)(0xC + data.Length));
                 bw.Write((uint)0x1C);
