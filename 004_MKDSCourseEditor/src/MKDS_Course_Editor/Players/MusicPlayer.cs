@@ -66,8 +66,6 @@ namespace MKDS_Course_Editor.Players
             if (devices.Count > 0) port.ActivatePort(devices[0].PortInfo);
         }
 
-        public bool Playing { get { return thread != null && thread.IsAlive; } }
-
         /// <summary>Reads a whole SSEQ file; its commands start at the offset stored at 0x18.</summary>
         public void LoadSSEQ(byte[] sseq)
         {
