@@ -87,12 +87,6 @@ namespace SDAT
             return o.ToArray();
         }
 
-        /// <summary>Samples that a block of this many bytes holds.</summary>
-        public static int Samples(int bytes, int type)
-        {
-            return type == PCM8 ? bytes : type == PCM16 ? bytes / 2 : (bytes - 4) * 2;
-        }
-
         public static ushort Time(uint sampleRate)
         {
             return (ushort)(16756991 / sampleRate);

@@ -120,7 +120,7 @@ namespace SDAT
             strm.time = Codec.Time(wav.sampleRate);
             strm.nSamples = (uint)ch[0].Length;
             strm.blockLength = BlockLength;
-            strm.blockSamples = (uint)Codec.Samples(BlockLength, waveType);
+            strm.blockSamples = (uint)(waveType == Codec.PCM8 ? BlockLength : BlockLength / 2);
             strm.nBlocks = (uint)Math.Max(1, (strm.nSamples + strm.blockSamples - 1) / strm.blockSamples);
             strm.lastBlockSamples = strm.nSamples - (strm.nBlocks - 1) * strm.blockSamples;
             MemoryStream data = new MemoryStream();

@@ -9,7 +9,6 @@ namespace SDAT
         public class ArchivoSWAR
         {
             public uint nSample;
-            public uint[] offsets;
             public byte[][] waves;
         }
 
@@ -20,14 +19,14 @@ namespace SDAT
             ArchivoSWAR swar = new ArchivoSWAR();
             br.BaseStream.Position = 0x38;
             swar.nSample = br.ReadUInt32();
-            swar.offsets = new uint[swar.nSample];
-            for (int i = 0; i < swar.nSample; i++) swar.offsets[i] = br.ReadUInt32();
+            uint[] offsets = new uint[swar.nSample];
+            for (int i = 0; i < swar.nSample; i++) offsets[i] = br.ReadUInt32();
             swar.waves = new byte[swar.nSample][];
             for (int i = 0; i < swar.nSample; i++)
             {
-                uint end = i + 1 < swar.nSample ? swar.offsets[i + 1] : (uint)file.Length;
-                br.BaseStream.Position = swar.offsets[i];
-                swar.waves[i] = br.ReadBytes((int)(end - swar.offsets[i]));
+                uint end = i + 1 < swar.nSample ? offsets[i + 1] : (uint)file.Length;
+                br.BaseStream.Position = offsets[i];
+                swar.waves[i] = br.ReadBytes((int)(end - offsets[i]));
             }
             return swar;
         }
