@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Branetor.Midi;
 using DirectMidi;
@@ -85,17 +86,8 @@ namespace MKDS_Course_Editor.Players
             tracks.Enqueue(new Track { Pos = start });
             while (tracks.Count > 0)
                 Run(data, tracks.Dequeue(), tracks);
-            // Stable sort by tick, note-offs before the other events of the same tick.
-            List<KeyValuePair<int, MidiEvent>> order = new List<KeyValuePair<int, MidiEvent>>();
-            for (int i = 0; i < Events.Count; i++) order.Add(new KeyValuePair<int, MidiEvent>(i, Events[i]));
-            order.Sort((a, b) =>
-            {
-                int c = a.Value.Tick.CompareTo(b.Value.Tick);
-                if (c == 0) c = IsOff(b.Value).CompareTo(IsOff(a.Value));
-                return c != 0 ? c : a.Key.CompareTo(b.Key);
-            });
-            Events.Clear();
-            foreach (KeyValuePair<int, MidiEvent> e in order) Events.Add(e.Value);
+            // Note-offs before the other events of the same tick.
+            Events = Events.OrderBy(e => e.Tick).ThenBy(e => !IsOff(e)).ToList();
         }
 
         static bool IsOff(MidiEvent e)
