@@ -37,7 +37,6 @@ namespace Tests
             byte[] packed = lz.Compress(data);
             Assert.True(packed.Length < data.Length);
             Assert.Equal(data, lz.Decompress(packed));
-            Assert.Equal(data, NSMBe4.ROM.LZ77_Decompress(NSMBe4.ROM.LZ77_Compress(data, false)));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace System.IO
     /// </summary>
     public class EndianBinaryReader : BinaryReader
     {
-        public Endianness Endianness;
+        readonly Endianness Endianness;
 
         public EndianBinaryReader(Stream baseStream, Endianness endianness)
             : base(baseStream)
@@ -33,10 +33,6 @@ namespace System.IO
         public override ushort ReadUInt16() { return BitConverter.ToUInt16(ReadOrdered(2), 0); }
         public override int ReadInt32() { return BitConverter.ToInt32(ReadOrdered(4), 0); }
         public override uint ReadUInt32() { return BitConverter.ToUInt32(ReadOrdered(4), 0); }
-        public override long ReadInt64() { return BitConverter.ToInt64(ReadOrdered(8), 0); }
-        public override ulong ReadUInt64() { return BitConverter.ToUInt64(ReadOrdered(8), 0); }
-        public override float ReadSingle() { return BitConverter.ToSingle(ReadOrdered(4), 0); }
-        public override double ReadDouble() { return BitConverter.ToDouble(ReadOrdered(8), 0); }
 
         /// <summary>Reads count bytes and decodes them as a string.</summary>
         public string ReadString(Encoding encoding, int count)

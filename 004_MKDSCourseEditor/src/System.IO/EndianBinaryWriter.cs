@@ -7,7 +7,7 @@ namespace System.IO
     /// </summary>
     public class EndianBinaryWriter : BinaryWriter
     {
-        public Endianness Endianness;
+        readonly Endianness Endianness;
 
         public EndianBinaryWriter(Stream baseStream, Endianness endianness)
             : base(baseStream)
@@ -25,10 +25,6 @@ namespace System.IO
         public override void Write(ushort value) { WriteOrdered(BitConverter.GetBytes(value)); }
         public override void Write(int value) { WriteOrdered(BitConverter.GetBytes(value)); }
         public override void Write(uint value) { WriteOrdered(BitConverter.GetBytes(value)); }
-        public override void Write(long value) { WriteOrdered(BitConverter.GetBytes(value)); }
-        public override void Write(ulong value) { WriteOrdered(BitConverter.GetBytes(value)); }
-        public override void Write(float value) { WriteOrdered(BitConverter.GetBytes(value)); }
-        public override void Write(double value) { WriteOrdered(BitConverter.GetBytes(value)); }
 
         /// <summary>Writes the string's bytes, with a terminating zero when nullTerminated.</summary>
         public void Write(string value, Encoding encoding, bool nullTerminated)
