@@ -1,4 +1,4 @@
-// Replacement of the NSMBe4 ROM helpers: DS LZ77 (type 0x10) and the ARM9/overlay backward LZ.
+// Replacement of NSMBe4's ROM class: DS LZ77 (type 0x10) and the ARM9/overlay backward LZ.
 using System;
 using System.Collections.Generic;
 using System.IO;
