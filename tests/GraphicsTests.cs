@@ -142,7 +142,7 @@ namespace Tests
         [Fact]
         public void CellRendersWithTransparentSurroundings()
         {
-            NCLR nclr = Imagen_NCLR.Leer(WritePalette(false));
+            NCLR nclr = Imagen_NCLR.Leer(WritePalette());
             byte[] tile = Enumerable.Range(0, 64).Select(p => (byte)(p < 8 ? 0 : 2)).ToArray();
             NCGR ncgr = Imagen_NCGR.Leer(Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, tile)));
             // One 8x8 object at (-4, -4), palette 1, flipped upside down.
@@ -156,10 +156,10 @@ namespace Tests
         }
 
         /// <summary>Two 16-colour palettes (32 colours) written by the palette editor.</summary>
-        string WritePalette(bool bpp8)
+        string WritePalette()
         {
             string file = Path.Combine(dir, "p.nclr");
-            nclr_e.Write(file, Enumerable.Range(0, 32).Select(i => Grid(i, 31 - i, i / 2)).ToArray(), bpp8, 7);
+            new nclr_e().Write(file, Enumerable.Range(0, 32).Select(i => Grid(i, 31 - i, i / 2)).ToArray(), false);
             return file;
         }
 
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Equal(colors, grid.getPallete());
 
             string file = Path.Combine(dir, "e.nclr");
-            nclr_e.Write(file, grid.getPallete(), grid.bpp8, 7);
+            editor.Write(file, grid.getPallete(), grid.bpp8);
             editor.Close();
             NCLR back = Imagen_NCLR.Leer(file);
             Assert.Equal(7u, back.pltt.unknown1);
@@ -231,7 +231,7 @@ namespace Tests
         [Fact]
         public void LayoutEditorOpensSelectsAndSaves()
         {
-            string nclr = WritePalette(false), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
+            string nclr = WritePalette(), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
             File.WriteAllBytes(ncgr, Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, Enumerable.Repeat((byte)3, 64).ToArray())));
             // One 8x8 object at the cell origin.
             File.WriteAllBytes(ncer, Ncer(0, 0, 0));

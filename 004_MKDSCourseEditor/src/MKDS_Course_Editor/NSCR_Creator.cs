@@ -21,7 +21,6 @@ namespace MKDS_Course_Editor
         public static void Generate(Bitmap image, string nclr, string ncgr, string nscr, bool writePal, string pal)
         {
             Color[] palette = ImageIndexer.createPaletteForImage(image, 256);
-            Dictionary<int, byte> lookup = new Dictionary<int, byte>();
             int width = (image.Width + 7) / 8, height = (image.Height + 7) / 8;
 
             List<byte[]> tiles = new List<byte[]>();
@@ -35,7 +34,7 @@ namespace MKDS_Course_Editor
                     {
                         int x = tx * 8 + p % 8, y = ty * 8 + p / 8;
                         if (x < image.Width && y < image.Height)
-                            tile[p] = Index(image.GetPixel(x, y), palette, lookup);
+                            tile[p] = (byte)TEXS_.getClosestColor(image.GetPixel(x, y), palette);
                     }
                     ushort entry;
                     if (!known.TryGetValue(Convert.ToBase64String(tile), out entry))
@@ -49,12 +48,13 @@ namespace MKDS_Course_Editor
                     map[ty * width + tx] = entry;
                 }
 
-            nclr_e.Write(nclr, palette, true, 0);
+            nclr_e encoder = new nclr_e();
+            encoder.Write(nclr, palette, true);
             if (writePal)
             {
                 List<byte> raw = new List<byte>();
                 foreach (Color c in palette)
-                    raw.AddRange(BitConverter.GetBytes((ushort)nclr_e.ToBGR555(c)));
+                    raw.AddRange(BitConverter.GetBytes((ushort)encoder.encodeColor(c.ToArgb(), encoder.BGR555)));
                 File.WriteAllBytes(pal, raw.ToArray());
             }
 
@@ -79,31 +79,6 @@ namespace MKDS_Course_Editor
             foreach (ushort entry in map)
                 bw.Write(entry);
             bw.Close();
-        }
-
-        /// <summary>The palette index for a pixel: 0 for transparent, else the nearest colour.</summary>
-        static byte Index(Color c, Color[] palette, Dictionary<int, byte> lookup)
-        {
-            if (c.A == 0)
-                return 0;
-            byte index;
-            if (lookup.TryGetValue(c.ToArgb(), out index))
-                return index;
-            float best = float.MaxValue;
-            for (int i = 0; i < palette.Length; i++)
-            {
-                // Slot 0 only stands for the pixels of its own colour.
-                if (i == 0 && palette[0].A == 0)
-                    continue;
-                float d = ImageIndexer.colorDifferenceWithoutAlpha(palette[i], c);
-                if (d < best)
-                {
-                    best = d;
-                    index = (byte)i;
-                }
-            }
-            lookup[c.ToArgb()] = index;
-            return index;
         }
 
         static byte[] Flip(byte[] tile, bool x, bool y)

@@ -732,7 +732,7 @@ namespace MKDS_Course_Editor
 
         #region Import tools
 
-        public int getClosestColor(Color c, Color[] pal)
+        public static int getClosestColor(Color c, Color[] pal)
         {
             // Fully transparent pixels always map to index 0, which is the slot that formats 2-4
             // treat as transparent when colour 0 is transparent.

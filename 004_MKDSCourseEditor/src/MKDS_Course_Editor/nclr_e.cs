@@ -24,7 +24,7 @@ namespace MKDS_Course_Editor
         private uint unknown1;
         private nlcr_viewer.ColorPanel selected;
 
-        /// <summary>Only the colour encoder is used through this one.</summary>
+        /// <summary>Only the colour encoder and the writer are used through this one.</summary>
         public nclr_e()
         {
         }
@@ -46,16 +46,7 @@ namespace MKDS_Course_Editor
         /// </summary>
         public int encodeColor(int argb, ColorFormat format)
         {
-            switch (format)
-            {
-                case ColorFormat.BGR555:
-                default:
-                    return ToBGR555(Color.FromArgb(argb));
-            }
-        }
-
-        public static int ToBGR555(Color c)
-        {
+            Color c = Color.FromArgb(argb);
             return (c.R >> 3) | (c.G >> 3) << 5 | (c.B >> 3) << 10;
         }
 
@@ -63,7 +54,7 @@ namespace MKDS_Course_Editor
         /// Writes an NCLR holding the colours as one PLTT section (16 colours a palette at 4 bpp,
         /// 256 at 8 bpp), with unknown1 after the depth.
         /// </summary>
-        public static void Write(string file, Color[] colors, bool is8bpp, uint unknown1)
+        public void Write(string file, Color[] colors, bool is8bpp)
         {
             BinaryWriter bw = new BinaryWriter(File.Create(file));
             Tinke.Cabecera.Escribir(bw, "RLCN", (uint)(0x18 + colors.Length * 2));
@@ -74,7 +65,7 @@ namespace MKDS_Course_Editor
             bw.Write((uint)(colors.Length * 2));
             bw.Write(0x10u);
             foreach (Color c in colors)
-                bw.Write((ushort)ToBGR555(c));
+                bw.Write((ushort)encodeColor(c.ToArgb(), BGR555));
             bw.Close();
         }
 
@@ -119,7 +110,7 @@ namespace MKDS_Course_Editor
         private void toolStripButton5_Click(object sender, EventArgs e)
         {
             if (saveFileDialog1.ShowDialog() == DialogResult.OK && saveFileDialog1.FileName.Length > 0)
-                Write(saveFileDialog1.FileName, nlcr_viewer1.getPallete(), nlcr_viewer1.bpp8, unknown1);
+                Write(saveFileDialog1.FileName, nlcr_viewer1.getPallete(), nlcr_viewer1.bpp8);
         }
     }
 }
