@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace PropertyGridEx
@@ -17,10 +16,8 @@ namespace PropertyGridEx
         {
             items.owner = this;
         }
-        Label docTitle = new Label(), docDescription = new Label();
 
         /// <summary>The custom properties, shown when ShowCustomProperties is set.</summary>
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public CustomPropertyCollection Item { get { return items; } }
 
         public bool ShowCustomProperties
@@ -33,22 +30,11 @@ namespace PropertyGridEx
             }
         }
 
-        public Label DocCommentTitle { get { return docTitle; } }
-        public Label DocCommentDescription { get { return docDescription; } }
+        public Label DocCommentTitle { get; } = new Label();
+        public Label DocCommentDescription { get; } = new Label();
         public Image DocCommentImage { get; set; }
 
-        /// <summary>The grid's own tool strip.</summary>
-        public ToolStrip ToolStrip
-        {
-            get
-            {
-                foreach (FieldInfo f in typeof(PropertyGrid).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                    if (typeof(ToolStrip).IsAssignableFrom(f.FieldType) && f.GetValue(this) != null)
-                        return (ToolStrip)f.GetValue(this);
-                return toolStrip ?? (toolStrip = new ToolStrip());
-            }
-        }
-        ToolStrip toolStrip;
+        public ToolStrip ToolStrip { get; } = new ToolStrip();
 
         /// <summary>Asks the items again, so changed values, types and read-only flags show.</summary>
         public override void Refresh()
