@@ -4,21 +4,9 @@ using System.Windows.Forms;
 
 namespace PluginInterface
 {
-    /// <summary>Common Nitro file header: magic, byte order mark, version, size, header size, section count.</summary>
-    public class NitroHeader
-    {
-        public string id;
-        public ushort endianess;
-        public ushort constant;
-        public uint file_size;
-        public ushort header_size;
-        public ushort nSection;
-    }
-
     /// <summary>Palette file (RLCN) with its PLTT section.</summary>
     public class NCLR
     {
-        public NitroHeader header;
         public TTLP pltt;
     }
     public class TTLP
@@ -37,7 +25,6 @@ namespace PluginInterface
     /// <summary>Tile graphic (RGCN) with its CHAR section.</summary>
     public class NCGR
     {
-        public NitroHeader header;
         public RAHC rahc;
     }
     public class RAHC
@@ -61,7 +48,6 @@ namespace PluginInterface
     /// <summary>Screen map (RCSN) with its SCRN section.</summary>
     public class NSCR
     {
-        public NitroHeader header;
         public NRCS section;
     }
     public class NRCS
@@ -69,7 +55,6 @@ namespace PluginInterface
         /// <summary>Size in pixels.</summary>
         public ushort width;
         public ushort height;
-        public uint padding;
         /// <summary>One entry a tile: bits 0-9 tile number, 10 horizontal flip, 11 vertical flip, 12-15 palette.</summary>
         public ushort[] mapData;
     }
@@ -77,7 +62,6 @@ namespace PluginInterface
     /// <summary>Cell file (RECN) with its CEBK section.</summary>
     public class NCER
     {
-        public NitroHeader header;
         public CEBK cebk;
     }
     public class CEBK
@@ -93,7 +77,6 @@ namespace PluginInterface
     public class Bank
     {
         public ushort nCeldas;
-        public ushort unknown1;
         public OAM[] cells;
     }
     public class OAM
@@ -104,7 +87,6 @@ namespace PluginInterface
         public byte size;
         public ushort width;
         public ushort height;
-        public bool depth8;
         public bool xFlip;
         public bool yFlip;
         public ushort tileOffset;
@@ -114,7 +96,6 @@ namespace PluginInterface
     /// <summary>Animation file (RNAN) with its ABNK section.</summary>
     public class NANR
     {
-        public NitroHeader header;
         public ABNK abnk;
     }
     public class ABNK
@@ -126,7 +107,6 @@ namespace PluginInterface
     public class Animation
     {
         public ushort nFrames;
-        public uint playMode;
         public Frame[] frames;
     }
     public class Frame

@@ -12,17 +12,11 @@ namespace Tinke
     /// <summary>The 16-byte header every Nitro file starts with.</summary>
     public static class Cabecera
     {
-        public static NitroHeader Leer(BinaryReader br)
+        /// <summary>Moves past the header to the first section.</summary>
+        public static void Leer(BinaryReader br)
         {
-            NitroHeader h = new NitroHeader();
-            h.id = new string(br.ReadChars(4));
-            h.endianess = br.ReadUInt16();
-            h.constant = br.ReadUInt16();
-            h.file_size = br.ReadUInt32();
-            h.header_size = br.ReadUInt16();
-            h.nSection = br.ReadUInt16();
-            br.BaseStream.Position = h.header_size;
-            return h;
+            br.BaseStream.Position = 0x0C;
+            br.BaseStream.Position = br.ReadUInt16();
         }
 
         /// <summary>Writes a header for a file of one section of the given size.</summary>
@@ -68,7 +62,7 @@ namespace Tinke
         {
             BinaryReader br = new BinaryReader(new MemoryStream(data));
             NCLR nclr = new NCLR();
-            nclr.header = Cabecera.Leer(br);
+            Cabecera.Leer(br);
             long start = br.BaseStream.Position;
             br.ReadChars(4);                        // TTLP
             uint size = br.ReadUInt32();
@@ -112,7 +106,7 @@ namespace Tinke
         {
             BinaryReader br = new BinaryReader(new MemoryStream(data));
             NCGR ncgr = new NCGR();
-            ncgr.header = Cabecera.Leer(br);
+            Cabecera.Leer(br);
             br.ReadChars(4);                        // RAHC
             br.ReadUInt32();
             ncgr.rahc = new RAHC();
@@ -254,13 +248,13 @@ namespace Tinke
         {
             BinaryReader br = new BinaryReader(new MemoryStream(data));
             NSCR nscr = new NSCR();
-            nscr.header = Cabecera.Leer(br);
+            Cabecera.Leer(br);
             br.ReadChars(4);                        // NRCS
             br.ReadUInt32();
             nscr.section = new NRCS();
             nscr.section.width = br.ReadUInt16();
             nscr.section.height = br.ReadUInt16();
-            nscr.section.padding = br.ReadUInt32();
+            br.ReadUInt32();
             uint dataSize = br.ReadUInt32();
             nscr.section.mapData = new ushort[dataSize / 2];
             for (int i = 0; i < nscr.section.mapData.Length; i++)
@@ -311,7 +305,7 @@ namespace Tinke
         {
             BinaryReader br = new BinaryReader(new MemoryStream(data));
             NCER ncer = new NCER();
-            ncer.header = Cabecera.Leer(br);
+            Cabecera.Leer(br);
             long start = br.BaseStream.Position;
             br.ReadChars(4);                        // KBEC
             br.ReadUInt32();
@@ -329,7 +323,7 @@ namespace Tinke
                 br.BaseStream.Position = banks + i * (ncer.cebk.tBank == 1 ? 16 : 8);
                 Bank bank = new Bank();
                 bank.nCeldas = br.ReadUInt16();
-                bank.unknown1 = br.ReadUInt16();
+                br.ReadUInt16();
                 uint oamOffset = br.ReadUInt32();
                 bank.cells = new OAM[bank.nCeldas];
                 br.BaseStream.Position = oams + oamOffset;
@@ -338,7 +332,6 @@ namespace Tinke
                     ushort a0 = br.ReadUInt16(), a1 = br.ReadUInt16(), a2 = br.ReadUInt16();
                     OAM oam = new OAM();
                     oam.yOffset = (sbyte)(a0 & 0xFF);
-                    oam.depth8 = (a0 & 0x2000) != 0;
                     oam.shape = (byte)(a0 >> 14);
                     oam.xOffset = (short)(a1 & 0x1FF);
                     if (oam.xOffset >= 0x100)
@@ -364,7 +357,7 @@ namespace Tinke
         /// <summary>
         /// Draws one cell on a 512x256 picture with the cell origin at its centre. Pixels outside
         /// the objects stay alpha 0; with transparencia colour 0 of each object is left out too.
-        /// guia draws the centre lines, celdas a frame round each object and numero its number.
+        /// guia draws the centre lines.
         /// </summary>
         public static Bitmap Obtener_Imagen(Bank banco, uint blockSize, NCGR tile, NCLR paleta,
             bool guia, bool celdas, bool numero, bool transparencia, bool imagen)
@@ -401,22 +394,11 @@ namespace Tinke
             }
             Imagen_NCGR.Poner(bmp, buffer);
 
-            if (guia || celdas || numero)
+            if (guia)
             {
                 Graphics g = Graphics.FromImage(bmp);
-                if (guia)
-                {
-                    g.DrawLine(Pens.LightGray, 256, 0, 256, 255);
-                    g.DrawLine(Pens.LightGray, 0, 128, 511, 128);
-                }
-                for (int o = 0; o < banco.cells.Length; o++)
-                {
-                    OAM oam = banco.cells[o];
-                    if (celdas)
-                        g.DrawRectangle(Pens.Black, 256 + oam.xOffset, 128 + oam.yOffset, oam.width, oam.height);
-                    if (numero)
-                        g.DrawString(o.ToString(), SystemFonts.DefaultFont, Brushes.Black, 256 + oam.xOffset, 128 + oam.yOffset);
-                }
+                g.DrawLine(Pens.LightGray, 256, 0, 256, 255);
+                g.DrawLine(Pens.LightGray, 0, 128, 511, 128);
                 g.Dispose();
             }
             return bmp;
@@ -431,7 +413,7 @@ namespace Tinke
         {
             BinaryReader br = new BinaryReader(new MemoryStream(data));
             NANR nanr = new NANR();
-            nanr.header = Cabecera.Leer(br);
+            Cabecera.Leer(br);
             long start = br.BaseStream.Position;
             br.ReadChars(4);                        // KNBA
             br.ReadUInt32();
@@ -447,7 +429,7 @@ namespace Tinke
                 ani.nFrames = br.ReadUInt16();
                 br.ReadUInt16();                    // start frame
                 br.ReadUInt32();                    // frame and sequence type
-                ani.playMode = br.ReadUInt32();
+                br.ReadUInt32();                    // play mode
                 uint framesOffset = br.ReadUInt32();
                 ani.frames = new Frame[ani.nFrames];
                 for (int j = 0; j < ani.nFrames; j++)
