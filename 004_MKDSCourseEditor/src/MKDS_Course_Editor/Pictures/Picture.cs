@@ -18,7 +18,7 @@ namespace MKDS_Course_Editor.Pictures
             // The row width only matters without a screen map.
             toolStripLabel2.Visible = toolStripComboBox2.Visible = screen == null;
             graphicsControl1.SetData(File.ReadAllBytes(graphics), Tinke.Convertir.BGR555(File.ReadAllBytes(palette)),
-                screen == null ? null : File.ReadAllBytes(screen), type);
+                screen == null ? null : File.ReadAllBytes(screen));
         }
 
         private void toolStripComboBox1_SelectedIndexChanged(object sender, EventArgs e)

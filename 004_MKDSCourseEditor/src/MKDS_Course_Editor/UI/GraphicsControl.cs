@@ -28,7 +28,7 @@ namespace MKDS_Course_Editor.UI
             InitializeComponent();
         }
 
-        public void SetData(byte[] graphics, Color[] palette, byte[] screen, GraphicsType type)
+        public void SetData(byte[] graphics, Color[] palette, byte[] screen)
         {
             this.graphics = graphics;
             this.palette = palette;
