@@ -261,6 +261,31 @@ namespace Tests
         }
 
         [Fact]
+        public void RawPictureIsLaidOutByItsScreen()
+        {
+            // Two 4 bpp tiles: tile 0 all colour 1, tile 1 colour 2 down its left column.
+            byte[] gfx = new byte[64];
+            for (int i = 0; i < 32; i++)
+                gfx[i] = 0x11;
+            for (int row = 0; row < 8; row++)
+                gfx[32 + row * 4] = 0x02;
+            string g = Path.Combine(dir, "a_ncg.bin"), p = Path.Combine(dir, "a_ncl.bin"), s = Path.Combine(dir, "a_nsc.bin");
+            File.WriteAllBytes(g, gfx);
+            File.WriteAllBytes(p, Enumerable.Range(0, 16).SelectMany(i => BitConverter.GetBytes((ushort)(i * 0x421))).ToArray());
+            // The map: tile 1 mirrored, then tile 0.
+            File.WriteAllBytes(s, new byte[] { 0x01, 0x04, 0x00, 0x00 });
+
+            MKDS_Course_Editor.Pictures.Picture form = new MKDS_Course_Editor.Pictures.Picture(g, p, MKDS_Course_Editor.UI.GraphicsControl.GraphicsType.Raw, s);
+            form.Show();
+            Application.DoEvents();
+            Bitmap shown = (Bitmap)((PictureBox)Field(Field(form, "graphicsControl1"), "pictureBox1")).Image;
+            form.Close();
+            Assert.Equal(Convertir.BGR555(0x00, 0x00).ToArgb(), shown.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Convertir.BGR555(0x42, 0x08).ToArgb(), shown.GetPixel(7, 5).ToArgb());
+            Assert.Equal(Convertir.BGR555(0x21, 0x04).ToArgb(), shown.GetPixel(8, 0).ToArgb());
+        }
+
+        [Fact]
         public void TexelEncoderOutputDecodesToThePicture()
         {
             // Four 4x4 blocks: four colours, two colours with transparent pixels, one colour, and
