@@ -11,7 +11,7 @@ namespace MKDS_Course_Editor.NSBMD
     /// (texdata, one 32-bit word a block) into a few palette colours picked by one 16-bit word
     /// (f5data: palette offset in pairs of colours in bits 0-13, mode in bits 14-15). Blocks with
     /// transparent pixels use mode 0 (three colours, index 3 transparent), the others mode 2
-    /// (four colours); with interpolate, modes 1 and 3 store two colours and blend the rest.
+    /// (four colours); no block is interpolated.
     /// Identical block palettes are shared; once the palette is full, blocks reuse the closest
     /// palette already there.
     /// </summary>
@@ -42,27 +42,12 @@ namespace MKDS_Course_Editor.NSBMD
                         if (block.GetPixel(i % 4, i / 4).A < 128)
                             transparent = true;
 
-                    Color[] colors;
-                    int mode;
-                    if (interpolate)
-                    {
-                        Color[] ends = ImageIndexer.createPaletteForImage(Opaque(block), 2);
-                        Color a = ends[0], b = ends[ends.Length - 1];
-                        mode = transparent ? 1 : 3;
-                        colors = transparent
-                            ? new Color[] { a, b, Mix(a, b, 4, 4) }
-                            : new Color[] { a, b, Mix(a, b, 5, 3), Mix(a, b, 3, 5) };
-                    }
-                    else
-                    {
-                        // The block without its transparent pixels has no transparent slot 0.
-                        mode = transparent ? 0 : 2;
-                        colors = new Color[transparent ? 3 : 4];
-                        Color[] found = ImageIndexer.createPaletteForImage(Opaque(block), colors.Length);
-                        for (int i = 0; i < colors.Length; i++)
-                            colors[i] = found[Math.Min(i, found.Length - 1)];
-                    }
-                    int stored = (mode == 1 || mode == 3) ? 2 : 4;
+                    // The block without its transparent pixels has no transparent slot 0.
+                    int mode = transparent ? 0 : 2;
+                    Color[] colors = new Color[transparent ? 3 : 4];
+                    Color[] found = ImageIndexer.createPaletteForImage(Opaque(block), colors.Length);
+                    for (int i = 0; i < colors.Length; i++)
+                        colors[i] = found[Math.Min(i, found.Length - 1)];
 
                     // Colours as the hardware keeps them, so equal palettes share an entry.
                     for (int i = 0; i < colors.Length; i++)
@@ -71,15 +56,15 @@ namespace MKDS_Course_Editor.NSBMD
                     int offset;
                     if (!known.TryGetValue(key, out offset))
                     {
-                        if (palette.Count + stored <= paletteMaxSize)
+                        if (palette.Count + 4 <= paletteMaxSize)
                         {
                             offset = palette.Count / 2;
-                            for (int i = 0; i < stored; i++)
+                            for (int i = 0; i < 4; i++)
                                 palette.Add(i < colors.Length ? colors[i] : Color.Black);
                             known[key] = offset;
                         }
                         else
-                            offset = Closest(palette, known, mode, colors, out colors);
+                            offset = Closest(known, mode, colors, out colors);
                     }
 
                     uint word = 0;
@@ -124,13 +109,8 @@ namespace MKDS_Course_Editor.NSBMD
             return b;
         }
 
-        static Color Mix(Color a, Color b, int wa, int wb)
-        {
-            return Color.FromArgb((a.R * wa + b.R * wb) / 8, (a.G * wa + b.G * wb) / 8, (a.B * wa + b.B * wb) / 8);
-        }
-
         /// <summary>The stored block palette of the same mode nearest to the wanted colours.</summary>
-        static int Closest(List<Color> palette, Dictionary<string, int> known, int mode, Color[] wanted, out Color[] used)
+        static int Closest(Dictionary<string, int> known, int mode, Color[] wanted, out Color[] used)
         {
             int bestOffset = 0;
             float best = float.MaxValue;
