@@ -31,7 +31,7 @@ namespace MKDS_Course_Editor.Pictures
             this.graphicsControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.graphicsControl1.Location = new System.Drawing.Point(0, 25);
             this.graphicsControl1.Name = "graphicsControl1";
-            this.graphicsControl1.Size = new System.Drawing.Size(284, 237);
+            this.graphicsControl1.Size = new System.Drawing.Size(360, 237);
             this.graphicsControl1.TabIndex = 0;
             // 
             // toolStrip1
@@ -43,7 +43,7 @@ namespace MKDS_Course_Editor.Pictures
             this.toolStripComboBox2});
             this.toolStrip1.Location = new System.Drawing.Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
-            this.toolStrip1.Size = new System.Drawing.Size(284, 25);
+            this.toolStrip1.Size = new System.Drawing.Size(360, 25);
             this.toolStrip1.TabIndex = 1;
             this.toolStrip1.Text = "toolStrip1";
             // 
@@ -83,7 +83,7 @@ namespace MKDS_Course_Editor.Pictures
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(284, 262);
+            this.ClientSize = new System.Drawing.Size(360, 262);
             this.Controls.Add(this.graphicsControl1);
             this.Controls.Add(this.toolStrip1);
             this.Name = "Picture";

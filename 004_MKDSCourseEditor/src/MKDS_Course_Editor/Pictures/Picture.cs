@@ -15,8 +15,6 @@ namespace MKDS_Course_Editor.Pictures
             Text = Path.GetFileName(graphics);
             toolStripComboBox1.SelectedIndex = 0;
             toolStripComboBox2.SelectedIndex = 2;
-            // The row width only matters without a screen map.
-            toolStripLabel2.Visible = toolStripComboBox2.Visible = screen == null;
             graphicsControl1.SetData(File.ReadAllBytes(graphics), Tinke.Convertir.BGR555(File.ReadAllBytes(palette)),
                 screen == null ? null : File.ReadAllBytes(screen));
         }

@@ -6,8 +6,8 @@ using PluginInterface;
 namespace MKDS_Course_Editor.UI
 {
     /// <summary>
-    /// Shows tile graphics with a palette, laid out by a screen map when there is one, else
-    /// TileWidth tiles a row.
+    /// Shows tile graphics with a palette, in screen map order when there is one, TileWidth
+    /// tiles a row.
     /// </summary>
     public partial class GraphicsControl : UserControl
     {
@@ -69,22 +69,17 @@ namespace MKDS_Course_Editor.UI
             ncgr.rahc = new RAHC();
             ncgr.rahc.depth = depth;
             ncgr.rahc.tileData = Tinke.Imagen_NCGR.Leer_Tiles(graphics, depth);
-            int count = ncgr.rahc.tileData.tiles.Length;
             if (screen != null)
             {
-                // A bare map is taken as 32 tiles (256 pixels) wide.
                 NSCR nscr = new NSCR();
                 nscr.section = new NRCS();
                 nscr.section.mapData = new ushort[screen.Length / 2];
                 for (int i = 0; i < nscr.section.mapData.Length; i++)
                     nscr.section.mapData[i] = BitConverter.ToUInt16(screen, i * 2);
                 ncgr.rahc.tileData = Tinke.Imagen_NSCR.Modificar_Tile(nscr, ncgr.rahc.tileData);
-                count = nscr.section.mapData.Length;
-                ncgr.rahc.nTilesX = 32;
             }
-            else
-                ncgr.rahc.nTilesX = (ushort)tileWidth;
-            ncgr.rahc.nTilesY = (ushort)((count + ncgr.rahc.nTilesX - 1) / ncgr.rahc.nTilesX);
+            ncgr.rahc.nTilesX = (ushort)tileWidth;
+            ncgr.rahc.nTilesY = (ushort)((ncgr.rahc.tileData.tiles.Length + tileWidth - 1) / tileWidth);
             pictureBox1.Image = Tinke.Imagen_NCGR.Crear_Imagen(ncgr, nclr);
         }
     }
