@@ -142,7 +142,7 @@ namespace Tests
         [Fact]
         public void CellRendersWithTransparentSurroundings()
         {
-            NCLR nclr = Imagen_NCLR.Leer(WritePalette(false));
+            NCLR nclr = Imagen_NCLR.Leer(WritePalette());
             byte[] tile = Enumerable.Range(0, 64).Select(p => (byte)(p < 8 ? 0 : 2)).ToArray();
             NCGR ncgr = Imagen_NCGR.Leer(Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, tile)));
             // One 8x8 object at (-4, -4), palette 1, flipped upside down.
@@ -156,10 +156,10 @@ namespace Tests
         }
 
         /// <summary>Two 16-colour palettes (32 colours) written by the palette editor.</summary>
-        string WritePalette(bool bpp8)
+        string WritePalette()
         {
             string file = Path.Combine(dir, "p.nclr");
-            nclr_e.Write(file, Enumerable.Range(0, 32).Select(i => Grid(i, 31 - i, i / 2)).ToArray(), bpp8, 7);
+            new nclr_e().Write(file, Enumerable.Range(0, 32).Select(i => Grid(i, 31 - i, i / 2)).ToArray(), false);
             return file;
         }
 
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Equal(colors, grid.getPallete());
 
             string file = Path.Combine(dir, "e.nclr");
-            nclr_e.Write(file, grid.getPallete(), grid.bpp8, 7);
+            editor.Write(file, grid.getPallete(), grid.bpp8);
             editor.Close();
             NCLR back = Imagen_NCLR.Leer(file);
             Assert.Equal(7u, back.pltt.unknown1);
@@ -231,7 +231,7 @@ namespace Tests
         [Fact]
         public void LayoutEditorOpensSelectsAndSaves()
         {
-            string nclr = WritePalette(false), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
+            string nclr = WritePalette(), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
             File.WriteAllBytes(ncgr, Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, Enumerable.Repeat((byte)3, 64).ToArray())));
             // One 8x8 object at the cell origin.
             File.WriteAllBytes(ncer, Ncer(0, 0, 0));
@@ -258,6 +258,31 @@ namespace Tests
             Call(form, "toolStripButton1_Click_1", null, EventArgs.Empty);
             form.Close();
             Assert.Equal(layout, File.ReadAllBytes(bncl));
+        }
+
+        [Fact]
+        public void RawPictureIsLaidOutByItsScreen()
+        {
+            // Two 4 bpp tiles: tile 0 all colour 1, tile 1 colour 2 down its left column.
+            byte[] gfx = new byte[64];
+            for (int i = 0; i < 32; i++)
+                gfx[i] = 0x11;
+            for (int row = 0; row < 8; row++)
+                gfx[32 + row * 4] = 0x02;
+            string g = Path.Combine(dir, "a_ncg.bin"), p = Path.Combine(dir, "a_ncl.bin"), s = Path.Combine(dir, "a_nsc.bin");
+            File.WriteAllBytes(g, gfx);
+            File.WriteAllBytes(p, Enumerable.Range(0, 16).SelectMany(i => BitConverter.GetBytes((ushort)(i * 0x421))).ToArray());
+            // The map: tile 1 mirrored, then tile 0.
+            File.WriteAllBytes(s, new byte[] { 0x01, 0x04, 0x00, 0x00 });
+
+            MKDS_Course_Editor.Pictures.Picture form = new MKDS_Course_Editor.Pictures.Picture(g, p, MKDS_Course_Editor.UI.GraphicsControl.GraphicsType.Raw, s);
+            form.Show();
+            Application.DoEvents();
+            Bitmap shown = (Bitmap)((PictureBox)Field(Field(form, "graphicsControl1"), "pictureBox1")).Image;
+            form.Close();
+            Assert.Equal(Convertir.BGR555(0x00, 0x00).ToArgb(), shown.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Convertir.BGR555(0x42, 0x08).ToArgb(), shown.GetPixel(7, 5).ToArgb());
+            Assert.Equal(Convertir.BGR555(0x21, 0x04).ToArgb(), shown.GetPixel(8, 0).ToArgb());
         }
 
         [Fact]
