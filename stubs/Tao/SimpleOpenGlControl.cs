@@ -54,16 +54,6 @@ namespace Tao.Platform.Windows
             ((IGraphicsContextInternal)context).LoadAll();
         }
 
-        public void MakeCurrent()
-        {
-            context.MakeCurrent(windowInfo);
-        }
-
-        public void SwapBuffers()
-        {
-            context.SwapBuffers();
-        }
-
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             if (context == null)
@@ -78,12 +68,12 @@ namespace Tao.Platform.Windows
                 return;
             }
             if (AutoMakeCurrent)
-                MakeCurrent();
+                context.MakeCurrent(windowInfo);
             base.OnPaint(e);
             if (AutoFinish)
                 OpenTK.Graphics.OpenGL.GL.Finish();
             if (AutoSwapBuffers)
-                SwapBuffers();
+                context.SwapBuffers();
         }
 
         protected override void Dispose(bool disposing)

@@ -37,7 +37,7 @@ namespace LibNDSFormats.NSBMD
     public static class GxDisplayList
     {
         /// <summary>Parameter word count of each GX command (0x10..0x72); -1 unknown.</summary>
-        public static int ParamCount(int cmd)
+        static int ParamCount(int cmd)
         {
             switch (cmd)
             {

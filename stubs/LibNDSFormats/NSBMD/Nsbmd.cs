@@ -30,7 +30,6 @@ namespace LibNDSFormats.NSBMD
 
     public class NsbmdModel
     {
-        public string Name = "";
         public List<NsbmdMaterial> Materials = new List<NsbmdMaterial>();
         public List<NsbmdPolygon> Polygons = new List<NsbmdPolygon>();
         public List<NsbmdNode> Nodes = new List<NsbmdNode>();
@@ -51,17 +50,14 @@ namespace LibNDSFormats.NSBMD
 
     public class NsbmdNode
     {
-        public string Name = "";
-        public int Parent = -1;
         public MTX44 Local = MTX44.Identity();
         public MTX44 World = MTX44.Identity();
-        public bool Visible = true;
     }
 
     public class NsbmdMaterial
     {
         public string Name = "", TexName = "", PalName = "";
-        public uint DiffAmb = 0x7FFF, SpecEmi, PolyAttr = 0x1F0080, TexImageParam;
+        public uint DiffAmb = 0x7FFF, PolyAttr = 0x1F0080, TexImageParam;
         public int OrigWidth, OrigHeight;
         /// <summary>Set by MatchTextures (or LoadNsbtx): the texture, its palette, and the decoded pixels (Width x Height, rows top down).</summary>
         public NsbmdTexture Texture;
@@ -75,10 +71,7 @@ namespace LibNDSFormats.NSBMD
         public bool FlipT { get { return (TexImageParam >> 19 & 1) != 0; } }
         /// <summary>Polygon alpha, 0..31 (0 draws as wireframe on the hardware).</summary>
         public int Alpha { get { return (int)(PolyAttr >> 16 & 31); } }
-        /// <summary>Cull bits of POLYGON_ATTR: 1 back face shown, 2 front face shown.</summary>
-        public int ShowFaces { get { return (int)(PolyAttr >> 6 & 3); } }
         public Color Diffuse { get { return NsbmdTexture.Bgr555((int)(DiffAmb & 0x7FFF)).ToColor(); } }
-        public Color Ambient { get { return NsbmdTexture.Bgr555((int)(DiffAmb >> 16 & 0x7FFF)).ToColor(); } }
     }
 
     /// <summary>One shape: a GX display list drawn with a material under the matrix current when the render commands draw it.</summary>

@@ -17,7 +17,7 @@ namespace LibNDSFormats.NSBMD
                 string magic = Encoding.ASCII.GetString(d, blk, 4);
                 if (magic == "MDL0")
                     foreach (KeyValuePair<string, int> e in ReadDict(d, blk + 8))
-                        r.models.Add(ReadModel(d, blk + Utils.Read4BytesAsInt32(d, e.Value), e.Key));
+                        r.models.Add(ReadModel(d, blk + Utils.Read4BytesAsInt32(d, e.Value)));
                 else if (magic == "TEX0")
                     ReadTex0(d, blk, out r.Textures, out r.Palettes);
             }
@@ -57,9 +57,9 @@ namespace LibNDSFormats.NSBMD
         static float Fx32(byte[] d, int o) { return Utils.Read4BytesAsInt32(d, o) / 4096f; }
         static float Fx16(byte[] d, int o) { return (short)Utils.Read2BytesAsUInt16(d, o) / 4096f; }
 
-        static NsbmdModel ReadModel(byte[] d, int mdl, string name)
+        static NsbmdModel ReadModel(byte[] d, int mdl)
         {
-            NsbmdModel m = new NsbmdModel { Name = name };
+            NsbmdModel m = new NsbmdModel();
             int sbc = mdl + Utils.Read4BytesAsInt32(d, mdl + 4);
             int mat = mdl + Utils.Read4BytesAsInt32(d, mdl + 8);
             int shp = mdl + Utils.Read4BytesAsInt32(d, mdl + 12);
@@ -68,7 +68,7 @@ namespace LibNDSFormats.NSBMD
             m.boundScale = Fx32(d, mdl + 0x38);
 
             foreach (KeyValuePair<string, int> e in ReadDict(d, mdl + 0x40))
-                m.Nodes.Add(ReadNode(d, mdl + 0x40 + Utils.Read4BytesAsInt32(d, e.Value), e.Key));
+                m.Nodes.Add(ReadNode(d, mdl + 0x40 + Utils.Read4BytesAsInt32(d, e.Value)));
 
             foreach (KeyValuePair<string, int> e in ReadDict(d, mat + 4))
             {
@@ -77,7 +77,6 @@ namespace LibNDSFormats.NSBMD
                 {
                     Name = e.Key,
                     DiffAmb = Utils.Read4BytesAsUInt32(d, o + 4),
-                    SpecEmi = Utils.Read4BytesAsUInt32(d, o + 8),
                     PolyAttr = Utils.Read4BytesAsUInt32(d, o + 12),
                     TexImageParam = Utils.Read4BytesAsUInt32(d, o + 20),
                     OrigWidth = Utils.Read2BytesAsUInt16(d, o + 32),
@@ -107,9 +106,9 @@ namespace LibNDSFormats.NSBMD
             return m;
         }
 
-        static NsbmdNode ReadNode(byte[] d, int o, string name)
+        static NsbmdNode ReadNode(byte[] d, int o)
         {
-            NsbmdNode n = new NsbmdNode { Name = name };
+            NsbmdNode n = new NsbmdNode();
             int flag = Utils.Read2BytesAsUInt16(d, o);
             float m0 = Fx16(d, o + 2);
             o += 4;
@@ -154,7 +153,7 @@ namespace LibNDSFormats.NSBMD
                 {
                     case 0x00: o++; break;
                     case 0x01: return;
-                    case 0x02: if (d[o + 1] < m.Nodes.Count) m.Nodes[d[o + 1]].Visible = d[o + 2] == 1; o += 3; break;
+                    case 0x02: o += 3; break;
                     case 0x03: cur = m.MatrixStack[d[o + 1] & 31].Clone(); o += 2; break;
                     case 0x04: matId = d[o + 1]; o += 2; break;
                     case 0x05:
@@ -169,7 +168,6 @@ namespace LibNDSFormats.NSBMD
                             MTX44 bas = src >= 0 ? m.MatrixStack[src & 31] : parent != node && parent < m.Nodes.Count ? m.Nodes[parent].World : MTX44.Identity();
                             if (node < m.Nodes.Count)
                             {
-                                if (parent != node) m.Nodes[node].Parent = parent;
                                 m.Nodes[node].World = m.Nodes[node].Local.MultMatrix(bas);
                                 cur = m.Nodes[node].World.Clone();
                             }

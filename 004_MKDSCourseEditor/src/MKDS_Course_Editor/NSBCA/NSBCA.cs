@@ -1,9 +1,9 @@
 namespace MKDS_Course_Editor.NSBCA
 {
     /// <summary>Joint (bone) animation; the course view passes an empty one.</summary>
-    public partial class NSBCA
+    public class NSBCA
     {
-        public partial class NSBCA_File
+        public class NSBCA_File
         {
         }
     }
