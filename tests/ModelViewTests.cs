@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using MKDS_Course_Editor;
@@ -34,14 +35,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// Repaints the view and reads the pixel in its middle back from OpenGL once the form has
-        /// drawn, before the buffers are swapped.
+        /// Repaints the view and reads the pixel in its middle (or dx to the right of it) back from
+        /// OpenGL once the form has drawn, before the buffers are swapped.
         /// </summary>
-        static Color Centre(Form f)
+        static Color Centre(Form f, int dx = 0)
         {
             Control view = f.Controls[0];
             byte[] px = new byte[4];
-            PaintEventHandler read = (s, e) => GL.ReadPixels(view.Width / 2, view.Height / 2, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, px);
+            PaintEventHandler read = (s, e) => GL.ReadPixels(view.Width / 2 + dx, view.Height / 2, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, px);
             view.Paint += read;
             view.Refresh();
             view.Paint -= read;
@@ -72,6 +73,23 @@ namespace Tests
                 f.lookAt(5, 0, 0);
                 Assert.Equal(Color.FromArgb(51, 51, 51), Centre(f));
                 f.lookAt(0.5, 0.5, 0);
+                Assert.Equal(Color.Blue.B, Centre(f).B);
+            }
+        }
+
+        [Fact]
+        public void MinusKeyZoomsOut()
+        {
+            using (nsbmd f = new nsbmd(BlueSquare()))
+            {
+                f.Show();
+                Application.DoEvents();
+                Assert.Equal(Color.Blue.B, Centre(f, 60).B);
+                MethodInfo key = typeof(nsbmd).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance);
+                for (int i = 0; i < 10; i++)
+                    Assert.True((bool)key.Invoke(f, new object[] { new Message(), Keys.Subtract }));
+                // Farther away, the square no longer reaches 60 pixels right of the middle.
+                Assert.Equal(Color.FromArgb(51, 51, 51), Centre(f, 60));
                 Assert.Equal(Color.Blue.B, Centre(f).B);
             }
         }
