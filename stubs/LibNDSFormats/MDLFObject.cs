@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: one object of an HBDF/MDLF model.
+// Replacement of the LibNDSFormats library: one object of an HBDF/MDLF model.
 namespace LibNDSFormats
 {
     public class MDLFObject

@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: draws a loaded model with OpenGL and rips it to OBJ.
+// Replacement of the LibNDSFormats library: draws a loaded model with OpenGL and rips it to OBJ.
 using System.Collections.Generic;
 using Tao.OpenGl;
 using NSBTA_File = MKDS_Course_Editor.NSBTA.NSBTA.NSBTA_File;

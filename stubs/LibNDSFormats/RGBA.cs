@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: an RGBA8 pixel.
+// Replacement of the LibNDSFormats library: an RGBA8 pixel.
 using System.Drawing;
 
 namespace LibNDSFormats.NSBMD

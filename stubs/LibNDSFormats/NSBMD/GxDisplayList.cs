@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: runs GX geometry display lists into primitives.
+// Replacement of the LibNDSFormats library: runs GX geometry display lists into primitives.
 using System.Collections.Generic;
 
 namespace LibNDSFormats.NSBMD

@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: the loaded model file (models, materials, textures, palettes).
+// Replacement of the LibNDSFormats library: the loaded model file (models, materials, textures, palettes).
 using System.Collections.Generic;
 using System.Drawing;
 

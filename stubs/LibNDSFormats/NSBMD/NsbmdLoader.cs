@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: reads BMD0 model files (MDL0 models, TEX0 textures).
+// Replacement of the LibNDSFormats library: reads BMD0 model files (MDL0 models, TEX0 textures).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

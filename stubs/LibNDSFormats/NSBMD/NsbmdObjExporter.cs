@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: writes a loaded model as Wavefront OBJ (+ MTL and PNG textures).
+// Replacement of the LibNDSFormats library: writes a loaded model as Wavefront OBJ (+ MTL and PNG textures).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

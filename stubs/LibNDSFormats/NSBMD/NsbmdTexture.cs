@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: TEX0 textures and palettes, decoded to RGBA.
+// Replacement of the LibNDSFormats library: TEX0 textures and palettes, decoded to RGBA.
 namespace LibNDSFormats.NSBMD
 {
     public class NsbmdTexture

@@ -1,4 +1,4 @@
-// Replacement of the LibNDSFormats helper library: reads BTX0 texture files.
+// Replacement of the LibNDSFormats library: reads BTX0 texture files.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
