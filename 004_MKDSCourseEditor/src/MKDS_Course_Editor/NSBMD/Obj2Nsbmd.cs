@@ -104,7 +104,6 @@ namespace MKDS_Course_Editor.NSBMD
         static string Name(string s) { return s.Length > 16 ? s.Substring(0, 16) : s; }
         static int Pow2(int n) { int p = 8; while (p < n && p < 1024) p <<= 1; return p; }
         static int Log(int p) { int l = 0; while (8 << l < p) l++; return l; }
-        static int Bgr(Color c) { return c.R >> 3 | c.G >> 3 << 5 | c.B >> 3 << 10; }
         static byte[] U32(int x) { return BitConverter.GetBytes(x); }
         static byte[] U16(int x) { return BitConverter.GetBytes((ushort)x); }
 
@@ -194,7 +193,7 @@ namespace MKDS_Course_Editor.NSBMD
             foreach (Mat m in mats)
             {
                 int alpha = (int)Math.Round(Math.Max(0, Math.Min(1, m.D)) * 31);
-                recList.Add(Concat(U16(0), U16(0x2C), U32(Bgr(m.Kd) | 0x8000 | 0x294A << 16), U32(0), U32(0x80 | 1 | alpha << 16), U32(0x3F1F3FFF),
+                recList.Add(Concat(U16(0), U16(0x2C), U32(nclr_e.ToBGR555(m.Kd) | 0x8000 | 0x294A << 16), U32(0), U32(0x80 | 1 | alpha << 16), U32(0x3F1F3FFF),
                     U32((int)TexParam(m)), U32(-1), U16(0), U16(0x0E), U16(m.Tex == null ? 0 : m.Tex.Width), U16(m.Tex == null ? 0 : m.Tex.Height), U32(4096), U32(4096)));
             }
             matB = Concat(recList.ToArray());
@@ -256,7 +255,7 @@ namespace MKDS_Course_Editor.NSBMD
                     for (int i = 0; i < w * h; i++)
                     {
                         Color c = b.GetPixel(i % w, i / w);
-                        int x = Bgr(c) | (c.A >= 128 ? 0x8000 : 0);
+                        int x = nclr_e.ToBGR555(c) | (c.A >= 128 ? 0x8000 : 0);
                         px[i * 2] = (byte)x; px[i * 2 + 1] = (byte)(x >> 8);
                     }
                 ofs.Add(at); data.Add(px); at += px.Length;
