@@ -105,18 +105,5 @@ namespace LibNDSFormats.NSBMD
             }
             return prims;
         }
-
-        /// <summary>Packs commands (each with its parameter words) four to a command word, as the hardware reads them.</summary>
-        public static byte[] Pack(List<KeyValuePair<byte, int[]>> commands)
-        {
-            List<byte> o = new List<byte>();
-            for (int i = 0; i < commands.Count; i += 4)
-            {
-                for (int j = 0; j < 4; j++) o.Add(i + j < commands.Count ? commands[i + j].Key : (byte)0);
-                for (int j = i; j < i + 4 && j < commands.Count; j++)
-                    foreach (int w in commands[j].Value) o.AddRange(System.BitConverter.GetBytes(w));
-            }
-            return o.ToArray();
-        }
     }
 }

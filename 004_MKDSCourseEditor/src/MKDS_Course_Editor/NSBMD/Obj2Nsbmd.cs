@@ -156,6 +156,19 @@ namespace MKDS_Course_Editor.NSBMD
             return o.ToArray();
         }
 
+        /// <summary>Packs commands (each with its parameter words) four to a command word, as the hardware reads them.</summary>
+        static byte[] Pack(List<KeyValuePair<byte, int[]>> commands)
+        {
+            List<byte> o = new List<byte>();
+            for (int i = 0; i < commands.Count; i += 4)
+            {
+                for (int j = 0; j < 4; j++) o.Add(i + j < commands.Count ? commands[i + j].Key : (byte)0);
+                for (int j = i; j < i + 4 && j < commands.Count; j++)
+                    foreach (int w in commands[j].Value) o.AddRange(System.BitConverter.GetBytes(w));
+            }
+            return o.ToArray();
+        }
+
         uint TexParam(Mat m)
         {
             return m.Tex == null ? 0 : (uint)(0x30000 | Log(Pow2(m.Tex.Width)) << 20 | Log(Pow2(m.Tex.Height)) << 23 | 7 << 26);
@@ -219,7 +232,7 @@ namespace MKDS_Course_Editor.NSBMD
                     c.Add(new KeyValuePair<byte, int[]>(0x23, new[] { (x & 0xFFFF) | y << 16, z & 0xFFFF }));
                 }
                 c.Add(new KeyValuePair<byte, int[]>(0x41, new int[0]));
-                dls.Add(GxDisplayList.Pack(c));
+                dls.Add(Pack(c));
                 tris += m.Corners.Count / 3;
             }
             int dShp = DictSize(n, 4), dlAt = dShp + 16 * n;
