@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using LibNDSFormats.NSBMD;
-using LibNDSFormats.NSBTX;
 
 namespace MKDS_Course_Editor.NSBTX
 {
@@ -16,7 +15,7 @@ namespace MKDS_Course_Editor.NSBTX
     {
         List<NsbmdTexture> textures;
         List<NsbmdPalette> palettes;
-        List<NsbmdMaterial> materials = new List<NsbmdMaterial>();
+        List<NsbmdMaterial> materials;
         bool hasNsbtp;
 
         public nsbtx_(string path, bool hasNsbtp)
@@ -24,16 +23,7 @@ namespace MKDS_Course_Editor.NSBTX
             InitializeComponent();
             this.hasNsbtp = hasNsbtp;
             Text = Path.GetFileName(path);
-            byte[] head = new byte[4];
-            using (FileStream f = File.OpenRead(path)) f.Read(head, 0, 4);
-            if (System.Text.Encoding.ASCII.GetString(head) == "BMD0")
-            {
-                Nsbmd m = NsbmdLoader.LoadNsbmd(File.OpenRead(path));
-                textures = m.Textures;
-                palettes = m.Palettes;
-                m.models.ForEach(x => materials.AddRange(x.Materials));
-            }
-            else materials = NsbtxLoader.LoadNsbtx(File.OpenRead(path), out textures, out palettes);
+            materials = NSBTP.NSBPT_Edit.LoadTextures(path, out textures, out palettes);
             foreach (NsbmdTexture t in textures) listBox1.Items.Add(t.Name);
             foreach (NsbmdPalette p in palettes) listBox2.Items.Add(p.Name);
             if (listBox1.Items.Count > 0) listBox1.SelectedIndex = 0;
