@@ -104,7 +104,6 @@ namespace MKDS_Course_Editor.NSBMD
         static string Name(string s) { return s.Length > 16 ? s.Substring(0, 16) : s; }
         static int Pow2(int n) { int p = 8; while (p < n && p < 1024) p <<= 1; return p; }
         static int Log(int p) { int l = 0; while (8 << l < p) l++; return l; }
-        static int Bgr(Color c) { return c.R >> 3 | c.G >> 3 << 5 | c.B >> 3 << 10; }
         static byte[] U32(int x) { return BitConverter.GetBytes(x); }
         static byte[] U16(int x) { return BitConverter.GetBytes((ushort)x); }
 
@@ -157,6 +156,19 @@ namespace MKDS_Course_Editor.NSBMD
             return o.ToArray();
         }
 
+        /// <summary>Packs commands (each with its parameter words) four to a command word, as the hardware reads them.</summary>
+        static byte[] Pack(List<KeyValuePair<byte, int[]>> commands)
+        {
+            List<byte> o = new List<byte>();
+            for (int i = 0; i < commands.Count; i += 4)
+            {
+                for (int j = 0; j < 4; j++) o.Add(i + j < commands.Count ? commands[i + j].Key : (byte)0);
+                for (int j = i; j < i + 4 && j < commands.Count; j++)
+                    foreach (int w in commands[j].Value) o.AddRange(System.BitConverter.GetBytes(w));
+            }
+            return o.ToArray();
+        }
+
         uint TexParam(Mat m)
         {
             return m.Tex == null ? 0 : (uint)(0x30000 | Log(Pow2(m.Tex.Width)) << 20 | Log(Pow2(m.Tex.Height)) << 23 | 7 << 26);
@@ -194,7 +206,7 @@ namespace MKDS_Course_Editor.NSBMD
             foreach (Mat m in mats)
             {
                 int alpha = (int)Math.Round(Math.Max(0, Math.Min(1, m.D)) * 31);
-                recList.Add(Concat(U16(0), U16(0x2C), U32(Bgr(m.Kd) | 0x8000 | 0x294A << 16), U32(0), U32(0x80 | 1 | alpha << 16), U32(0x3F1F3FFF),
+                recList.Add(Concat(U16(0), U16(0x2C), U32(nclr_e.ToBGR555(m.Kd) | 0x8000 | 0x294A << 16), U32(0), U32(0x80 | 1 | alpha << 16), U32(0x3F1F3FFF),
                     U32((int)TexParam(m)), U32(-1), U16(0), U16(0x0E), U16(m.Tex == null ? 0 : m.Tex.Width), U16(m.Tex == null ? 0 : m.Tex.Height), U32(4096), U32(4096)));
             }
             matB = Concat(recList.ToArray());
@@ -220,7 +232,7 @@ namespace MKDS_Course_Editor.NSBMD
                     c.Add(new KeyValuePair<byte, int[]>(0x23, new[] { (x & 0xFFFF) | y << 16, z & 0xFFFF }));
                 }
                 c.Add(new KeyValuePair<byte, int[]>(0x41, new int[0]));
-                dls.Add(GxDisplayList.Pack(c));
+                dls.Add(Pack(c));
                 tris += m.Corners.Count / 3;
             }
             int dShp = DictSize(n, 4), dlAt = dShp + 16 * n;
@@ -256,7 +268,7 @@ namespace MKDS_Course_Editor.NSBMD
                     for (int i = 0; i < w * h; i++)
                     {
                         Color c = b.GetPixel(i % w, i / w);
-                        int x = Bgr(c) | (c.A >= 128 ? 0x8000 : 0);
+                        int x = nclr_e.ToBGR555(c) | (c.A >= 128 ? 0x8000 : 0);
                         px[i * 2] = (byte)x; px[i * 2 + 1] = (byte)(x >> 8);
                     }
                 ofs.Add(at); data.Add(px); at += px.Length;
