@@ -46,7 +46,11 @@ namespace MKDS_Course_Editor
         /// </summary>
         public int encodeColor(int argb, ColorFormat format)
         {
-            Color c = Color.FromArgb(argb);
+            return ToBGR555(Color.FromArgb(argb));
+        }
+
+        public static int ToBGR555(Color c)
+        {
             return (c.R >> 3) | (c.G >> 3) << 5 | (c.B >> 3) << 10;
         }
 
