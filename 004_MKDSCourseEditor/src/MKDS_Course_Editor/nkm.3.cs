@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using MKDS_Course_Editor.NKM;
+using MKDS_Course_Editor.NSBMD;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using Timer = System.Windows.Forms.Timer;
