@@ -594,7 +594,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             // A palette whose first four colours read as black is taken to be
                             // LZSS-compressed. It is decompressed in place on the stream and
                             // converted again.
-                            if (colors[0] == Color.Black && colors[1] == Color.Black && colors[2] == Color.Black && colors[3] == Color.Black)
+                            if (colors[0].ToArgb() == Color.Black.ToArgb() && colors[1].ToArgb() == Color.Black.ToArgb() && colors[2].ToArgb() == Color.Black.ToArgb() && colors[3].ToArgb() == Color.Black.ToArgb())
                             {
                                 // Not uncompressed. Decompress!
                                 LZSS lzss = new LZSS();
@@ -1259,7 +1259,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         }
                         break;
                     case ".ncer":
-                        nscr = dirpath + "\\unpack\\" + e.Node.FullPath;
+                        ncer = dirpath + "\\unpack\\" + e.Node.FullPath;
                         if (nclr != "" & ncer != "" & ncgr != "")
                         {
                             panel1.Controls.Clear();
@@ -1654,7 +1654,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
 
         /// <summary>
-        /// Builds nodes from backslash paths. Each node's key is the path accumulated so far,
+        /// Builds nodes from backslash paths (Mono lists folders with "/", which splits too). Each node's key is the path accumulated so far,
         /// including a trailing separator, and Find searches every level so shared folders are
         /// reused. Entries passed in start with "\" (the unpack prefix is stripped off), so the
         /// first segment is empty. That is why every caller lifts Nodes[0].Nodes up to the top
@@ -1668,7 +1668,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             foreach (string path in paths)
             {
                 subPathAgg = string.Empty;
-                foreach (string subPath in path.Split(pathSeparator))
+                foreach (string subPath in path.Split(pathSeparator, '/'))
                 {
                     subPathAgg += subPath + pathSeparator;
                     TreeNode[] nodes = treeView.Nodes.Find(subPathAgg, true);
