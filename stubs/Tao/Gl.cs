@@ -32,10 +32,12 @@ namespace Tao.OpenGl
         public const int GL_TEXTURE_2D = 0x0DE1;
 
         public const int GL_UNSIGNED_BYTE = 0x1401;
+        public const int GL_FLOAT = 0x1406;
         public const int GL_MODELVIEW = 0x1700;
         public const int GL_PROJECTION = 0x1701;
         public const int GL_TEXTURE = 0x1702;
         public const int GL_DEPTH = 0x1801;
+        public const int GL_DEPTH_COMPONENT = 0x1902;
         public const int GL_RGBA = 0x1908;
         public const int GL_LINE = 0x1B01;
         public const int GL_FILL = 0x1B02;
@@ -79,6 +81,7 @@ namespace Tao.OpenGl
         public static void glRotatef(float angle, float x, float y, float z) { GL.Rotate(angle, x, y, z); }
         public static void glScalef(float x, float y, float z) { GL.Scale(x, y, z); }
         public static void glViewport(int x, int y, int width, int height) { GL.Viewport(x, y, width, height); }
+        public static void glReadPixels(int x, int y, int width, int height, int format, int type, float[] pixels) { GL.ReadPixels(x, y, width, height, (PixelFormat)format, (PixelType)type, pixels); }
 
         public static void glLightfv(int light, int pname, float[] @params) { GL.Light((LightName)light, (LightParameter)pname, @params); }
         public static void glColor3f(float red, float green, float blue) { GL.Color3(red, green, blue); }

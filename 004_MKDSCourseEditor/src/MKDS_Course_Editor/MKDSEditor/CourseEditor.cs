@@ -121,6 +121,7 @@ namespace MKDS_Course_Editor.MKDSEditor
 
         //Selection
         private uint[] m_PickingFrameBuffer = new uint[3];
+        private Point mouse;
         
         public bool wire = false;
         /// <summary>
@@ -1391,6 +1392,7 @@ namespace MKDS_Course_Editor.MKDSEditor
             Gl.glColor3f(1, 1, 1);
             Gl.glDepthMask(1);
             Gl.glClear(Gl.GL_COLOR_BUFFER_BIT | Gl.GL_DEPTH_BUFFER_BIT);
+            m_PickingFrameBuffer[0] = 0;
 
             for (int i = 0; i < nsbm.Count; i++)
             {
@@ -1418,11 +1420,10 @@ namespace MKDS_Course_Editor.MKDSEditor
                         Gl.glLoadIdentity();
 
                         Gl.glPushMatrix();
-                        // Positions are divided by modelScale cast to int and shifted left 11
-                        // bits. A modelScale of 1 gives 2048, so a stored X of 4096 moves 2 units.
-                        // A modelScale below 1 truncates to 0, and the division gives infinity or
-                        // NaN.
-                        int d1 = ((int)nsbm[i].models[0].modelScale) << 11;
+                        // Positions are in course units and the course model is drawn in its
+                        // own units, course units divided by its modelScale: on a course model
+                        // scaled by 64, a stored X of 128 moves 2 units.
+                        float d1 = nsbm[0].models[0].modelScale;
                         Gl.glTranslatef(pos[i].X / d1,
                             pos[i].Y / d1,
                             pos[i].Z / d1);
@@ -1435,6 +1436,10 @@ namespace MKDS_Course_Editor.MKDSEditor
                         if (!(i < 1 + ((File.Exists(path + "\\unpack\\course_model_V.nsbmd")) ? 1 : 0)))
                             Gl.glScalef(scale[i].X, scale[i].Y, scale[i].Z);
 
+                        // Picking: the depth under the mouse drops where this model is drawn in
+                        // front, so element 0 ends as the index of the model seen there.
+                        float[] before = new float[1], after = new float[1];
+                        Gl.glReadPixels(mouse.X, simpleOpenGlControl1.Height - 1 - mouse.Y, 1, 1, Gl.GL_DEPTH_COMPONENT, Gl.GL_FLOAT, before);
                         if (i == selected)
                         {
                             t[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(),nsbm[i]);
@@ -1445,6 +1450,9 @@ namespace MKDS_Course_Editor.MKDSEditor
                         }
 
                         Gl.glPopMatrix();
+                        Gl.glReadPixels(mouse.X, simpleOpenGlControl1.Height - 1 - mouse.Y, 1, 1, Gl.GL_DEPTH_COMPONENT, Gl.GL_FLOAT, after);
+                        if (after[0] < before[0])
+                            m_PickingFrameBuffer[0] = (uint)i;
 
                         if (!wrote)
                         {
@@ -1591,6 +1599,9 @@ namespace MKDS_Course_Editor.MKDSEditor
         }
         private void simpleOpenGlControl1_MouseUp(object sender, MouseEventArgs e)
         {
+            // Drawing fills the picking buffer for the pixel under the mouse.
+            mouse = e.Location;
+            simpleOpenGlControl1.Refresh();
             // Element 0 is used as a list index. The value 0 is the course model and is treated as
             // no selection.
             int s = (int)m_PickingFrameBuffer[0];
@@ -1634,9 +1645,9 @@ namespace MKDS_Course_Editor.MKDSEditor
         }
         private void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            // Converts the clicked node's position into a model-list index by adding an offset,
-            // chosen by whether the V model file exists.
-            selected = treeView1.Nodes.IndexOf(e.Node) + ((File.Exists(path + "\\unpack\\course_model_V.nsbmd")) ? 1 : 2);
+            // Converts the clicked node's position into a model-list index: map objects follow the
+            // course model and, if its file exists, the V model.
+            selected = treeView1.Nodes.IndexOf(e.Node) + ((File.Exists(path + "\\unpack\\course_model_V.nsbmd")) ? 2 : 1);
             simpleOpenGlControl1.Refresh();
         }
     }
