@@ -283,35 +283,35 @@ namespace MKDS_Course_Editor
             [DisplayName("Unknown 1")]
             [Description("")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown1 { get => fu; set => fu = value; }
+            public uint Unknown1 { get => unknown1; set => unknown1 = value; }
 
             [DefaultValue(0)]
             [Category("Settings")]
             [DisplayName("Unknown 2")]
             [Description("")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown2 { get => fv; set => fv = value; }
+            public uint Unknown2 { get => unknown2; set => unknown2 = value; }
 
             [DefaultValue(0)]
             [Category("Settings")]
             [DisplayName("Unknown 3")]
             [Description("")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown3 { get => fw; set => fw = value; }
+            public uint Unknown3 { get => unknown3; set => unknown3 = value; }
 
             [DefaultValue(0)]
             [Category("Settings")]
             [DisplayName("Unknown 4")]
             [Description("")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown4 { get => fx; set => fx = value; }
+            public uint Unknown4 { get => unknown4; set => unknown4 = value; }
 
             [DefaultValue(0)]
             [Category("Settings")]
             [DisplayName("Unknown 5")]
             [Description("")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown5 { get => fy; set => fy = value; }
+            public uint Unknown5 { get => unknown5; set => unknown5 = value; }
         }
 
         /// <summary>

@@ -357,12 +357,14 @@ namespace MKDS_Course_Editor
             if (listView5.SelectedIndices.Count == 0)
             {
                 toolStripButton5.Enabled = false;
+                toolStripButton44.Enabled = false;
                 propertyGrid5.SelectedObject = null;
                 lastktps = -1;
             }
             else
             {
                 toolStripButton5.Enabled = true;
+                toolStripButton44.Enabled = true;
                 var KTPSObject = new KTPSObject();
                 KTPSObject.X = m.KTPS.Items[listView5.SelectedIndices[0]].TransX;
                 KTPSObject.Y = m.KTPS.Items[listView5.SelectedIndices[0]].TransY;

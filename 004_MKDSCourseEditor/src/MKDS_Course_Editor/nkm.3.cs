@@ -356,7 +356,7 @@ namespace MKDS_Course_Editor
                 listView6.Items[lastktpj].SubItems[6].Text = m.KTPJ.Items[lastktpj].RotateZ.ToString();
                 listView6.Items[lastktpj].SubItems[7].Text = m.KTPJ.Items[lastktpj].EnemyPositionID.ToString();
                 listView6.Items[lastktpj].SubItems[8].Text = m.KTPJ.Items[lastktpj].ItemPositionID.ToString();
-                listView6.Items[lastktpj].SubItems[10].Text = m.KTPJ.Items[lastktpj].Index.ToString();
+                listView6.Items[lastktpj].SubItems[9].Text = m.KTPJ.Items[lastktpj].Index.ToString();
 
                 nkmEditorControl1.KTPJ[lastktpj].X = m.KTPJ.Items[lastktpj].TransX;
                 nkmEditorControl1.KTPJ[lastktpj].Y = m.KTPJ.Items[lastktpj].TransY;

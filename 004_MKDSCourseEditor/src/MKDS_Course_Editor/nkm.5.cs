@@ -19,6 +19,7 @@ namespace MKDS_Course_Editor
         #region File Format Definitions
 
         //Object A records
+        [Serializable]
         public class OBJi
         {
             /// <summary>

@@ -17,13 +17,13 @@ namespace MKDS_Course_Editor
             [Category("Settings")]
             [DisplayName("Unknown 1")]
             [TypeConverter(typeof(UInt32HexTypeConverter))]
-            public uint Unknown1 { get => di; set => di = value; }
+            public uint Unknown1 { get => setting1; set => setting1 = value; }
             
             [Description("The index in the route.")]
             [Category("Settings")]
             [DefaultValue(0)]
             [DisplayName("Nr")]
-            public short Nr { get => dj; set => dj = value; }
+            public short Nr { get => setting2; set => setting2 = value; }
         }
 
         /// <summary>

@@ -9,6 +9,172 @@ namespace MKDS_Course_Editor
     public partial class nkm : Form
     {
         /// <summary>
+        /// The parsed course file. The section lists, the list view rows and the map markers all
+        /// share the same indices.
+        /// </summary>
+        private nkmFile m;
+        private string path_;
+        /// <summary>
+        /// The entry of each section whose copy sits in its property grid; -1 when none does.
+        /// </summary>
+        private int lastobji = -1, lastpath = -1, lastpoit = -1, lastktps = -1, lastktpj = -1, lastktp2 = -1, lastktpc = -1, lastktpm = -1, lastcpoi = -1,
+            lastcpat = -1, lastipoi = -1, lastipat = -1, lastepoi = -1, lastepat = -1, lastmepo = -1, lastmepa = -1, lastarea = -1, lastcame = -1;
+
+        public nkm(string path)
+        {
+            InitializeComponent();
+            path_ = path;
+        }
+
+        /// <summary>
+        /// The file is read once the form loads, so that a file it cannot read can close it.
+        /// </summary>
+        private void nkm_Load(object sender, EventArgs e)
+        {
+            Read();
+        }
+
+        /// <summary>
+        /// Turns hex text into its bytes in text order: "0000001a" gives 00 00 00 1A.
+        /// </summary>
+        private static byte[] stringtobyte(string hex)
+        {
+            byte[] b = new byte[hex.Length / 2];
+            for (int i = 0; i < b.Length; i++)
+            {
+                b[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return b;
+        }
+
+        /// <summary>
+        /// Appends an entry of zeros to the section, with its list view row and, for the sections
+        /// drawn on the map, its marker. Raw settings get their size in the file.
+        /// </summary>
+        private void AddItem(ItemType type)
+        {
+            switch (type)
+            {
+                case ItemType.PATH:
+                    var path = new PATh();
+                    m.PATH.Items.Add(path);
+                    AddRow(listView2, path.Index, path.Loop, path.NrPoit);
+                    break;
+                case ItemType.POIT:
+                    var poit = new POIt() { Setting1 = new byte[4] };
+                    m.POIT.Items.Add(poit);
+                    AddRow(listView3, poit.X, poit.Y, poit.Z, poit.Nr, poit.Duration, poit.Setting1);
+                    nkmEditorControl1.POIT.Add(poit.X, poit.Y, poit.Z, poit.Nr, 5);
+                    break;
+                case ItemType.KTPS:
+                    var ktps = new KTPs() { Padding = new byte[2] };
+                    m.KTPS.Items.Add(ktps);
+                    AddRow(listView5, ktps.TransX, ktps.TransY, ktps.TransZ, ktps.RotateX, ktps.RotateY, ktps.RotateZ, ktps.Padding, ktps.Index);
+                    nkmEditorControl1.KTPS.Add(ktps.TransX, ktps.TransY, ktps.TransZ, ktps.RotateY, Properties.Resources.start);
+                    break;
+                case ItemType.KTPJ:
+                    var ktpj = new KTPj();
+                    m.KTPJ.Items.Add(ktpj);
+                    AddRow(listView6, ktpj.TransX, ktpj.TransY, ktpj.TransZ, ktpj.RotateX, ktpj.RotateY, ktpj.RotateZ, ktpj.EnemyPositionID, ktpj.ItemPositionID, ktpj.Index);
+                    nkmEditorControl1.KTPJ.Add(ktpj.TransX, ktpj.TransY, ktpj.TransZ, Color.Orange);
+                    break;
+                case ItemType.KTP2:
+                    var ktp2 = new KTP2() { Padding = new byte[2] };
+                    m.KTP2.Items.Add(ktp2);
+                    AddRow(listView7, ktp2.TransX, ktp2.TransY, ktp2.TransZ, ktp2.RotateX, ktp2.RotateY, ktp2.RotateZ, ktp2.Padding, ktp2.Index);
+                    nkmEditorControl1.KTP2.Add(ktp2.TransX, ktp2.TransY, ktp2.TransZ, Color.LightSkyBlue);
+                    break;
+                case ItemType.KTPC:
+                    var ktpc = new KTPc() { Padding = new byte[2] };
+                    m.KTPC.Items.Add(ktpc);
+                    AddRow(listView8, ktpc.TransX, ktpc.TransY, ktpc.TransZ, ktpc.RotateX, ktpc.RotateY, ktpc.RotateZ, ktpc.Padding, ktpc.Index);
+                    nkmEditorControl1.KTPC.Add(ktpc.TransX, ktpc.TransY, ktpc.TransZ, Color.DeepPink);
+                    break;
+                case ItemType.KTPM:
+                    var ktpm = new KTPm() { Padding = new byte[2] };
+                    m.KTPM.Items.Add(ktpm);
+                    AddRow(listView9, ktpm.TransX, ktpm.TransY, ktpm.TransZ, ktpm.RotateX, ktpm.RotateY, ktpm.RotateZ, ktpm.Padding, ktpm.Index);
+                    nkmEditorControl1.KTPM.Add(ktpm.TransX, ktpm.TransY, ktpm.TransZ, Color.Purple);
+                    break;
+                case ItemType.CPOI:
+                    var cpoi = new CPOi() { Setting1 = new byte[4], SData = new byte[4] };
+                    m.CPOI.Items.Add(cpoi);
+                    AddRow(listView10, cpoi.X1, cpoi.Y1, cpoi.X2, cpoi.Y2, cpoi.Sin, cpoi.Cos, cpoi.Setting1, cpoi.SData, cpoi.KeyPoint, cpoi.RespawnID);
+                    nkmEditorControl1.CPOI.Add(cpoi.X1, cpoi.Y1, cpoi.X2, cpoi.Y2);
+                    break;
+                case ItemType.CPAT:
+                    var cpat = new CPAt();
+                    m.CPAT.Items.Add(cpat);
+                    AddRow(listView11, cpat.Start, cpat.Length, cpat.GoesTo1, cpat.GoesTo2, cpat.GoesTo3, cpat.ComesFrom1, cpat.ComesFrom2, cpat.ComesFrom3, cpat.SectionOrder);
+                    break;
+                case ItemType.IPOI:
+                    var ipoi = new IPOi() { Setting1 = new byte[4], Setting2 = new byte[4] };
+                    m.IPOI.Items.Add(ipoi);
+                    AddRow(listView12, ipoi.X, ipoi.Y, ipoi.Z, ipoi.Setting1, ipoi.Setting2);
+                    nkmEditorControl1.IPOI.Add(ipoi.X, ipoi.Y, ipoi.Z, 0, 5);
+                    break;
+                case ItemType.IPAT:
+                    var ipat = new IPAt();
+                    m.IPAT.Items.Add(ipat);
+                    AddRow(listView13, ipat.Start, ipat.Length, ipat.GoesTo1, ipat.GoesTo2, ipat.GoesTo3, ipat.ComesFrom1, ipat.ComesFrom2, ipat.ComesFrom3, ipat.Setting1);
+                    break;
+                case ItemType.EPOI:
+                    var epoi = new EPOi() { Setting1 = new byte[4], Setting2 = new byte[4] };
+                    m.EPOI.Items.Add(epoi);
+                    AddRow(listView14, epoi.X, epoi.Y, epoi.Z, epoi.PointSize, epoi.Setting1, epoi.Setting2);
+                    nkmEditorControl1.EPOI.Add(epoi.X, epoi.Y, epoi.Z, 0, epoi.PointSize / 2);
+                    break;
+                case ItemType.EPAT:
+                    var epat = new EPAt();
+                    m.EPAT.Items.Add(epat);
+                    AddRow(listView15, epat.Start, epat.Length, epat.GoesTo1, epat.GoesTo2, epat.GoesTo3, epat.ComesFrom1, epat.ComesFrom2, epat.ComesFrom3, epat.Setting1);
+                    break;
+                case ItemType.MEPO:
+                    var mepo = new MEPo() { Setting1 = new byte[4], Setting2 = new byte[4] };
+                    m.MEPO.Items.Add(mepo);
+                    AddRow(listView16, mepo.X, mepo.Y, mepo.Z, mepo.PointSize, mepo.Setting1, mepo.Setting2);
+                    nkmEditorControl1.MEPO.Add(mepo.X, mepo.Y, mepo.Z, 0, mepo.PointSize / 2);
+                    break;
+                case ItemType.MEPA:
+                    var mepa = new MEPa() { Setting1 = new byte[4], Setting2 = new byte[4], Setting3 = new byte[4], Setting4 = new byte[4], Setting5 = new byte[4] };
+                    m.MEPA.Items.Add(mepa);
+                    AddRow(listView17, mepa.Setting1, mepa.Setting2, mepa.Setting3, mepa.Setting4, mepa.Setting5);
+                    break;
+                case ItemType.AREA:
+                    var area = new AREa()
+                    {
+                        Setting4 = new byte[4], Setting5 = new byte[4], Setting6 = new byte[4], Setting7 = new byte[4], Setting8 = new byte[4], Setting9 = new byte[4],
+                        Setting10 = new byte[4], Setting11 = new byte[4], Setting12 = new byte[4], Setting13 = new byte[4], Setting14 = new byte[3], Setting15 = new byte[4]
+                    };
+                    m.AREA.Items.Add(area);
+                    AddRow(listView18, area.TransX, area.TransY, area.TransZ, area.Setting1, area.Setting2, area.Setting3, area.Setting4, area.Setting5, area.Setting6, area.Setting7,
+                        area.Setting8, area.Setting9, area.Setting10, area.Setting11, area.Setting12, area.Setting13, area.Setting14, area.LinkedCame, area.Setting15);
+                    nkmEditorControl1.AREA.Add(area.TransX, area.TransY, area.TransZ, 0, 5);
+                    break;
+                case ItemType.CAME:
+                    var came = new CAMe() { Setting1 = new byte[4], Setting2 = new byte[4], Setting3 = new byte[4], Setting4 = new byte[4], Setting5 = new byte[2] };
+                    m.CAME.Items.Add(came);
+                    AddRow(listView19, came.X1, came.Y1, came.Z1, came.Zero1, came.Zero1, came.Zero1, came.X2, came.Y2, came.Z2, came.X3, came.Y3, came.Z3, came.Setting1, came.Setting2,
+                        came.Setting3, came.Setting4, came.LinkedRoute, came.RouteSpeed, came.ViewPointSpeed, came.AnimLength.TotalSeconds, came.NextCame, came.Setting5);
+                    nkmEditorControl1.CAME.Add(came.X1, came.Y1, came.Z1, came.X2, came.Y2, came.Z2, came.X3, came.Y3, came.Z3);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Adds a row numbered from 1 with the given cells, byte arrays in hex as Read() shows them.
+        /// </summary>
+        private static void AddRow(ListView list, params object[] cells)
+        {
+            ListViewItem lvi = new ListViewItem((list.Items.Count + 1).ToString());
+            foreach (object cell in cells)
+            {
+                lvi.SubItems.Add(cell is byte[] ? BitConverter.ToString((byte[])cell).Replace("-", "") : cell.ToString());
+            }
+            list.Items.Add(lvi);
+        }
+
+        /// <summary>
         /// Loads the course file at path_ into m, filling one list view per section and adding
         /// markers to nkmEditorControl1 for the sections that carry positions. Every entry is added
         /// in file order, and each table row is numbered from 1 while the matching entry in m sits

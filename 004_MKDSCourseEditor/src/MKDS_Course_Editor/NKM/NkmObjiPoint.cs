@@ -39,14 +39,14 @@ namespace MKDS_Course_Editor.NKM {
         /// </summary>
         public void Render(PaintEventArgs e, float ScaleX, float ScaleY) {
             // Rendering
-            if (MarkerImage != null) {
-                // The marker is rotated first and then trimmed of fully transparent borders, so
-                // its size and centring follow only the visible pixels at this angle.
-                Bitmap img = TrimBitmap(RotateImg(MarkerImage, Angle));
+            // The marker is rotated first and then trimmed of fully transparent borders, so its
+            // size and centring follow only the visible pixels at this angle.
+            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            if (img != null) {
                 e.Graphics.DrawImage((Image)(img), this.X * ScaleX - img.Width / 2 + e.ClipRectangle.Width / 2,
                                              (this.Z * ScaleY - img.Height / 2 + e.ClipRectangle.Height / 2));
             } else {
-                // Without a marker, a 5x5 red dot is drawn, shifted by half its size (2.5) so that
+                // Without a visible marker, a 5x5 red dot is drawn, shifted by half its size (2.5) so that
                 // it sits centred on the point.
                 e.Graphics.FillEllipse(new SolidBrush(Color.Red), this.X * ScaleX - 5f * 0.5f + e.ClipRectangle.Width / 2,
                                        (this.Z * ScaleY - 5f * 0.5f) + e.ClipRectangle.Height / 2, 5f, 5f);
