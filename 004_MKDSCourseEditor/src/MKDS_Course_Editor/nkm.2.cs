@@ -81,8 +81,20 @@ namespace MKDS_Course_Editor
             Clipboard.SetData("NKM:OBJI", m.OBJI.Items[listView1.SelectedIndices[0]]);
         }
 
+        /// <summary>
+        /// Adds the object copied under "NKM:OBJI" at the end of the objects, with its row and its
+        /// map marker. Nothing happens when the clipboard holds no copied object.
+        /// </summary>
         private void toolStripButton21_Click(object sender, EventArgs e)
         {
+            OBJi o = Clipboard.GetData("NKM:OBJI") as OBJi;
+            if (o == null)
+                return;
+            m.OBJI.Items.Add(o);
+            AddRow(listView1, o.TransX, o.TransY, o.TransZ, o.RotX, o.RotY, o.RotZ, o.ScaleX, o.ScaleY, o.ScaleZ, o.ObjectID, o.RouteID, o.Setting1, o.Setting2, o.Setting3, o.Setting4, o.TT);
+            // The marker is found as in Read(); without such a resource it gets none.
+            nkmEditorControl1.OBJI.Add(o.TransX, o.TransY, o.TransZ, o.RotY, (Bitmap)Resources.ResourceManager.GetObject("OBJ_" + BitConverter.ToString(o.ObjectID).Replace("-", "")
+                + ((o.ObjectID[0] == 0x6D && o.ObjectID[1] == 0) ? "_" + BitConverter.ToInt32(o.Setting1, 0) : "")));
         }
 
         /// <summary>

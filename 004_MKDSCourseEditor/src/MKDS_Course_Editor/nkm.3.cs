@@ -241,34 +241,22 @@ namespace MKDS_Course_Editor
             // otherwise the click does nothing.
             if (File.Exists(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd")))
             {
+                // The linked route's points follow the points of every route before it: with
+                // routes of 5 and 3 points and route 2 linked, its points start at row 8 of
+                // listView3. A camera whose route number names no route gets no route points.
+                int route = m.CAME.Items[listView19.SelectedIndices[0]].LinkedRoute;
                 int k = 0;
-                // Column 17 holds the LinkedRoute text. Its first four characters are read as two
-                // hex pairs with the low pair first, so "0300" gives xhost "03", yhost "00" and
-                // the route number 0x0003 = 3. Text shorter than four characters makes Remove
-                // throw ArgumentOutOfRangeException.
-                string xhost = listView19.SelectedItems[0].SubItems[17].Text.Remove(2);
-                string yhost = listView19.SelectedItems[0].SubItems[17].Text.Remove(0, 2).Remove(2);
-                // Sums the counts of every listView2 row before the linked one. Each count is read
-                // from column 1, starting at character 4, again with the low pair first, so
-                // "00000500" gives x "05", y "00" and 5. If rows 0 and 1 hold counts 5 and 3 and
-                // the route is 2, k ends at 8. That is the listView3 row where the linked route's
-                // rows begin.
-                for (int i = 0; i < int.Parse(yhost + xhost, System.Globalization.NumberStyles.HexNumber); i++)
-                {
-                    string x = listView2.Items[i].SubItems[1].Text.Remove(0, 4).Remove(2);
-                    string y = listView2.Items[i].SubItems[1].Text.Remove(0, 4).Remove(0, 2);
-                    k += int.Parse(y + x, System.Globalization.NumberStyles.HexNumber);
-                }
                 List<ListViewItem> l = new List<ListViewItem>();
-                // The linked row's own count, read the same way, says how many listView3 rows to
-                // take from k. With k = 8 and a count of 4, that is rows 8 to 11. The route number
-                // must be below listView2's row count, and k plus the count must stay within
-                // listView3, or the indexers throw.
-                string xhost1 = listView2.Items[int.Parse(yhost + xhost, System.Globalization.NumberStyles.HexNumber)].SubItems[1].Text.Remove(0, 4).Remove(2);
-                string yhost1 = listView2.Items[int.Parse(yhost + xhost, System.Globalization.NumberStyles.HexNumber)].SubItems[1].Text.Remove(0, 4).Remove(0, 2);
-                for (int i = 0; i < int.Parse(yhost1 + xhost1, System.Globalization.NumberStyles.HexNumber); i++)
+                if (route >= 0 && route < m.PATH.Items.Count)
                 {
-                    l.Add(listView3.Items[k + i]);
+                    for (int i = 0; i < route; i++)
+                    {
+                        k += m.PATH.Items[i].NrPoit;
+                    }
+                    for (int i = 0; i < m.PATH.Items[route].NrPoit; i++)
+                    {
+                        l.Add(listView3.Items[k + i]);
+                    }
                 }
                 Form frm = new nsbmd_came(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd"), listView19.SelectedItems[0], l.ToArray());
                 frm.Show(this);
@@ -280,10 +268,9 @@ namespace MKDS_Course_Editor
             if (File.Exists(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd")))
             {
                 nsbmd newnsbmd = new nsbmd(File.ReadAllBytes(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd")));
-                newnsbmd.Show(this);
-                // Shown is raised through the message queue after Show returns, so attaching the
-                // handler after the Show call still catches the first display.
+                // The handler goes on before Show, which may raise Shown before it returns.
                 newnsbmd.Shown += b_Shown;
+                newnsbmd.Show(this);
             }
         }
 
