@@ -41,7 +41,11 @@ namespace LibNDSFormats.NSBMD
 
         /// <summary>
         /// Draws Model in model units (positions not yet times modelScale) under the current GL
-        /// matrices. The animations and camera values are taken as given and not applied.
+        /// matrices. Each material named in ani is drawn with the texture matrix of its scale
+        /// (frame aniScaleS/aniScaleT), rotation (aniframeR) and translation (aniframeS/aniframeT,
+        /// in whole textures); when anim is true each of these frame counters first advances by
+        /// one, wrapping at ani.MAT.frames. The joint and pattern animations and the camera values
+        /// are taken as given and not applied.
         /// </summary>
         public void RenderModel(string file, NSBTA_File ani, int[] aniframeS, int[] aniframeT, int[] aniScaleS, int[] aniScaleT, int[] aniframeR,
             NSBCA_File ca, bool anim, int frame, float X, float Y, float dist, float elev, float ang, NSBTP_File tp, Nsbmd nsb)
@@ -53,12 +57,32 @@ namespace LibNDSFormats.NSBMD
                 foreach (NsbmdPolygon poly in model.Polygons)
                     shapes.Add(poly.Decode(model));
             }
+            MKDS_Course_Editor.NSBTA.NSBTA.MAT_ srt = ani.MAT;
+            if (anim)
+                for (int a = 0; a < srt.num_objs; a++)
+                {
+                    aniframeS[a] = (aniframeS[a] + 1) % srt.frames;
+                    aniframeT[a] = (aniframeT[a] + 1) % srt.frames;
+                    aniScaleS[a] = (aniScaleS[a] + 1) % srt.frames;
+                    aniScaleT[a] = (aniScaleT[a] + 1) % srt.frames;
+                    aniframeR[a] = (aniframeR[a] + 1) % srt.frames;
+                }
             for (int p = 0; p < model.Polygons.Count; p++)
             {
                 int matId = model.Polygons[p].MatId;
                 NsbmdMaterial mat = matId >= 0 && matId < model.Materials.Count ? model.Materials[matId] : null;
                 bool textured = mat != null && mat.Pixels != null;
                 Gl.glBindTexture(Gl.GL_TEXTURE_2D, textured ? materialOffset + matId + 1 : 0);
+                Gl.glMatrixMode(Gl.GL_TEXTURE);
+                Gl.glLoadIdentity();
+                int m = mat == null ? -1 : System.Array.IndexOf(srt.names, mat.Name);
+                if (m >= 0)
+                {
+                    Gl.glTranslatef(srt.transS[m][aniframeS[m]], srt.transT[m][aniframeT[m]], 0);
+                    Gl.glRotatef(srt.rotate[m][aniframeR[m]] * 180 / (float)System.Math.PI, 0, 0, 1);
+                    Gl.glScalef(srt.scaleS[m][aniScaleS[m]], srt.scaleT[m][aniScaleT[m]], 1);
+                }
+                Gl.glMatrixMode(Gl.GL_MODELVIEW);
                 // Without lighting the vertex colour is what shows; the material's diffuse colour
                 // tints it when the material sets it as the vertex colour (bit 15).
                 float[] tint = { 1, 1, 1, 1 };

@@ -36,6 +36,8 @@ namespace Tao.Platform.Windows
             if (!toolkitReady)
             {
                 OpenTK.Toolkit.Init();
+                // Each control keeps its own textures and lists, as a context of its own does.
+                GraphicsContext.ShareContexts = false;
                 toolkitReady = true;
             }
             if (Type.GetType("Mono.Runtime") != null)
