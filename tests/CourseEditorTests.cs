@@ -176,5 +176,87 @@ namespace Tests
                 Assert.Equal(1, typeof(CourseEditor).GetField("selected", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
             }
         }
+
+        /// <summary>
+        /// Shows the editor, sets one cell, clicks Save and returns the cells of the first column
+        /// shown before the edit.
+        /// </summary>
+        static object[] EditAndSave(Form f, int row, int column, object value)
+        {
+            f.Show();
+            Application.DoEvents();
+            DataGridView grid = (DataGridView)f.Controls.Find("dataGridView1", true)[0];
+            object[] shown = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].Value).ToArray();
+            grid.Rows[row].Cells[column].Value = value;
+            ((ToolStrip)f.Controls.Find("toolStrip1", true)[0]).Items[0].PerformClick();
+            return shown;
+        }
+
+        [Fact]
+        public void StaffGhostTimeEditsATime()
+        {
+            string path = Path.Combine(NewDir(), "staff_ghost_time.bin");
+            File.WriteAllBytes(path, Bytes(0x10, 0x27, 0, 0, 0x20, 0x4E, 0, 0));
+            using (StaffGhostTime f = new StaffGhostTime(path))
+                Assert.Equal(new object[] { 10000u, 20000u }, EditAndSave(f, 1, 1, "70000"));
+            Assert.Equal(Bytes(0x10, 0x27, 0, 0, 0x70, 0x11, 1, 0), File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void KartOffsetDataEditsAnOffsetAndKeepsTheRest()
+        {
+            string path = Path.Combine(NewDir(), "kartoffsetdata.bin");
+            File.WriteAllBytes(path, Bytes(0, 0x18, 0, 0, 0, 0, 0, 0, 0, 0xF0, 0xFF, 0xFF, 7, 9));
+            using (MKDS_Course_Editor.kartoffsetdata.kartoffsetdata f = new MKDS_Course_Editor.kartoffsetdata.kartoffsetdata(path))
+                Assert.Equal(new object[] { 1.5f }, EditAndSave(f, 0, 0, "-0.25"));
+            Assert.Equal(Bytes(0, 0xFC, 0xFF, 0xFF, 0, 0, 0, 0, 0, 0xF0, 0xFF, 0xFF, 7, 9), File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void MissionEditsAValue()
+        {
+            string path = Path.Combine(NewDir(), "test.mr");
+            File.WriteAllBytes(path, Bytes(1, 0, 0, 0, 0xFE, 0xFF, 0xFF, 0xFF, 5));
+            using (mission f = new mission(path))
+                Assert.Equal(new object[] { 1, -2 }, EditAndSave(f, 1, 1, "300"));
+            Assert.Equal(Bytes(1, 0, 0, 0, 0x2C, 1, 0, 0, 5), File.ReadAllBytes(path));
+        }
+
+        /// <summary>
+        /// MESGbmg1 with INF1 (two entries of 8 bytes: text offset, attribute), DAT1 ("Hi" and a
+        /// colour escape between "A" and "B") and a MID1 section that is kept as it is.
+        /// </summary>
+        [Fact]
+        public void BmgEditsAMessageAndKeepsEscapesAndSections()
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms, Encoding.Unicode);
+            w.Write(Encoding.ASCII.GetBytes("MESGbmg1")); w.Write(0); w.Write(3); w.Write((byte)2); w.Write(new byte[15]);
+            w.Write(Encoding.ASCII.GetBytes("INF1")); w.Write(32); w.Write((short)2); w.Write((short)8); w.Write(0);
+            w.Write(2); w.Write(7); w.Write(8); w.Write(9);
+            w.Write(Encoding.ASCII.GetBytes("DAT1")); w.Write(32);
+            w.Write((short)0); w.Write("Hi".ToCharArray()); w.Write((short)0);
+            w.Write('A'); w.Write((short)0x1A); w.Write(new byte[] { 6, 0, 0, 3 }); w.Write('B'); w.Write((short)0); w.Write(0);
+            w.Write(Encoding.ASCII.GetBytes("MID1")); w.Write(16); w.Write(0x12345678); w.Write(0);
+            byte[] file = ms.ToArray();
+            string path = Path.Combine(NewDir(), "test.bmg");
+            File.WriteAllBytes(path, file);
+
+            byte[] saved;
+            using (bmg f = new bmg(path))
+            {
+                Assert.Equal(new object[] { "Hi", "A{06000003}B" }, EditAndSave(f, 0, 1, "Hello"));
+                saved = f.file_;
+            }
+            Assert.Equal(saved, File.ReadAllBytes(path));
+            Assert.Equal(saved.Length, BitConverter.ToInt32(saved, 8));
+            Assert.Equal(file.Skip(file.Length - 16), saved.Skip(saved.Length - 16));
+            using (bmg f = new bmg(path))
+            {
+                f.Show();
+                DataGridView grid = (DataGridView)f.Controls.Find("dataGridView1", true)[0];
+                Assert.Equal(new object[] { "Hello", "A{06000003}B" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
+            }
+        }
     }
 }
