@@ -156,7 +156,7 @@ namespace MKDS_Course_Editor
             this.tabControl1.Multiline = true;
             this.tabControl1.Name = "tabControl1";
             this.tabControl1.SelectedIndex = 0;
-            this.tabControl1.Size = new System.Drawing.Size(620, 560);
+            this.tabControl1.Size = new System.Drawing.Size(560, 520);
             this.tabControl1.TabIndex = 0;
             // 
             // tabPage1
@@ -944,7 +944,7 @@ namespace MKDS_Course_Editor
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1000, 560);
+            this.ClientSize = new System.Drawing.Size(860, 520);
             this.Controls.Add(this.nkmEditorControl1);
             this.Controls.Add(this.tabControl1);
             this.Name = "nkm";
