@@ -42,7 +42,7 @@ namespace Tests
             return Encoding.ASCII.GetBytes(id).Concat(BitConverter.GetBytes(entries.Length)).Concat(entries.SelectMany(x => x)).ToArray();
         }
 
-        static byte[] Path(short start, short length) { return E(start, length, (sbyte)1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (short)0); }
+        static byte[] PathEntry(short start, short length) { return E(start, length, (sbyte)1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (sbyte)-1, (short)0); }
 
         /// <summary>
         /// A race course (EPOI/EPAT) or a battle course (MEPO/MEPA) with every other section. Route 0
@@ -64,11 +64,11 @@ namespace Tests
                 Section("KTPC", E(1f, 2f, 3f, 0f, 0f, 0f, B(2), (short)-1)),
                 Section("KTPM", E(1f, 2f, 3f, 0f, 0f, 0f, B(2), (short)-1)),
                 Section("CPOI", E(1f, 2f, 3f, 4f, 0f, 1f, B(4), B(4), (short)0, (short)-1)),
-                Section("CPAT", Path(0, 1)),
+                Section("CPAT", PathEntry(0, 1)),
                 Section("IPOI", E(1f, 2f, 3f, B(4), B(4))),
-                Section("IPAT", Path(0, 1)),
+                Section("IPAT", PathEntry(0, 1)),
                 battle ? Section("MEPO", E(1f, 2f, 3f, 10f, B(4), B(4))) : Section("EPOI", E(1f, 2f, 3f, 10f, B(4), B(4))),
-                battle ? Section("MEPA", E(B(4), B(4), B(4), B(4), B(4))) : Section("EPAT", Path(0, 1)),
+                battle ? Section("MEPA", E(B(4), B(4), B(4), B(4), B(4))) : Section("EPAT", PathEntry(0, 1)),
                 Section("AREA", E(1f, 2f, 3f, 1f, 1f, 1f, B(40), B(3), (sbyte)0, B(4))),
                 Section("CAME", E(0f, 0f, 5f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, B(16), (short)0, (short)0, (short)0, (short)0, (short)-1, B(2)),
                     E(0f, 0f, 5f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, B(16), (short)1, (short)0, (short)0, (short)0, (short)-1, B(2)))
@@ -79,9 +79,9 @@ namespace Tests
             int offset = 0;
             foreach (byte[] x in s) { w.Write(offset); offset += x.Length; }
             foreach (byte[] x in s) w.Write(x);
-            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nkm_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "nkm_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllBytes(System.IO.Path.Combine(dir, "course_map.nkm"), ms.ToArray());
+            File.WriteAllBytes(Path.Combine(dir, "course_map.nkm"), ms.ToArray());
             if (model)
             {
                 // A 2 x 2 blue square around the origin, facing +Z.
@@ -89,14 +89,14 @@ namespace Tests
                 {
                     using (Graphics g = Graphics.FromImage(b))
                         g.Clear(Color.Blue);
-                    b.Save(System.IO.Path.Combine(dir, "t.png"));
+                    b.Save(Path.Combine(dir, "t.png"));
                 }
-                File.WriteAllText(System.IO.Path.Combine(dir, "t.mtl"), "newmtl tex\nKd 1 1 1\nmap_Kd t.png\n");
-                File.WriteAllText(System.IO.Path.Combine(dir, "sq.obj"), "mtllib t.mtl\nv -1 -1 0\nv 1 -1 0\nv 1 1 0\nv -1 1 0\n" +
+                File.WriteAllText(Path.Combine(dir, "t.mtl"), "newmtl tex\nKd 1 1 1\nmap_Kd t.png\n");
+                File.WriteAllText(Path.Combine(dir, "sq.obj"), "mtllib t.mtl\nv -1 -1 0\nv 1 -1 0\nv 1 1 0\nv -1 1 0\n" +
                     "vt 0 0\nvt 1 0\nvt 1 1\nvt 0 1\nusemtl tex\nf 1/1 2/2 3/3 4/4\n");
-                new Obj2Nsbmd().Convert(System.IO.Path.Combine(dir, "sq.obj"), System.IO.Path.Combine(dir, "course_model.nsbmd"));
+                new Obj2Nsbmd().Convert(Path.Combine(dir, "sq.obj"), Path.Combine(dir, "course_model.nsbmd"));
             }
-            return System.IO.Path.Combine(dir, "course_map.nkm");
+            return Path.Combine(dir, "course_map.nkm");
         }
 
         static nkm Open(string path)
