@@ -275,5 +275,57 @@ namespace Tests
                 Assert.Equal("7", list.Items[0].SubItems[3].Text);
             }
         }
+        /// <summary>A JPEG as THP keeps it: the 0x00 after each 0xFF of the scan left out.</summary>
+        static byte[] ThpJpeg(Bitmap picture, out Bitmap decoded)
+        {
+            MemoryStream ms = new MemoryStream();
+            picture.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+            byte[] j = ms.ToArray();
+            decoded = new Bitmap(new MemoryStream(j));
+            int o = 2;
+            while (j[o + 1] != 0xDA) o += 2 + (j[o + 2] << 8 | j[o + 3]);
+            o += 2 + (j[o + 2] << 8 | j[o + 3]);
+            BE thp = new BE();
+            thp.AddRange(j.Take(o));
+            for (; o < j.Length; o++)
+                if (!(j[o] == 0 && j[o - 1] == 0xFF)) thp.Add(j[o]);
+            return thp.At((thp.Count + 3) / 4 * 4).ToArray();
+        }
+
+        [Fact]
+        public void ThpPlayerShowsFramesAtFileRate()
+        {
+            Random random = new Random(1);
+            Bitmap noise = new Bitmap(32, 32), green = new Bitmap(16, 16);
+            for (int i = 0; i < 32 * 32; i++)
+                noise.SetPixel(i % 32, i / 32, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+            using (Graphics g = Graphics.FromImage(green)) g.Clear(Color.Lime);
+            Bitmap first, second;
+            byte[][] pictures = { ThpJpeg(noise, out first), ThpJpeg(green, out second) };
+            // A video and an audio component (one channel, 14 samples a frame); two frames at 25 a second.
+            BE thp = new BE().Text("THP\0").U32(0x10000, 0, 0).F32(25).U32(2, 0, 0, 0x30, 0, 0x60, 0);
+            thp.At(0x30).U32(2).U8(0, 1).At(0x44).U32(32, 32, 1, 32000, 14).At(0x60);
+            int[] sizes = pictures.Select(p => 16 + p.Length + 88).ToArray();
+            thp.Put(0x18, new BE().U32(sizes[0]));
+            for (int f = 0; f < 2; f++)
+            {
+                thp.U32(f == 0 ? sizes[1] : 0, 0, pictures[f].Length, 88).AddRange(pictures[f]);
+                thp.U32(8, 14).At(thp.Count + 72).U8(0x00, 0x12, 0x34, 0x56, 0x78, 0x9A, 0xBC, 0xDE);
+            }
+            using (Form f = new MKDS_Course_Editor.GCN.THP.THPPlayer(thp.Save(dir, "movie.thp")))
+            {
+                f.Show();
+                Application.DoEvents();
+                Timer timer = (Timer)Field(f, "timer1");
+                Assert.Equal(40, timer.Interval);
+                Assert.True(timer.Enabled);
+                PictureBox box = (PictureBox)Field(f, "pictureBox1");
+                Bitmap shown = (Bitmap)box.Image;
+                for (int i = 0; i < 32 * 32; i++)
+                    Assert.Equal(first.GetPixel(i % 32, i / 32), shown.GetPixel(i % 32, i / 32));
+                f.GetType().GetMethod("timer1_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { null, null });
+                Assert.Equal(second.GetPixel(8, 8), ((Bitmap)box.Image).GetPixel(8, 8));
+            }
+        }
     }
 }
