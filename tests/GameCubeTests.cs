@@ -327,5 +327,52 @@ namespace Tests
                 Assert.Equal(second.GetPixel(8, 8), ((Bitmap)box.Image).GetPixel(8, 8));
             }
         }
+        [Fact]
+        public void SpaListsParticlesAndTheirTextures()
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            // Particle 0 has a scale animation and gravity (their blocks follow its header) and uses
+            // texture 1; particle 1 uses texture 0.
+            w.Write(Encoding.ASCII.GetBytes(" APS12_1")); w.Write((short)2); w.Write((short)2); w.Write(0); w.Write(0); w.Write(0); w.Write(0xE4); w.Write(0);
+            w.Write(0x01000100); w.Write(new byte[0x43]); w.Write((byte)1); w.Write(new byte[0x10 + 0xC + 8]);
+            w.Write(0); w.Write(new byte[0x43]); w.Write((byte)0); w.Write(new byte[0x10]);
+            Assert.Equal(0xE4, ms.Length);
+            // Texture 0: 8x8 direct colour, red. Texture 1: 8x8 in 16 colours, colour 1 green.
+            w.Write(Encoding.ASCII.GetBytes(" TPS")); w.Write(7); w.Write(128); w.Write(0); w.Write(0); w.Write(0); w.Write(0); w.Write(0x20 + 128);
+            for (int i = 0; i < 64; i++) w.Write((ushort)0x801F);
+            w.Write(Encoding.ASCII.GetBytes(" TPS")); w.Write(3 | 1 << 16); w.Write(32); w.Write(0x40); w.Write(4); w.Write(0); w.Write(0); w.Write(0x44);
+            for (int i = 0; i < 32; i++) w.Write((byte)0x11);
+            w.Write((ushort)0); w.Write((ushort)0x03E0);
+            string path = Path.Combine(dir, "p.spa");
+            File.WriteAllBytes(path, ms.ToArray());
+            using (Form f = new spa(path))
+            {
+                f.Show();
+                Application.DoEvents();
+                ListBox particles = (ListBox)Field(f, "listBox1"), textures = (ListBox)Field(f, "listBox2");
+                Assert.Equal(new object[] { "0: texture 1, flags 01000100", "1: texture 0, flags 00000000" }, particles.Items.Cast<object>());
+                Assert.Equal(new object[] { "0: 8x8", "1: 8x8" }, textures.Items.Cast<object>());
+                PictureBox box = (PictureBox)Field(f, "pictureBox1");
+                Assert.Equal(1, textures.SelectedIndex);
+                Assert.Equal(Color.Lime.ToArgb(), ((Bitmap)box.Image).GetPixel(7, 7).ToArgb());
+                particles.SelectedIndex = 1;
+                Assert.Equal(Color.Red.ToArgb(), ((Bitmap)box.Image).GetPixel(0, 0).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void CbmdUnpacksItsModels()
+        {
+            // The common model only: LZ11, four bytes and a copy of them.
+            byte[] cbmd = new byte[0x98];
+            Encoding.ASCII.GetBytes("CBMD").CopyTo(cbmd, 0);
+            cbmd[8] = 0x88;
+            new byte[] { 0x11, 8, 0, 0, 0x08, (byte)'C', (byte)'G', (byte)'F', (byte)'X', 0x30, 3 }.CopyTo(cbmd, 0x88);
+            _3DSExplorer.Modules.CBMDContext context = new _3DSExplorer.Modules.CBMDContext();
+            Assert.True(context.Open(new MemoryStream(cbmd)));
+            Assert.Equal("CGFXCGFX", Encoding.ASCII.GetString(context.Models[0]));
+            Assert.Null(context.Models[1]);
+        }
     }
 }
