@@ -148,7 +148,8 @@ namespace Tests
 
         /// <summary>
         /// A model of one joint moved 10 along x, whose one shape (a strip of four vertices, a 2 x 2
-        /// square) has a material with a blue 4x4 texture.
+        /// square) has a material with a blue 4x4 texture. The last vertex is bound by an envelope
+        /// (the joint, whose inverse bind matrix moves back 10), so it is stored where it is drawn.
         /// </summary>
         string BlueSquareBmd()
         {
@@ -156,11 +157,12 @@ namespace Tests
             jnt.At(0x5C - 8).AddRange(NameTable("j0"));
             BE inf = new BE().U16(0, 0).U32(1, 4, 0x18).At(0x18 - 8).U16(0x10, 0, 1, 0, 0x11, 0, 1, 0, 0x12, 0, 2, 0, 2, 0, 0, 0);
             BE vtx = new BE().U32(0x40, 0x70, 0, 0, 0, 0, 0xA0).At(0x40 - 8).U32(9, 1, 4, 0, 13, 1, 4, 0, 0xFF, 0, 0, 0)
-                .F32(-1, -1, 0, 1, -1, 0, -1, 1, 0, 1, 1, 0).F32(0, 0, 1, 0, 0, 1, 1, 1);
-            BE drw = new BE().U16(1, 0xFFFF).U32(0x14, 0x16).U8(0, 0).U16(0);
-            BE shp = new BE().U16(1, 0xFFFF).U32(0x30, 0x58, 0, 0x5C, 0x74, 0xA0, 0x78, 0x80)
-                .At(0x30 - 8).U8(0, 0).U16(1, 0, 0, 0).At(0x5C - 8).U32(9, 2, 13, 2, 0xFF, 0)
-                .At(0x78 - 8).U16(0xFFFF, 1).U32(0, 0x20, 0).At(0xA0 - 8).U8(0x98).U16(4).U8(0, 0, 1, 1, 2, 2, 3, 3);
+                .F32(-1, -1, 0, 1, -1, 0, -1, 1, 0, 11, 1, 0).F32(0, 0, 1, 0, 0, 1, 1, 1);
+            BE evp = new BE().U16(1, 0xFFFF).U32(0x1C, 0x1E, 0x20, 0x24).U8(1, 0).U16(0).F32(1, 1, 0, 0, -10, 0, 1, 0, 0, 0, 0, 1, 0);
+            BE drw = new BE().U16(2, 0xFFFF).U32(0x14, 0x16).U8(0, 1).U16(0, 0);
+            BE shp = new BE().U16(1, 0xFFFF).U32(0x30, 0x58, 0, 0x5C, 0x7C, 0xA0, 0x80, 0x88)
+                .At(0x30 - 8).U8(0, 0).U16(1, 0, 0, 0).At(0x5C - 8).U32(0, 1, 9, 2, 13, 2, 0xFF, 0).U16(0, 1)
+                .U16(0xFFFF, 2).U32(0, 0x20, 0).At(0xA0 - 8).U8(0x98).U16(4).U8(0, 0, 0, 0, 1, 1, 0, 2, 2, 3, 3, 3);
             BE mat = new BE().U16(1, 0xFFFF).U32(0x84, 0x1D0, 0x1D4).At(0x48 - 8).U32(0x1E0).At(0x84 + 0x84 - 8).U16(0);
             mat.At(0x1D4 - 8).AddRange(NameTable("m0"));
             mat.At(0x1E2 - 8);
@@ -168,7 +170,7 @@ namespace Tests
             for (int i = 0; i < 16; i++) tex.U16(0x001F);
             tex.At(0x80 - 8).AddRange(NameTable("blue"));
             BE file = new BE().Text("J3D2bmd3").U32(0, 8).At(0x20);
-            foreach (BE s in new[] { Section("INF1", inf), Section("VTX1", vtx), Section("EVP1", new BE().U16(0, 0xFFFF)), Section("DRW1", drw),
+            foreach (BE s in new[] { Section("INF1", inf), Section("VTX1", vtx), Section("EVP1", evp), Section("DRW1", drw),
                 Section("JNT1", jnt), Section("SHP1", shp), Section("MAT3", mat), Section("TEX1", tex) })
                 file.AddRange(s);
             return file.Put(8, new BE().U32(file.Count)).Save(dir, "sq.bmd");
@@ -179,13 +181,14 @@ namespace Tests
         {
             BMD model = BMD.loadBmd(BlueSquareBmd());
             Assert.Equal(4, model.Positions.Count);
-            Assert.Equal(new float[] { 1, 1, 0 }, model.Positions[3]);
+            Assert.Equal(new float[] { 11, 1, 0 }, model.Positions[3]);
             Assert.Equal(new float[] { 1, 1, 0 }, model.TexCoords[3].Take(2).Concat(new float[] { 0 }));
             BMD.Primitive strip = Assert.Single(Assert.Single(model.Shapes));
             Assert.Equal(5, strip.Mode);
             Assert.Equal(new[] { 0, 1, 2, 3 }, strip.Vertices.Select(v => v.Position));
             // Vertices are stored in their joint's space.
             Assert.Equal(new OpenTK.Vector3(9, -1, 0), model.Transform(strip.Vertices[0]));
+            Assert.Equal(new OpenTK.Vector3(11, 1, 0), model.Transform(strip.Vertices[3]));
             Assert.Equal("j0", model.Joints[0].Name);
             Assert.Equal(new[] { new[] { 0, 0 } }, model.Scene);
             Assert.Equal(0, model.Materials[model.MaterialRemap[0]].Texture);

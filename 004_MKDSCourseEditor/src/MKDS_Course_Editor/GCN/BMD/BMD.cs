@@ -17,7 +17,7 @@ namespace MKDS_Course_Editor.GCN.BMD
         public class Vertex
         {
             /// <summary>Draw matrix (DRW1 entry) and indices into the vertex arrays (-1: none).</summary>
-            public int Matrix, Position = -1, Normal = -1, Color = -1, TexCoord = -1;
+            public int Matrix, Position = -1, Color = -1, TexCoord = -1;
         }
 
         public class Primitive
@@ -49,7 +49,7 @@ namespace MKDS_Course_Editor.GCN.BMD
             public int WrapS, WrapT;
         }
 
-        public List<float[]> Positions = new List<float[]>(), Normals = new List<float[]>(), TexCoords = new List<float[]>();
+        public List<float[]> Positions = new List<float[]>(), TexCoords = new List<float[]>();
         public List<Color> Colors = new List<Color>();
         public List<Joint> Joints = new List<Joint>();
         /// <summary>DRW1: for each draw matrix, whether it is an envelope, and the joint or envelope index.</summary>
@@ -172,7 +172,7 @@ namespace MKDS_Course_Editor.GCN.BMD
             for (int f = s + U32(s + 8); U32(f) != 0xFF; f += 16)
             {
                 int attr = U32(f), comps = U32(f + 4), type = U32(f + 8), shift = d[f + 12];
-                int slot = attr == 9 ? 0 : attr == 10 ? 1 : attr == 11 ? 3 : attr == 13 ? 5 : -1;
+                int slot = attr == 9 ? 0 : attr == 11 ? 3 : attr == 13 ? 5 : -1;
                 if (slot < 0 || offsets[slot] == 0) continue;
                 int end = U32(s + 4);
                 for (int i = slot + 1; i < 13; i++)
@@ -195,10 +195,10 @@ namespace MKDS_Course_Editor.GCN.BMD
                     }
                     continue;
                 }
-                // Components: position 0 XY, 1 XYZ; normal XYZ; texture coordinate 0 S, 1 ST.
-                int n = slot == 0 ? 2 + comps : slot == 1 ? 3 : 1 + comps;
+                // Components: position 0 XY, 1 XYZ; texture coordinate 0 S, 1 ST.
+                int n = slot == 0 ? 2 + comps : 1 + comps;
                 int bytes = new int[] { 1, 1, 2, 2, 4 }[type];
-                List<float[]> list = slot == 0 ? Positions : slot == 1 ? Normals : TexCoords;
+                List<float[]> list = slot == 0 ? Positions : TexCoords;
                 for (int o = s + offsets[slot]; o + n * bytes <= s + end; o += n * bytes)
                 {
                     float[] v = new float[3];
@@ -291,7 +291,6 @@ namespace MKDS_Course_Editor.GCN.BMD
                                 {
                                     case 0: vx.Matrix = matrices[value / 3]; break;
                                     case 9: vx.Position = value; break;
-                                    case 10: vx.Normal = value; break;
                                     case 11: vx.Color = value; break;
                                     case 13: vx.TexCoord = value; break;
                                 }
