@@ -16,9 +16,8 @@ namespace MKDS_Course_Editor.GCN.THP
     public partial class THPPlayer : Form
     {
         byte[] d;
-        /// <summary>Each frame's offset and the offset of its picture.</summary>
-        List<int> frames = new List<int>(), pictures = new List<int>();
-        List<int> pictureSizes = new List<int>();
+        /// <summary>Each frame's picture: its offset and size.</summary>
+        List<int> pictures = new List<int>(), pictureSizes = new List<int>();
         int frame;
         WaveOutput output = new WaveOutput();
 
@@ -47,7 +46,6 @@ namespace MKDS_Course_Editor.GCN.THP
             MemoryStream sound = new MemoryStream();
             for (int f = 0, o = (int)BigEndian.U32(d, 0x28); f < count; f++)
             {
-                frames.Add(o);
                 int data = o + 8 + n * 4;
                 for (int c = 0; c < n; c++)
                 {
@@ -73,7 +71,7 @@ namespace MKDS_Course_Editor.GCN.THP
         /// THP keeps the JPEG's scan without the 0x00 that must follow each 0xFF in it; the picture
         /// decodes once those are put back (between the start of scan and the end marker).
         /// </summary>
-        public static Bitmap Picture(byte[] d, int offset, int size)
+        static Bitmap Picture(byte[] d, int offset, int size)
         {
             int end = offset + size - 2;
             while (end > offset && !(d[end] == 0xFF && d[end + 1] == 0xD9)) end--;
