@@ -24,12 +24,6 @@ namespace Dravatia
         public System.Drawing.Color[] BuildPalette = new System.Drawing.Color[16];
         
 
-        bool checksum;
-        bool lenpointer;
-        bool unitcode;
-        bool headersize;
-        bool forcecrc;
-
 		public bool BuildNdsIcon(Bitmap InputImage) //Only takes 32xX Bitmaps
         {
             Color Col;
@@ -378,11 +372,13 @@ namespace Dravatia
 
         public void SetOptions(bool checksumO, bool lenpointerO, bool unitcodeO, bool headersizeO, bool forcecrcO)
         {
-            checksum = checksumO;
-            lenpointer = lenpointerO;
-            unitcode = unitcodeO;
-            headersize = headersizeO;
-            forcecrc = forcecrcO;
+            // Stored under the names FixHeaderAndLogoCRC reads; its headersize also sets the
+            // used ROM size (the length pointer at 0x80).
+            Properties.Settings.Default.checksum = checksumO;
+            Properties.Settings.Default.headersize = headersizeO || lenpointerO;
+            Properties.Settings.Default.unitcode = unitcodeO;
+            Properties.Settings.Default.forcelogo = forcecrcO;
+            Properties.Settings.Default.Save();
         }
 
         public byte[] StringtoU16(string Input)
