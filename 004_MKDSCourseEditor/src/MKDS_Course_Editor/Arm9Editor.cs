@@ -138,7 +138,8 @@ namespace MKDS_Course_Editor
             byte[] block = new byte[arm9.Length + footer];
             arm9.CopyTo(block, 0);
             Array.Copy(rom, offset + size, block, arm9.Length, footer);
-            Write(rom, 0x20, Place(ref rom, offset, size + footer, block));
+            offset = Place(ref rom, offset, size + footer, block);
+            Write(rom, 0x20, offset);
             Write(rom, 0x2C, arm9.Length);
             Save(path, rom);
             ShowInfo();
