@@ -46,7 +46,7 @@ namespace MKDS_Course_Editor
             this.saveButton});
             this.toolStrip1.Location = new System.Drawing.Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
-            this.toolStrip1.Size = new System.Drawing.Size(480, 25);
+            this.toolStrip1.Size = new System.Drawing.Size(490, 25);
             this.toolStrip1.TabIndex = 1;
             this.toolStrip1.Text = "toolStrip1";
             // 
@@ -101,7 +101,7 @@ namespace MKDS_Course_Editor
             this.listView1.Location = new System.Drawing.Point(0, 25);
             this.listView1.MultiSelect = false;
             this.listView1.Name = "listView1";
-            this.listView1.Size = new System.Drawing.Size(480, 275);
+            this.listView1.Size = new System.Drawing.Size(490, 275);
             this.listView1.TabIndex = 0;
             this.listView1.UseCompatibleStateImageBehavior = false;
             this.listView1.View = System.Windows.Forms.View.Details;
@@ -139,7 +139,7 @@ namespace MKDS_Course_Editor
             // columnHeader7
             // 
             this.columnHeader7.Text = "Compressed";
-            this.columnHeader7.Width = 75;
+            this.columnHeader7.Width = 85;
             // 
             // openFileDialog1
             // 
@@ -153,7 +153,7 @@ namespace MKDS_Course_Editor
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(480, 300);
+            this.ClientSize = new System.Drawing.Size(490, 300);
             this.Controls.Add(this.listView1);
             this.Controls.Add(this.toolStrip1);
             this.Name = "OverlayEditor";
