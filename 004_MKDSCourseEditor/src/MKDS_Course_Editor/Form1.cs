@@ -1199,6 +1199,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         System.IO.File.WriteAllBytes(dirpath + "\\unpack\\" + e.Node.FullPath, bmg_view.file_);
                         break;
                     case ".nftr":
+                        new NFTRedit.MainForm(dirpath + "\\unpack\\" + e.Node.FullPath).ShowDialog();
                         break;
                     case ".mr":
                         Form mission = new MKDS_Course_Editor.mission(dirpath + "\\unpack\\" + e.Node.FullPath);
