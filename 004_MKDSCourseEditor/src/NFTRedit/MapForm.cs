@@ -528,8 +528,9 @@ namespace NFTRedit {
 		}
 		private void RecalculateMapDimensions() {
 			// A minimized form reports height zero, and rebuilding the map then would size it from
-			// a collapsed panel.
-			if (panelMap.Height == 0) {
+			// a collapsed panel. Mono scales the form inside InitializeComponent, before Show hands
+			// over the font.
+			if (panelMap.Height == 0 || font == null) {
 				return;
 			}
 			// The 20 pixels leave room for the vertical scrollbar and the border. A panel 204 wide
