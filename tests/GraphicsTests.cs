@@ -44,6 +44,27 @@ namespace Tests
             o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
         }
 
+        /// <summary>Once the next dialog is open, runs the action and presses the named button.</summary>
+        static void Answer(string button, Action whileOpen = null)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                whileOpen?.Invoke();
+                dialog.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+        }
+
         static NCGR Graphic(ColorDepth depth, uint tiled, params byte[][] tiles)
         {
             NCGR g = new NCGR();
@@ -173,8 +194,19 @@ namespace Tests
             nlcr_viewer grid = (nlcr_viewer)Field(editor, "nlcr_viewer1");
             Assert.Equal(colors, grid.getPallete());
 
+            // Colour 3 changed, then the window widened, which lays the swatches out again.
+            Call(grid.Controls[3], "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 4, 4, 0));
+            Answer("OK", () => ((ColorDialog)Field(editor, "colorDialog1")).Color = Colors[0]);
+            Call(editor, "toolStripButton3_Click", null, EventArgs.Empty);
+            editor.Width += 40;
+            Application.DoEvents();
+            colors[3] = Colors[0];
+            Assert.Equal(Colors[0], grid.Controls[3].BackColor);
+
             string file = Path.Combine(dir, "e.nclr");
-            editor.Write(file, grid.getPallete(), grid.bpp8);
+            ((SaveFileDialog)Field(editor, "saveFileDialog1")).FileName = file;
+            Answer("Save");
+            Call(editor, "toolStripButton5_Click", null, EventArgs.Empty);
             editor.Close();
             NCLR back = Imagen_NCLR.Leer(file);
             Assert.Equal(7u, back.pltt.unknown1);
@@ -182,8 +214,8 @@ namespace Tests
             Assert.Equal(colors, back.pltt.paletas.SelectMany(p => p.colores));
         }
 
-        [Fact]
-        public void TexsOpensAndSavesUnchanged()
+        /// <summary>A TEXS block of one 16-colour 8x8 texture, "tex0": the left half colour 1, the right half colour 2.</summary>
+        string Texs()
         {
             MemoryStream block = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(block);
@@ -210,9 +242,15 @@ namespace Tests
             bw.Write(records);
             bw.Write(Encoding.ASCII.GetBytes("TAIL"));
             string file = Path.Combine(dir, "t.bin");
-            byte[] original = ms.ToArray();
-            File.WriteAllBytes(file, original);
+            File.WriteAllBytes(file, ms.ToArray());
+            return file;
+        }
 
+        [Fact]
+        public void TexsOpensAndSavesUnchanged()
+        {
+            string file = Texs();
+            byte[] original = File.ReadAllBytes(file);
             TEXS_ form = new TEXS_(file);
             form.Show();
             Application.DoEvents();
@@ -226,6 +264,60 @@ namespace Tests
             Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
             form.Close();
             Assert.Equal(original, File.ReadAllBytes(file));
+        }
+
+        /// <summary>A picture of four 4x4 squares in the given colours, left to right, top to bottom.</summary>
+        string Picture(string name, params Color[] squares)
+        {
+            Bitmap picture = new Bitmap(8, 8);
+            for (int p = 0; p < 64; p++)
+                picture.SetPixel(p % 8, p / 8, squares[(p / 32) * 2 + p % 8 / 4]);
+            string file = Path.Combine(dir, name);
+            picture.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            return file;
+        }
+
+        [Fact]
+        public void TexsImportsShowAndReadBackUpright()
+        {
+            string file = Texs();
+            TEXS_ form = new TEXS_(file);
+            form.Show();
+            Application.DoEvents();
+            ((ListBox)Field(form, "listBox1")).SelectedIndex = 0;
+            Action<TEXS_, Color[]> shows = (f, squares) =>
+            {
+                Bitmap shown = (Bitmap)((PictureBox)Field(f, "pictureBox1")).Image;
+                for (int i = 0; i < 4; i++)
+                    Assert.Equal(squares[i].ToArgb(), shown.GetPixel(i % 2 * 4 + 1, i / 2 * 4 + 2).ToArgb());
+            };
+            // Import in the texture's own format (16 colours), as 16 colours, then as 4x4 texels
+            // (encoded on a worker), each of a new picture, saved and opened again.
+            string[] imports = { "toolStripButton3_Click", "colorPaletteTextureToolStripMenuItem1_Click", "x4TexelCompressedTextureToolStripMenuItem_Click" };
+            for (int k = 0; k < imports.Length; k++)
+            {
+                Color[] squares = Enumerable.Range(0, 4).Select(i => Colors[(i + k) % 4]).ToArray();
+                // Not named .png: Mono's file dialog makes thumbnails of pictures on a thread
+                // that can deadlock with its closing.
+                ((OpenFileDialog)Field(form, "openFileDialog1")).FileName = Picture(k + ".pic", squares);
+                Answer("Open");
+                Call(form, imports[k], null, EventArgs.Empty);
+                for (int wait = 0; wait < 500 && Field(form, "bwr") != null; wait++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                shows(form, squares);
+                Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
+
+                TEXS_ back = new TEXS_(file);
+                back.Show();
+                Application.DoEvents();
+                ((ListBox)Field(back, "listBox1")).SelectedIndex = 0;
+                shows(back, squares);
+                back.Close();
+            }
+            form.Close();
         }
 
         [Fact]
@@ -255,8 +347,17 @@ namespace Tests
             Assert.Equal(50, grid.Item[2].Value);
             Assert.False(grid.Item[1].IsReadOnly);
 
+            // A new X typed into the grid is saved.
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            grid.SelectedGridItem = root.GridItems["Object"].GridItems["X Position"];
+            TextBox box = All(grid).OfType<TextBox>().First();
+            box.Text = "120";
+            Call(box.Parent.Parent, "ProcessDialogKey", Keys.Enter);
             Call(form, "toolStripButton1_Click_1", null, EventArgs.Empty);
             form.Close();
+            layout[8] = 120;
             Assert.Equal(layout, File.ReadAllBytes(bncl));
         }
 
@@ -309,6 +410,35 @@ namespace Tests
                 {
                     Color c = picture.GetPixel(x, y);
                     Assert.Equal(c.A == 0 ? 0 : c.ToArgb(), c.A == 0 ? decoded.GetPixel(x, y).A : decoded.GetPixel(x, y).ToArgb());
+                }
+        }
+
+        [Fact]
+        public void TexelBlocksPastThePaletteBudgetTakeTheNearestStoredPalette()
+        {
+            // 256 plain blocks of distinct colours fill the 1024 colours; then 32 blocks with
+            // transparent corners, whose mode has no palette stored, each near a plain block's colour.
+            Func<int, Color> plain = i => Color.FromArgb(i % 16 * 16, i / 16 * 16, 128);
+            Bitmap picture = new Bitmap(128, 36);
+            for (int y = 0; y < 36; y++)
+                for (int x = 0; x < 128; x++)
+                {
+                    int block = y / 4 * 32 + x / 4;
+                    Color c = block < 256 ? plain(block) : x % 4 == 0 && y % 4 == 0 ? Color.Transparent : Color.FromArgb(plain((block * 7 + 3) % 256).R, plain((block * 7 + 3) % 256).G, 136);
+                    picture.SetPixel(x, y, c);
+                }
+            System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker() { WorkerReportsProgress = true };
+            MKDS_Course_Editor.NSBMD.ImageTexeler texeler = new MKDS_Course_Editor.NSBMD.ImageTexeler(picture, 1024, ref worker, false);
+            Assert.Equal(1024, texeler.finalPalette.Length);
+
+            Bitmap decoded = new Bitmap(128, 36);
+            Call(new TEXS_("unused"), "convert_4x4texel_b", texeler.texdata, 128, 36, texeler.f5data, texeler.finalPalette, decoded);
+            for (int y = 0; y < 36; y++)
+                for (int x = 0; x < 128; x++)
+                {
+                    Color c = picture.GetPixel(x, y), d = decoded.GetPixel(x, y);
+                    Assert.Equal(c.A, d.A);
+                    Assert.True(c.A == 0 || Math.Abs(c.R - d.R) + Math.Abs(c.G - d.G) + Math.Abs(c.B - d.B) <= 8, x + "," + y);
                 }
         }
     }

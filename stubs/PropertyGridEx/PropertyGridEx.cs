@@ -103,7 +103,8 @@ namespace PropertyGridEx
         public override bool IsReadOnly { get { return item.IsReadOnly; } }
         public override Type PropertyType { get { return item.Value == null ? typeof(object) : item.Value.GetType(); } }
         public override bool CanResetValue(object component) { return false; }
-        public override object GetValue(object component) { return item.Value; }
+        /// <summary>Each read boxes the value anew, so the value an edit replaced and the edited one are different objects.</summary>
+        public override object GetValue(object component) { return System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(item.Value); }
         public override void ResetValue(object component) { }
         public override void SetValue(object component, object value) { item.Value = value; OnValueChanged(component, EventArgs.Empty); }
         public override bool ShouldSerializeValue(object component) { return false; }

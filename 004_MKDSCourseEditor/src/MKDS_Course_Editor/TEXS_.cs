@@ -763,7 +763,7 @@ namespace MKDS_Course_Editor
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
             {
-                Bitmap BB1 = new Bitmap(Image.FromFile(openFileDialog1.FileName));
+                Bitmap BB1 = (Bitmap)Image.FromFile(openFileDialog1.FileName);
 
                 // Import keeps the selected texture's current format. Formats 3 and 5 are stored
                 // flipped, which matches the flip done by the preview.
@@ -823,8 +823,13 @@ namespace MKDS_Course_Editor
                     // gives 8+8+16+0+512 = 544.
                     sp.IMGO[listBox1.SelectedIndex].Lenght = 8 + sp.IMGO[listBox1.SelectedIndex].Stringlength + 16 + sp.IMGO[listBox1.SelectedIndex].spDataLength + sp.IMGO[listBox1.SelectedIndex].imgLength;
                     if (sp.IMGO[listBox1.SelectedIndex].TexFormat != 7)
+                    {
+                        // The picture may have fewer colours than the old palette.
                         sp.PLTO[listBox1.SelectedIndex].Pal = ctt;
-                    listBox1.SetSelected(listBox1.SelectedIndex, true);
+                        sp.PLTO[listBox1.SelectedIndex].Pallength = ctt.Length * 2;
+                        sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
+                    }
+                    listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
                 }
                 else
                 {
@@ -839,7 +844,7 @@ namespace MKDS_Course_Editor
                     worker.RunWorkerAsync(listBox1.SelectedIndex);
                     this.bwr = worker;
                     toolStripButton4.Enabled = true;
-                    listBox1.SetSelected(listBox1.SelectedIndex, true);
+                    listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
                 }
             }
         }
@@ -971,7 +976,7 @@ namespace MKDS_Course_Editor
                 // The PLTO length is 8 bytes of tag+length, the name, 8 bytes of length fields,
                 // then the palette; name 8 with 4 colours gives 8+8+8+8 = 32.
                 sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
-                listBox1.SetSelected(listBox1.SelectedIndex, true);
+                listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
 
             }
         }
@@ -1016,7 +1021,7 @@ namespace MKDS_Course_Editor
                 sp.PLTO[listBox1.SelectedIndex].Pal = ctt;
                 sp.PLTO[listBox1.SelectedIndex].Pallength = ctt.Length * 2;
                 sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
-                listBox1.SetSelected(listBox1.SelectedIndex, true);
+                listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
             }
         }
 
@@ -1026,7 +1031,7 @@ namespace MKDS_Course_Editor
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
             {
-                Bitmap BB1 = new Bitmap(Image.FromFile(openFileDialog1.FileName));
+                Bitmap BB1 = (Bitmap)Image.FromFile(openFileDialog1.FileName);
                 BB1.RotateFlip(RotateFlipType.Rotate180FlipX);
 
                 Color[] ctt = ImageIndexer.createPaletteForImage(BB1, 16);
@@ -1061,7 +1066,7 @@ namespace MKDS_Course_Editor
                 sp.PLTO[listBox1.SelectedIndex].Pal = ctt;
                 sp.PLTO[listBox1.SelectedIndex].Pallength = ctt.Length * 2;
                 sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
-                listBox1.SetSelected(listBox1.SelectedIndex, true);
+                listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
             }
         }
 
@@ -1105,7 +1110,7 @@ namespace MKDS_Course_Editor
                 sp.PLTO[listBox1.SelectedIndex].Pal = ctt;
                 sp.PLTO[listBox1.SelectedIndex].Pallength = ctt.Length * 2;
                 sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
-                listBox1.SetSelected(listBox1.SelectedIndex, true);
+                listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
             }
         }
 
@@ -1128,9 +1133,10 @@ namespace MKDS_Course_Editor
         }
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Result is the list index that was passed in, and selecting it again redraws the
-            // preview from the new data.
+            // Result is the list index that was passed in; it is selected again and the preview
+            // redrawn from the new data (selecting the entry already selected raises no event).
             listBox1.SetSelected((int)e.Result, true);
+            listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
             this.bwr = null;
             toolStripButton4.Enabled = false;
         }
@@ -1144,7 +1150,7 @@ namespace MKDS_Course_Editor
             BackgroundWorker worker = (BackgroundWorker)sender;
             worker.ReportProgress(0);
 
-            Bitmap BB1 = new Bitmap(Image.FromFile(openFileDialog1.FileName));
+            Bitmap BB1 = (Bitmap)Image.FromFile(openFileDialog1.FileName);
 
 
             // The 4x4-texel encoder accepts at most 1024x512 or 512x1024.
@@ -1224,7 +1230,7 @@ namespace MKDS_Course_Editor
                 sp.PLTO[listBox1.SelectedIndex].Pal = ctt;
                 sp.PLTO[listBox1.SelectedIndex].Pallength = ctt.Length * 2;
                 sp.PLTO[listBox1.SelectedIndex].Lenght = 8 + sp.PLTO[listBox1.SelectedIndex].Stringlength + 8 + sp.PLTO[listBox1.SelectedIndex].Pallength;
-                listBox1.SetSelected(listBox1.SelectedIndex, true);
+                listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
 
             }
         }

@@ -93,13 +93,16 @@ namespace MKDS_Course_Editor
 
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
-            if (selected == null)
+            // A swatch the grid has since rebuilt away is no longer selected.
+            if (selected == null || selected.Parent == null)
                 return;
             colorDialog1.Color = selected.PanelColor;
             if (colorDialog1.ShowDialog() == DialogResult.OK)
             {
                 selected.PanelColor = colorDialog1.Color;
                 selected.BackColor = colorDialog1.Color;
+                // Kept in the palette too, which the grid is rebuilt from on a resize.
+                nlcr_viewer1.Colors[nlcr_viewer1.Controls.IndexOf(selected)] = colorDialog1.Color;
             }
         }
 

@@ -13,7 +13,7 @@ namespace MKDS_Course_Editor.NSBMD
     /// transparent pixels use mode 0 (three colours, index 3 transparent), the others mode 2
     /// (four colours); no block is interpolated.
     /// Identical block palettes are shared; once the palette is full, blocks reuse the closest
-    /// palette already there.
+    /// palette already there, of either mode.
     /// </summary>
     public class ImageTexeler
     {
@@ -64,7 +64,7 @@ namespace MKDS_Course_Editor.NSBMD
                             known[key] = offset;
                         }
                         else
-                            offset = Closest(known, mode, colors, out colors);
+                            offset = Closest(known, palette, colors, out colors);
                     }
 
                     uint word = 0;
@@ -109,17 +109,18 @@ namespace MKDS_Course_Editor.NSBMD
             return b;
         }
 
-        /// <summary>The stored block palette of the same mode nearest to the wanted colours.</summary>
-        static int Closest(Dictionary<string, int> known, int mode, Color[] wanted, out Color[] used)
+        /// <summary>
+        /// The stored block palette nearest to the wanted colours. A palette stored for the other
+        /// mode serves as well: a block reads as many of its colours as it wants.
+        /// </summary>
+        static int Closest(Dictionary<string, int> known, List<Color> palette, Color[] wanted, out Color[] used)
         {
             int bestOffset = 0;
             float best = float.MaxValue;
             used = wanted;
             foreach (KeyValuePair<string, int> k in known)
             {
-                if (!k.Key.StartsWith(mode + ":"))
-                    continue;
-                Color[] have = Array.ConvertAll(k.Key.Substring(2).Split(','), s => Color.FromArgb(int.Parse(s)));
+                Color[] have = palette.GetRange(k.Value * 2, wanted.Length).ToArray();
                 float d = 0;
                 for (int i = 0; i < wanted.Length; i++)
                     d += ImageIndexer.colorDifferenceWithoutAlpha(wanted[i], have[i]);
