@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using MKDS_Course_Editor;
+using SharpNitroLib.NDS;
+using Xunit;
+
+namespace Tests
+{
+    public class MainWindowTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>
+        /// Answers the next showing of the file dialog as a user would: types the file's path in
+        /// the name box of the file's folder and presses Open (or Save).
+        /// </summary>
+        static void Answer(FileDialog dialog, string file)
+        {
+            dialog.InitialDirectory = Path.GetDirectoryName(file);
+            Func<string, object> part = n => typeof(FileDialog).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                ComboBox name = (ComboBox)part("fileNameComboBox");
+                if (name.FindForm() == null || !name.FindForm().Visible)
+                    return;
+                timer.Stop();
+                name.Text = file;
+                ((Button)part("openSaveButton")).PerformClick();
+            };
+            timer.Start();
+        }
+
+        static void Click(Form f, string menuItem)
+        {
+            Field<ToolStripItem>(f, menuItem).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>A folder of files packed into a NARC by the program's own writer.</summary>
+        byte[] Narc(params string[] files)
+        {
+            string src = Path.Combine(dir, Guid.NewGuid().ToString());
+            for (int i = 0; i < files.Length; i++)
+            {
+                string f = Path.Combine(src, files[i].Replace('\\', Path.DirectorySeparatorChar));
+                Directory.CreateDirectory(Path.GetDirectoryName(f));
+                File.WriteAllBytes(f, files[i].EndsWith(".nsbmd") ? NSMBe4.ROM.LZ77_FastCompress(new byte[40]) : Enumerable.Repeat((byte)i, 6 + i).ToArray());
+            }
+            narc.pack(src, src + ".narc");
+            return File.ReadAllBytes(src + ".narc");
+        }
+
+        /// <summary>Unpacks archive bytes and returns the bytes of one of its files.</summary>
+        byte[] Unpacked(byte[] archive, string file)
+        {
+            string n = Path.Combine(dir, Guid.NewGuid().ToString());
+            File.WriteAllBytes(n, archive);
+            narc.unpack(n, n + "_unpack");
+            return File.ReadAllBytes(Path.Combine(n + "_unpack", file.Replace('\\', Path.DirectorySeparatorChar)));
+        }
+
+        static List<string> Paths(TreeNodeCollection nodes)
+        {
+            List<string> paths = new List<string>();
+            foreach (TreeNode n in nodes)
+            {
+                paths.Add(n.FullPath + ":" + n.ImageIndex);
+                paths.AddRange(Paths(n.Nodes));
+            }
+            return paths;
+        }
+
+        /// <summary>
+        /// A ROM with "a.narc" in the root and "b.carc" in the folder "data": header, file name
+        /// table, allocation table, then the files 0x200-aligned.
+        /// </summary>
+        static byte[] Rom(byte[] a, byte[] b)
+        {
+            MemoryStream fnt = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(fnt);
+            w.Write(16); w.Write((ushort)0); w.Write((ushort)2);
+            w.Write(16 + 15); w.Write((ushort)1); w.Write((ushort)0xF000);
+            w.Write((byte)6); w.Write(Encoding.ASCII.GetBytes("a.narc"));
+            w.Write((byte)0x84); w.Write(Encoding.ASCII.GetBytes("data")); w.Write((ushort)0xF001);
+            w.Write((byte)0);
+            w.Write((byte)6); w.Write(Encoding.ASCII.GetBytes("b.carc"));
+            w.Write((byte)0);
+            byte[] rom = new byte[0x400 + ((a.Length + 0x1FF) & ~0x1FF) + b.Length];
+            Encoding.ASCII.GetBytes("TESTROM     TEST").CopyTo(rom, 0);
+            fnt.ToArray().CopyTo(rom, 0x200);
+            int aStart = 0x400, bStart = 0x400 + ((a.Length + 0x1FF) & ~0x1FF);
+            int[] header = { 0x200, (int)fnt.Length, 0x300, 16 }, fat = { aStart, aStart + a.Length, bStart, bStart + b.Length };
+            for (int i = 0; i < 4; i++)
+            {
+                BitConverter.GetBytes(header[i]).CopyTo(rom, 0x40 + i * 4);
+                BitConverter.GetBytes(fat[i]).CopyTo(rom, 0x300 + i * 4);
+            }
+            BitConverter.GetBytes(rom.Length).CopyTo(rom, 0x80);
+            a.CopyTo(rom, aStart);
+            b.CopyTo(rom, bStart);
+            return rom;
+        }
+
+        [Fact]
+        public void MainWindowOpensWithTreeIconsAndOpenFilter()
+        {
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Application.DoEvents();
+                Assert.Equal(15, f.imageList1.Images.Count);
+                string[] filter = Field<OpenFileDialog>(f, "openFileDialog1").Filter.Split('|');
+                // Archives first, in Save As's order; every type the Open menu handles is offered.
+                Assert.Equal(new[] { "*.narc", "*.carc" }, new[] { filter[1], filter[3] });
+                foreach (string ext in "nds nkm swav swar strm kcl nsbmd nsbtx nsbtp nsbta bin sdat thp bmd bol bti tpl bmg sseq spa baa nclr".Split(' '))
+                    Assert.Contains("*." + ext, filter.Where((p, i) => i % 2 == 1).SelectMany(p => p.Split(';')));
+            }
+        }
+
+        [Fact]
+        public void CarcOpensIntoTreeAndSavesBack()
+        {
+            string carc = Path.Combine(dir, "course.carc"), replacement = Path.Combine(dir, "new.nclr");
+            File.WriteAllBytes(carc, NSMBe4.ROM.LZ77_FastCompress(Narc("course_model.nsbmd", "sub\\pal.nclr")));
+            File.WriteAllBytes(replacement, new byte[] { 9, 8, 7 });
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Answer(Field<OpenFileDialog>(f, "openFileDialog1"), carc);
+                Click(f, "openToolStripMenuItem1");
+                TreeView tree = Field<TreeView>(f, "treeView1");
+                Assert.Equal(new[] { "sub:3", "sub\\pal.nclr:7", "course_model.nsbmd:2" }, Paths(tree.Nodes));
+                Assert.Equal(System.Drawing.Color.Blue, tree.Nodes[1].ForeColor);
+
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Answer(Field<OpenFileDialog>(f, "openFileDialog13"), replacement);
+                Click(f, "toolStripButton7");
+                Click(f, "saveToolStripMenuItem");
+            }
+            byte[] saved = NSMBe4.ROM.LZ77_Decompress(File.ReadAllBytes(carc));
+            Assert.Equal(new byte[] { 9, 8, 7 }, Unpacked(saved, "sub\\pal.nclr"));
+            Assert.Equal(NSMBe4.ROM.LZ77_FastCompress(new byte[40]), Unpacked(saved, "course_model.nsbmd"));
+        }
+
+        [Fact]
+        public void RomBrowserHandsNarcToFirstPaneAndSaveWritesRom()
+        {
+            string nds = Path.Combine(dir, "game.nds"), added = Path.Combine(dir, "added.nkm");
+            byte[] b = NSMBe4.ROM.LZ77_FastCompress(Narc("x.bin"));
+            File.WriteAllBytes(nds, Rom(Narc("course_model.nsbmd", "sub\\deep\\pal.nclr"), b));
+            File.WriteAllBytes(added, Enumerable.Repeat((byte)5, 600).ToArray());
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Answer(Field<OpenFileDialog>(f, "openFileDialog1"), nds);
+                Click(f, "openToolStripMenuItem1");
+                TreeView romTree = (TreeView)f.dialog.Controls[0];
+                Assert.Equal(new[] { "a.narc:12", "data:3", "data\\b.carc:13" }, Paths(romTree.Nodes));
+
+                romTree.SelectedNode = romTree.Nodes[0];
+                romTree.ContextMenuStrip.Items[0].PerformClick();
+                TreeView tree = Field<TreeView>(f, "treeView1");
+                Assert.Equal(new[] { "course_model.nsbmd:2", "sub:3", "sub\\deep:3", "sub\\deep\\pal.nclr:7" }, Paths(tree.Nodes).OrderBy(p => p));
+                Assert.Equal(System.Drawing.Color.Blue, tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "course_model.nsbmd").ForeColor);
+
+                // A file added to the archive makes it outgrow its place in the ROM.
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "course_model.nsbmd");
+                Answer(Field<OpenFileDialog>(f, "openFileDialog16"), added);
+                Click(f, "toolStripButton6");
+                Click(f, "saveToolStripMenuItem");
+                f.dialog.Close();
+            }
+            NDSRom rom = NDSRom.FromFile(nds);
+            Assert.Equal(Enumerable.Repeat((byte)5, 600), Unpacked(rom.GetFileData("/a.narc"), "added.nkm"));
+            Assert.Equal(NSMBe4.ROM.LZ77_FastCompress(new byte[40]), Unpacked(rom.GetFileData("/a.narc"), "course_model.nsbmd"));
+            Assert.Equal(b, rom.GetFileData("/data/b.carc"));
+        }
+
+        [Fact]
+        public void RomBrowserExtractsAndImportsFiles()
+        {
+            string nds = Path.Combine(dir, "game.nds"), extracted = Path.Combine(dir, "out.carc"), import = Path.Combine(dir, "in.carc");
+            byte[] a = Narc("x.bin"), b = NSMBe4.ROM.LZ77_FastCompress(Narc("y.bin"));
+            File.WriteAllBytes(nds, Rom(a, b));
+            File.WriteAllBytes(import, new byte[] { 1, 2, 3 });
+            using (Form1 f = new Form1())
+            {
+                nds_rom browser = new nds_rom(nds, f, null);
+                browser.Show();
+                TreeView romTree = (TreeView)browser.Controls[0];
+                romTree.SelectedNode = romTree.Nodes[1].Nodes[0];
+                Answer(Field<SaveFileDialog>(browser, "saveFileDialog1"), extracted);
+                romTree.ContextMenuStrip.Items[2].PerformClick();
+                Assert.Equal(b, File.ReadAllBytes(extracted));
+
+                Answer(Field<OpenFileDialog>(browser, "openFileDialog1"), import);
+                romTree.ContextMenuStrip.Items[3].PerformClick();
+                Assert.Equal("b.carc", browser.getName(1));
+                browser.Close();
+            }
+            NDSRom rom = NDSRom.FromFile(nds);
+            Assert.Equal(new byte[] { 1, 2, 3 }, rom.GetFileData("/data/b.carc"));
+            Assert.Equal(a, rom.GetFileData("/a.narc"));
+        }
+    }
+}
