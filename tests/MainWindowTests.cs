@@ -135,6 +135,8 @@ namespace Tests
                 Assert.Equal(new[] { "*.narc", "*.carc" }, new[] { filter[1], filter[3] });
                 foreach (string ext in "nds nkm swav swar strm kcl nsbmd nsbtx nsbtp nsbta bin sdat thp bmd bol bti tpl bmg sseq spa baa nclr".Split(' '))
                     Assert.Contains("*." + ext, filter.Where((p, i) => i % 2 == 1).SelectMany(p => p.Split(';')));
+                // Save with nothing open has nothing to write.
+                Click(f, "saveToolStripMenuItem");
             }
         }
 

@@ -23,7 +23,7 @@ namespace MKDS_Course_Editor
         public TreeView tree;
         Panel gpsPanel;
         IntPtr gpsHandle;
-        public short useNDSfileID1 = 0;
+        public short useNDSfileID1 = -1;
         public short useNDSfileID2 = 0;
         public nds_rom dialog;
         private TreeNode m_OldSelectNode;
