@@ -92,24 +92,24 @@ namespace Tests
         }
 
         /// <summary>
-        /// A ROM with "a.narc" in the root and "b.carc" in the folder "data": header, file name
-        /// table, allocation table, then the files 0x200-aligned.
+        /// A ROM with file 0 in the root and file 1 in the folder "data": header, file name table,
+        /// allocation table, then the files 0x200-aligned.
         /// </summary>
-        static byte[] Rom(byte[] a, byte[] b)
+        static byte[] Rom(byte[] a, byte[] b, string aName = "a.narc", string bName = "b.carc")
         {
             MemoryStream fnt = new MemoryStream();
             BinaryWriter w = new BinaryWriter(fnt);
             w.Write(16); w.Write((ushort)0); w.Write((ushort)2);
-            w.Write(16 + 15); w.Write((ushort)1); w.Write((ushort)0xF000);
-            w.Write((byte)6); w.Write(Encoding.ASCII.GetBytes("a.narc"));
+            w.Write(16 + aName.Length + 9); w.Write((ushort)1); w.Write((ushort)0xF000);
+            w.Write((byte)aName.Length); w.Write(Encoding.ASCII.GetBytes(aName));
             w.Write((byte)0x84); w.Write(Encoding.ASCII.GetBytes("data")); w.Write((ushort)0xF001);
             w.Write((byte)0);
-            w.Write((byte)6); w.Write(Encoding.ASCII.GetBytes("b.carc"));
+            w.Write((byte)bName.Length); w.Write(Encoding.ASCII.GetBytes(bName));
             w.Write((byte)0);
-            byte[] rom = new byte[0x400 + ((a.Length + 0x1FF) & ~0x1FF) + b.Length];
+            int aStart = 0x400, bStart = 0x400 + ((a.Length + 0x1FF) & ~0x1FF);
+            byte[] rom = new byte[bStart + b.Length];
             Encoding.ASCII.GetBytes("TESTROM     TEST").CopyTo(rom, 0);
             fnt.ToArray().CopyTo(rom, 0x200);
-            int aStart = 0x400, bStart = 0x400 + ((a.Length + 0x1FF) & ~0x1FF);
             int[] header = { 0x200, (int)fnt.Length, 0x300, 16 }, fat = { aStart, aStart + a.Length, bStart, bStart + b.Length };
             for (int i = 0; i < 4; i++)
             {
@@ -224,6 +224,37 @@ namespace Tests
             NDSRom rom = NDSRom.FromFile(nds);
             Assert.Equal(new byte[] { 1, 2, 3 }, rom.GetFileData("/data/b.carc"));
             Assert.Equal(a, rom.GetFileData("/a.narc"));
+        }
+   
+        [Fact]
+        public void RomBrowserHandsPaletteThenGraphicToThePanel()
+        {
+            string name = Path.Combine(dir, "pic"), nds = Path.Combine(dir, "game.nds");
+            using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(16, 8))
+            {
+                picture.SetPixel(3, 3, System.Drawing.Color.Red);
+                NSCR_Creator.Generate(picture, name + ".nclr", name + ".ncgr", name + ".nscr", false, null);
+            }
+            File.WriteAllBytes(nds, Rom(File.ReadAllBytes(name + ".nclr"), File.ReadAllBytes(name + ".ncgr"), "pic.nclr", "pic.ncgr"));
+            using (Form1 f = new Form1())
+            {
+                nds_rom browser = new nds_rom(nds, f, null);
+                f.Show();
+                browser.Show(f);
+                TreeView romTree = (TreeView)browser.Controls[0];
+                Panel panel = Field<Panel>(f, "panel1");
+                // A graphic before any palette shows nothing.
+                romTree.SelectedNode = romTree.Nodes[1].Nodes[0];
+                romTree.ContextMenuStrip.Items[0].PerformClick();
+                Assert.Empty(panel.Controls);
+                romTree.SelectedNode = romTree.Nodes[0];
+                romTree.ContextMenuStrip.Items[0].PerformClick();
+                Assert.IsType<Tinke.iNCLR>(panel.Controls[0]);
+                romTree.SelectedNode = romTree.Nodes[1].Nodes[0];
+                romTree.ContextMenuStrip.Items[0].PerformClick();
+                Assert.IsType<Tinke.iNCGR>(panel.Controls[0]);
+                browser.Close();
+            }
         }
     }
 }
