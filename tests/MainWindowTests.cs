@@ -159,7 +159,18 @@ namespace Tests
                 Answer(Field<OpenFileDialog>(f, "openFileDialog13"), replacement);
                 Click(f, "toolStripButton7");
                 Click(f, "saveToolStripMenuItem");
+
+                // Save As, Export File and Open Second File.
+                Answer(Field<SaveFileDialog>(f, "saveFileDialog1"), Path.Combine(dir, "copy.narc"));
+                Click(f, "saveAsToolStripMenuItem");
+                Answer(Field<SaveFileDialog>(f, "saveFileDialog2"), Path.Combine(dir, "out.nclr"));
+                Click(f, "toolStripButton3");
+                Answer(Field<OpenFileDialog>(f, "openFileDialog2"), carc);
+                Click(f, "openTextureToolStripMenuItem");
+                Assert.Equal(new[] { "course_model.nsbmd:2", "sub:3", "sub\\pal.nclr:7" }, Paths(Field<TreeView>(f, "treeView2").Nodes).OrderBy(p => p));
             }
+            Assert.Equal(new byte[] { 9, 8, 7 }, File.ReadAllBytes(Path.Combine(dir, "out.nclr")));
+            Assert.Equal(new byte[] { 9, 8, 7 }, Unpacked(File.ReadAllBytes(Path.Combine(dir, "copy.narc")), "sub\\pal.nclr"));
             byte[] saved = NSMBe4.ROM.LZ77_Decompress(File.ReadAllBytes(carc));
             Assert.Equal(new byte[] { 9, 8, 7 }, Unpacked(saved, "sub\\pal.nclr"));
             Assert.Equal(NSMBe4.ROM.LZ77_FastCompress(new byte[40]), Unpacked(saved, "course_model.nsbmd"));
