@@ -81,33 +81,16 @@ namespace MKDS_Course_Editor
         }
 
         /// <summary>
-        /// Stores new data for a file and writes the ROM back. Data longer than the file's old
-        /// place goes to the end of the ROM (0x200-aligned); the header's used size, chip capacity
-        /// and CRC then follow.
+        /// Stores new data for a file and writes the ROM back, as the ARM9 editor does: data longer
+        /// than the file's old place goes to the end of the ROM; the header's CRC follows.
         /// </summary>
         public void replace(short fileId, byte[] data)
         {
             int entry = BitConverter.ToInt32(rom, 0x48) + (ushort)fileId * 8, start = BitConverter.ToInt32(rom, entry);
-            if (data.Length > BitConverter.ToInt32(rom, entry + 4) - start)
-            {
-                start = (rom.Length + 0x1FF) & ~0x1FF;
-                Array.Resize(ref rom, start + data.Length);
-                Array.Copy(BitConverter.GetBytes(rom.Length), 0, rom, 0x80, 4);
-                while ((0x20000L << rom[0x14]) < rom.Length)
-                    rom[0x14]++;
-                ushort crc = 0xFFFF;
-                for (int i = 0; i < 0x15E; i++)
-                {
-                    crc ^= rom[i];
-                    for (int b = 0; b < 8; b++)
-                        crc = (ushort)((crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1);
-                }
-                Array.Copy(BitConverter.GetBytes(crc), 0, rom, 0x15E, 2);
-            }
-            Array.Copy(data, 0, rom, start, data.Length);
+            start = Arm9Editor.Place(ref rom, start, BitConverter.ToInt32(rom, entry + 4) - start, data);
             Array.Copy(BitConverter.GetBytes(start), 0, rom, entry, 4);
             Array.Copy(BitConverter.GetBytes(start + data.Length), 0, rom, entry + 4, 4);
-            File.WriteAllBytes(romPath, rom);
+            Arm9Editor.Save(romPath, rom);
         }
 
         void Open(TreeNode node, bool second)
