@@ -267,5 +267,22 @@ namespace Tests
                 browser.Close();
             }
         }
+   
+        [Fact]
+        public void RawPaletteBinShowsItsColours()
+        {
+            string bin = Path.Combine(dir, "cupncl.bin");
+            ushort[] words = { 0x001F, 0x03E0, 0x7C00, 0x7FFF };
+            File.WriteAllBytes(bin, words.SelectMany(BitConverter.GetBytes).ToArray());
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Answer(Field<OpenFileDialog>(f, "openFileDialog1"), bin);
+                Click(f, "openToolStripMenuItem1");
+                System.Drawing.Bitmap swatches = (System.Drawing.Bitmap)((PictureBox)Field<Panel>(f, "panel1").Controls[0]).Image;
+                // 10-pixel swatches, 16 to a row, drawn up to the palette's end.
+                Assert.Equal(new[] { 0xFFF80000, 0xFF00F800, 0xFF0000F8, 0xFFF8F8F8, 0u }, new[] { 5, 15, 25, 35, 45 }.Select(x => (uint)swatches.GetPixel(x, 5).ToArgb()));
+            }
+        }
     }
 }
