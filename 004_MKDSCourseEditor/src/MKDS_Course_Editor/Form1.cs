@@ -971,9 +971,10 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 return Color.Pink;
         }
         /// <summary>
-        /// A right click only selects the node and records which tree it came from in tree, for the
-        /// context menu handlers. A left click records the node's unpacked path by type, so a later
-        /// double-click can combine a palette, graphic, cells and animation picked earlier.
+        /// A right click only selects the node and records which tree it came from in tree and its
+        /// folder in dirpath, for the context menu handlers. A left click records the node's
+        /// unpacked path by type, so a later double-click can combine a palette, graphic, cells and
+        /// animation picked earlier.
         /// </summary>
         private void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
@@ -982,6 +983,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 var tv = (TreeView)sender;
                 tv.SelectedNode = e.Node;
                 this.tree = tv;
+                dirpath = tv == treeView1 ? path : path2;
             }
             else
             {
