@@ -24,6 +24,8 @@ namespace MKDS_Course_Editor
         Panel gpsPanel;
         IntPtr gpsHandle;
         public short useNDSfileID1 = -1;
+        // File > New writes its fixed test outputs to C:\ on Windows, elsewhere to the temp folder.
+        static readonly string testDir = Path.DirectorySeparatorChar == '\\' ? @"C:\" : Path.GetTempPath();
         public short useNDSfileID2 = 0;
         public nds_rom dialog;
         private TreeNode m_OldSelectNode;
@@ -2100,7 +2102,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             {
                 Obj2Nsbmd nsb = new Obj2Nsbmd();
                 // The output path is fixed and not taken from a dialog.
-                nsb.Convert(openFileDialog23.FileName, @"C:\test.nsbmd");
+                nsb.Convert(openFileDialog23.FileName, testDir + "test.nsbmd");
             }
         }
 
@@ -2134,7 +2136,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             if (openFileDialog25.ShowDialog() == DialogResult.OK && openFileDialog25.FileName.Length > 0)
             {
                 // Output paths are fixed and not taken from a dialog.
-                NSCR_Creator.Generate((Bitmap)Image.FromFile(openFileDialog25.FileName), "C:\\test.nclr", "C:\\test.ncgr", "C:\\test.nscr", true, "C:\\test.pal");
+                NSCR_Creator.Generate((Bitmap)Image.FromFile(openFileDialog25.FileName), testDir + "test.nclr", testDir + "test.ncgr", testDir + "test.nscr", true, testDir + "test.pal");
             }
         }
 
