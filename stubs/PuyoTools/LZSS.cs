@@ -5,13 +5,17 @@ namespace PuyoTools
 {
     public class LZSS
     {
-        /// <summary>Replaces data with a stream of its decompressed bytes, at position 0.</summary>
+        /// <summary>
+        /// Replaces data with a stream of its decompressed bytes, at position 0. Data that does not
+        /// start with the type byte is not compressed and is given back as it is.
+        /// </summary>
         public void Decompress(ref Stream data)
         {
             MemoryStream packed = new MemoryStream();
             data.CopyTo(packed);
             data.Close();
-            data = new MemoryStream(NSMBe4.ROM.LZ77_Decompress(packed.ToArray()));
+            byte[] bytes = packed.ToArray();
+            data = new MemoryStream(bytes[0] == 0x10 ? NSMBe4.ROM.LZ77_Decompress(bytes) : bytes);
         }
     }
 }
