@@ -138,6 +138,11 @@ namespace Tests
             File.Copy(Path.Combine(models, "course_model.nsbmd"), Path.Combine(course, "course_model.nsbmd"));
             File.Copy(Path.Combine(models, "itembox.nsbmd"), Path.Combine(mapObj, "itembox.nsbmd"));
             File.WriteAllBytes(Path.Combine(course, "course_map.nkm"), Nkm(100, 50, -196));
+            // A texture animation of the course's grey material, long enough not to wrap while shown.
+            float[][] still = { new float[1000] }, one = { Enumerable.Repeat(1f, 1000).ToArray() };
+            MKDS_Course_Editor.NSBTA.NSBTA.Write(new MKDS_Course_Editor.NSBTA.NSBTA.NSBTA_File { Name = "course_model", MAT = new MKDS_Course_Editor.NSBTA.NSBTA.MAT_ {
+                num_objs = 1, frames = 1000, names = new[] { "m0" }, scaleS = one, scaleT = one, rotate = still, transS = still, transT = still } },
+                Path.Combine(course, "course_model.nsbta"));
 
             CourseEditor.X = CourseEditor.Y = CourseEditor.ang = CourseEditor.dist = CourseEditor.elev = 0;
             using (CourseSelector s = new CourseSelector(Rom(course, mapObj)))
@@ -150,7 +155,10 @@ namespace Tests
             }
             using (CourseEditor f = Application.OpenForms.OfType<CourseEditor>().Single())
             {
-                Application.DoEvents();
+                // The editor's timer advances the course's texture animation while it is shown.
+                for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); w.ElapsedMilliseconds < 300; System.Threading.Thread.Sleep(10))
+                    Application.DoEvents();
+                Assert.True(((List<int[]>)typeof(CourseEditor).GetField("aniframeS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f))[0][0] > 0);
                 Assert.Equal(new[] { "6500" }, ((TreeView)f.Controls.Find("treeView1", true)[0]).Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Control view = f.Controls.Find("simpleOpenGlControl1", true)[0];
                 ToolStripButton timeTrials = (ToolStripButton)((ToolStrip)f.Controls.Find("toolStrip1", true)[0]).Items[0];

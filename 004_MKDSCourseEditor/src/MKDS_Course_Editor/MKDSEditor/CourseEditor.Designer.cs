@@ -135,6 +135,7 @@ namespace MKDS_Course_Editor.MKDSEditor
             // 
             // timer1
             // 
+            this.timer1.Enabled = true;
             this.timer1.Interval = 10;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick_1);
             // 
