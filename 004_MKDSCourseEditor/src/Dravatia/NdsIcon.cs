@@ -36,7 +36,7 @@ namespace Dravatia
             byte[] headerbytes = new byte[350];
             byte[] headercrc = new byte[2];
 
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             br.BaseStream.Position = 0;
             headerbytes = br.ReadBytes(350);
@@ -87,7 +87,7 @@ namespace Dravatia
 
         public void GetBounds()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             br.BaseStream.Position = 104;
             BoundArray = br.ReadBytes(4);
@@ -97,7 +97,7 @@ namespace Dravatia
 
         public string GetCountryCode()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             br.BaseStream.Position = 12;
             bNDSCountry = br.ReadBytes(4);
@@ -113,7 +113,7 @@ namespace Dravatia
             // so a caller cannot tell a mismatch apart from a stored value of 0.
             if (CheckHeaderCRC())
             {
-                FileStream icon = new FileStream(NdsFile, FileMode.Open);
+                FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(icon);
                 // Offset of the icon block, read little-endian from header byte 104. The icon
                 // checksum sits 2 bytes past the start of that block.
@@ -293,7 +293,7 @@ namespace Dravatia
 
         public void GetPallete()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
             // The palette starts 544 bytes into the icon block, right after the 512 bytes of
@@ -306,7 +306,7 @@ namespace Dravatia
 
         public string GetROMTitle()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             br.BaseStream.Position = 0;
             bNDSROMTitle = br.ReadBytes(12);
@@ -318,7 +318,7 @@ namespace Dravatia
 
         public void GetTile()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
             br.BaseStream.Position = SeekByte + 32;
@@ -332,7 +332,7 @@ namespace Dravatia
             // The titles are 256-byte UTF-16 slots starting at 576, so language 1 reads at +576
             // and language 2 at +832.
             int LENGTH = 576 + ((language - 1) * 256);
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
             br.BaseStream.Position = SeekByte + LENGTH;
@@ -346,7 +346,7 @@ namespace Dravatia
 
         public string GetVersion()
         {
-            FileStream icon = new FileStream(NdsFile, FileMode.Open);
+            FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
             br.BaseStream.Position = SeekByte;
@@ -368,7 +368,7 @@ namespace Dravatia
             byte[] icon = new byte[2112];
 
             GetBounds();
-            FileStream ROM = new FileStream(NdsFile, FileMode.Open);
+            FileStream ROM = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(ROM);
             br.BaseStream.Position = BitConverter.ToInt32(BoundArray, 0);
             icon = br.ReadBytes(2112);
