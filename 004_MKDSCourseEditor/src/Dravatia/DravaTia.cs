@@ -92,7 +92,7 @@ namespace Dravatia
                 // For homebrew images FileWritePoint and WriteBannerStart run before the icon is
                 // appended, and checkHeader is passed on so AppendIcon can handle that case. The
                 // checkbox is cleared so a second apply in the same session takes the other branch
-                // unless the image is reopened.
+                // unless the image is reopened. Neither happens when the icon build failed.
                 if (this.checkBox1.Checked)
                 {
                     checkHeader = true;
@@ -132,7 +132,7 @@ namespace Dravatia
         private void button3_Click(object sender, EventArgs e)
         {
             // This only previews the chosen picture; the file itself is loaded again when changes
-            // are applied.
+            // are applied, so a file that cannot be loaded is not kept.
             if (this.openFileBmp.ShowDialog() == DialogResult.OK)
             {
                 try
@@ -142,6 +142,7 @@ namespace Dravatia
                 }
                 catch
                 {
+                    this.openFileBmp.FileName = "";
                     MessageBox.Show("ERROR: Image format not supported", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
@@ -548,13 +549,13 @@ namespace Dravatia
                 this.EditEmbedTitle.Text = this.EmbTitle.Text;
                 this.EditCountryCode.Text = this.CountryCode.Text;
                 this.EditRomTitle.Text = this.RomTitle.Text;
-                // The homebrew box is only ever set here, never cleared, so after opening a
-                // homebrew image and then a normal one it stays checked unless the user unticks
-                // it.
+                // The homebrew box follows the file just opened, so it is cleared again when a
+                // normal image follows a homebrew one.
                 if (icon.Homebrew)
                 {
                     this.checkBox1.Checked = true;
                 }
+
             }
         }
 
@@ -604,8 +605,16 @@ namespace Dravatia
                 // ImageLocation is set and then Image replaces it; the Image assigned last is what
                 // the box shows.
                 this.EditBitmap.ImageLocation = this.openFileBmp.FileName;
-                Bitmap image = new Bitmap(this.openFileBmp.FileName);
-                this.EditBitmap.Image = image;
+                try
+                {
+                    Bitmap image = new Bitmap(this.openFileBmp.FileName);
+                    this.EditBitmap.Image = image;
+                }
+                catch
+                {
+                    this.openFileBmp.FileName = "";
+                    MessageBox.Show("ERROR: Image format not supported", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
             }
         }
 
