@@ -93,7 +93,7 @@ namespace Dravatia
                 // appended, and checkHeader is passed on so AppendIcon can handle that case. The
                 // checkbox is cleared so a second apply in the same session takes the other branch
                 // unless the image is reopened. Neither happens when the icon build failed.
-                if (this.checkBox1.Checked)
+                if (iconBuilt && this.checkBox1.Checked)
                 {
                     checkHeader = true;
                     this.checkBox1.Checked = false;
@@ -555,7 +555,10 @@ namespace Dravatia
                 {
                     this.checkBox1.Checked = true;
                 }
-
+                else
+                {
+                    this.checkBox1.Checked = false;
+                }
             }
         }
 
