@@ -36,9 +36,9 @@ namespace Dravatia
             int[,] IntImgArray = new int[32, 32];
             string[] StrPalBit = new string[16];
 
-            // Only the palette size is checked; GetPixel below still needs the image to be at
-            // least 32×32.
-            if (Convert.ToInt32(InputImage.Palette.Entries.GetLength(0)) == 16)
+            // The palette size is checked, and the image must be at least 32×32 for GetPixel
+            // below; a larger one gives its top-left 32×32.
+            if (Convert.ToInt32(InputImage.Palette.Entries.GetLength(0)) == 16 && InputImage.Width >= 32 && InputImage.Height >= 32)
                 {
                     //Copy to an array that the computer can understand                  
                     for (int i = 0; i < 16; i++)
@@ -440,8 +440,8 @@ namespace Dravatia
         {
             UTF8Encoding ascii = new UTF8Encoding();
             byte[] bytCode = new byte[4];
-            // Pads with 'X' to exactly four bytes at file offset 12; anything after the fourth
-            // character is dropped.
+            // Pads with 'X' to four characters and writes as many of them as fit whole in the four
+            // bytes at file offset 12; anything after the fourth character is dropped.
             string NCC = NewCountryCode.PadRight(4, 'X');
             ascii.GetBytes(NCC, 0, 4, bytCode, 0);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
@@ -473,8 +473,8 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// Copies the first 11 characters, space-padded, into file offset 0; byte 11 stays zero
-        /// because it is never written.
+        /// Copies as many of the first 11 characters, space-padded, as fit whole in 11 bytes into
+        /// file offset 0; byte 11 stays zero because it is never written.
         /// </summary>
         private void WriteRomTitle()
         {
