@@ -443,7 +443,7 @@ namespace Dravatia
             // Pads with 'X' to four characters and writes as many of them as fit whole in the four
             // bytes at file offset 12; anything after the fourth character is dropped.
             string NCC = NewCountryCode.PadRight(4, 'X');
-            ascii.GetBytes(NCC, 0, 4, bytCode, 0);
+            ascii.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 12;
             oFile.Write(bytCode, 0, 4);
@@ -481,7 +481,7 @@ namespace Dravatia
             UTF8Encoding ascii = new UTF8Encoding();
             byte[] bytTitle = new byte[12];
             string NRT = NewRomTitle.PadRight(12, ' ');
-            ascii.GetBytes(NRT, 0, 11, bytTitle, 0);
+            ascii.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 0;
             oFile.Write(bytTitle, 0, 12);
