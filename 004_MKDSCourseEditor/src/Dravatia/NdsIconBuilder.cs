@@ -350,16 +350,15 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// Matches by joining the decimal R, G and B into one string, so different colours can
-        /// compare equal (1,23,4 and 12,3,4 both give "1234"); a colour with no match maps to index
-        /// 0.
+        /// Matches by joining the decimal R, G and B into one comma-separated string, so only the
+        /// same colour compares equal; a colour with no match maps to index 0.
         /// </summary>
         private int SelectPallete(Color color, int[,] PaletteArray)
         {
             for (int i = 0; i < 16; i++)
             {
-                string paletcolor = Convert.ToString(PaletteArray[i, 0]) + Convert.ToString(PaletteArray[i, 1]) + Convert.ToString(PaletteArray[i, 2]);
-                string tempString = Convert.ToString(color.R) + Convert.ToString(color.G) + Convert.ToString(color.B);
+                string paletcolor = Convert.ToString(PaletteArray[i, 0]) + "," + Convert.ToString(PaletteArray[i, 1]) + "," + Convert.ToString(PaletteArray[i, 2]);
+                string tempString = Convert.ToString(color.R) + "," + Convert.ToString(color.G) + "," + Convert.ToString(color.B);
                 if (paletcolor == tempString)
                 {
                     return i;
