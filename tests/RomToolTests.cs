@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -115,9 +117,10 @@ namespace Tests
 
         /// <summary>
         /// Answers the next dialog the form opens: Mono's file dialog form gets the file name and
-        /// closes with OK (kept by turning its closing handler off), a message box is closed.
+        /// closes with OK (kept by turning its closing handler off), a message box is closed, and so
+        /// are the given number of message boxes after it.
         /// </summary>
-        static void Answer(string fileName)
+        static void Answer(string fileName, int boxesAfter = 0)
         {
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += delegate
@@ -126,6 +129,8 @@ namespace Tests
                 if (dialog == null)
                     return;
                 timer.Stop();
+                if (boxesAfter > 0)
+                    Answer(null, boxesAfter - 1);
                 FileDialog files = dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) as FileDialog;
                 if (files == null)
                 {
@@ -278,6 +283,95 @@ namespace Tests
             Assert.Equal(Crc16(rom, 0xC0, 156), BitConverter.ToUInt16(rom, 0x15C));
             Assert.Equal(Crc16(rom, 0, 0x15E), BitConverter.ToUInt16(rom, 0x15E));
             Assert.Equal(0, rom[0x12]);
+        }
+
+        [Fact]
+        public void BannerEditorTakesHomebrewFromEachRomAndKeepsItOnAFailedApply()
+        {
+            byte[] arm9;
+            string normal = Temp(".nds"), homebrew = Temp(".nds"), image = Temp(".png");
+            File.WriteAllBytes(normal, Rom(Code(3, 3000), out arm9));
+            byte[] rom = Rom(Code(3, 3000), out arm9);
+            rom[BannerAt + 833] = 0xDC; // a lone surrogate in the English title
+            File.WriteAllBytes(homebrew, rom);
+            new Bitmap(32, 32).Save(image, ImageFormat.Png);
+
+            Dravatia.DravaTia banner = new Dravatia.DravaTia();
+            Show(banner);
+            CheckBox box = (CheckBox)Find(banner, "checkBox1");
+            Answer(homebrew, 1);
+            banner.button1_Click(null, EventArgs.Empty);
+            Assert.True(box.Checked);
+            Answer(normal);
+            banner.button1_Click(null, EventArgs.Empty);
+            Assert.False(box.Checked);
+
+            // An image without 16 colours is refused and the homebrew ROM is left as it was.
+            Answer(homebrew, 1);
+            banner.button1_Click(null, EventArgs.Empty);
+            Answer(image);
+            ((Button)Find(banner, "button3")).PerformClick();
+            Answer(null);
+            ((Button)Find(banner, "button2")).PerformClick();
+            Assert.True(box.Checked);
+            Assert.Equal(rom, File.ReadAllBytes(homebrew));
+            banner.Close();
+        }
+
+        [Fact]
+        public void BannerEditorRefusesImagesItCannotUse()
+        {
+            byte[] arm9;
+            string path = Temp(".nds"), text = Temp(".txt"), small = Temp(".png");
+            byte[] rom = Rom(Code(3, 3000), out arm9);
+            File.WriteAllBytes(path, rom);
+            File.WriteAllText(text, "not an image");
+            new Bitmap(16, 16, PixelFormat.Format4bppIndexed).Save(small, ImageFormat.Png);
+
+            Dravatia.DravaTia banner = new Dravatia.DravaTia();
+            Show(banner);
+            Answer(path);
+            banner.button1_Click(null, EventArgs.Empty);
+            Answer(small);
+            ((Button)Find(banner, "button3")).PerformClick();
+            Answer(null);
+            ((Button)Find(banner, "button2")).PerformClick();
+            Assert.Equal(rom, File.ReadAllBytes(path));
+
+            // A file that is not an image is refused by either control, and applying keeps the icon.
+            Answer(text, 1);
+            ((Button)Find(banner, "button3")).PerformClick();
+            Answer(null);
+            ((Button)Find(banner, "button2")).PerformClick();
+            Assert.Equal(rom.Skip(BannerAt + 32).Take(544), File.ReadAllBytes(path).Skip(BannerAt + 32).Take(544));
+            Answer(text, 1);
+            ((ToolStripMenuItem)typeof(Dravatia.DravaTia).GetField("selectBitmapToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(banner)).PerformClick();
+            banner.Close();
+        }
+
+        [Fact]
+        public void BannerEditorReadsARomHeldOpenAndCutsAccentedTitlesToTheirFields()
+        {
+            byte[] arm9;
+            string path = Temp(".nds");
+            File.WriteAllBytes(path, Rom(Code(3, 3000), out arm9));
+
+            Dravatia.DravaTia banner = new Dravatia.DravaTia();
+            Show(banner);
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Answer(path);
+                banner.button1_Click(null, EventArgs.Empty);
+            }
+            Assert.Equal("OLD TITLE", Find(banner, "RomTitle").Text.TrimEnd('\0'));
+
+            Find(banner, "EditRomTitle").Text = "ÉÉÉÉÉÉÉ";
+            Find(banner, "EditCountryCode").Text = "ÅB";
+            Answer(null);
+            ((Button)Find(banner, "button2")).PerformClick();
+            Assert.Equal("ÉÉÉÉÉ", Find(banner, "RomTitle").Text.TrimEnd('\0'));
+            Assert.Equal("ÅBX", Find(banner, "CountryCode").Text);
+            banner.Close();
         }
 
         [Fact]
