@@ -36,9 +36,9 @@ namespace Dravatia
             int[,] IntImgArray = new int[32, 32];
             string[] StrPalBit = new string[16];
 
-            // Only the palette size is checked; GetPixel below still needs the image to be at
-            // least 32×32.
-            if (Convert.ToInt32(InputImage.Palette.Entries.GetLength(0)) == 16)
+            // The palette size is checked, and the image must be at least 32×32 for GetPixel
+            // below; a larger one gives its top-left 32×32.
+            if (Convert.ToInt32(InputImage.Palette.Entries.GetLength(0)) == 16 && InputImage.Width >= 32 && InputImage.Height >= 32)
                 {
                     //Copy to an array that the computer can understand                  
                     for (int i = 0; i < 16; i++)
@@ -350,16 +350,15 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// Matches by joining the decimal R, G and B into one string, so different colours can
-        /// compare equal (1,23,4 and 12,3,4 both give "1234"); a colour with no match maps to index
-        /// 0.
+        /// Matches by joining the decimal R, G and B into one comma-separated string, so only the
+        /// same colour compares equal; a colour with no match maps to index 0.
         /// </summary>
         private int SelectPallete(Color color, int[,] PaletteArray)
         {
             for (int i = 0; i < 16; i++)
             {
-                string paletcolor = Convert.ToString(PaletteArray[i, 0]) + Convert.ToString(PaletteArray[i, 1]) + Convert.ToString(PaletteArray[i, 2]);
-                string tempString = Convert.ToString(color.R) + Convert.ToString(color.G) + Convert.ToString(color.B);
+                string paletcolor = Convert.ToString(PaletteArray[i, 0]) + "," + Convert.ToString(PaletteArray[i, 1]) + "," + Convert.ToString(PaletteArray[i, 2]);
+                string tempString = Convert.ToString(color.R) + "," + Convert.ToString(color.G) + "," + Convert.ToString(color.B);
                 if (paletcolor == tempString)
                 {
                     return i;
@@ -440,10 +439,10 @@ namespace Dravatia
         {
             UTF8Encoding ascii = new UTF8Encoding();
             byte[] bytCode = new byte[4];
-            // Pads with 'X' to exactly four bytes at file offset 12; anything after the fourth
-            // character is dropped.
+            // Pads with 'X' to four characters and writes as many of them as fit whole in the four
+            // bytes at file offset 12; anything after the fourth character is dropped.
             string NCC = NewCountryCode.PadRight(4, 'X');
-            ascii.GetBytes(NCC, 0, 4, bytCode, 0);
+            ascii.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 12;
             oFile.Write(bytCode, 0, 4);
@@ -473,15 +472,15 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// Copies the first 11 characters, space-padded, into file offset 0; byte 11 stays zero
-        /// because it is never written.
+        /// Copies as many of the first 11 characters, space-padded, as fit whole in 11 bytes into
+        /// file offset 0; byte 11 stays zero because it is never written.
         /// </summary>
         private void WriteRomTitle()
         {
             UTF8Encoding ascii = new UTF8Encoding();
             byte[] bytTitle = new byte[12];
             string NRT = NewRomTitle.PadRight(12, ' ');
-            ascii.GetBytes(NRT, 0, 11, bytTitle, 0);
+            ascii.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 0;
             oFile.Write(bytTitle, 0, 12);
