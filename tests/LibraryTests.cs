@@ -26,6 +26,30 @@ namespace Tests
                 OnMouseDown(e);
                 OnMouseUp(e);
             }
+
+            // Tab (Shift+Tab going back) and Enter as the form hands them to the bar.
+            public bool Tab(bool forward) { return ProcessTabKey(forward); }
+
+            public GlassBarItem Enter()
+            {
+                GlassBarItem hit = null;
+                GlassBarItemEventHandler clicked = item => hit = item;
+                ItemClicked += clicked;
+                OnKeyDown(new KeyEventArgs(Keys.Return));
+                OnKeyUp(new KeyEventArgs(Keys.Return));
+                ItemClicked -= clicked;
+                return hit;
+            }
+        }
+
+        static ClickBar ShowBar(Form form, bool secondaries, params string[] texts)
+        {
+            ClickBar bar = new ClickBar { ShowSecondaryCommandButtons = secondaries };
+            foreach (string text in texts)
+                bar.Items.Add(new GlassBarItem(text, new Bitmap(24, 24)));
+            form.Controls.Add(bar);
+            ShowUntil(form, () => bar.Items[texts.Length - 1].ClientRectangle.X > 0);
+            return bar;
         }
 
         static void ShowUntil(Form form, Func<bool> done)
@@ -58,6 +82,55 @@ namespace Tests
                 Cursor.Position = bar.PointToScreen(center);
                 bar.Press(center);
                 Assert.Equal(new[] { save }, clicked);
+            }
+        }
+
+        [Fact]
+        public void GlassBarTabVisitsTheMainButtonAndEachItemOnce()
+        {
+            using (Form form = new Form { ClientSize = new Size(480, 200) })
+            {
+                ClickBar bar = ShowBar(form, false, "A", "B", "C", "D");
+                List<GlassBarItem> visited = new List<GlassBarItem>();
+                while (bar.Tab(true))
+                    visited.Add(bar.Enter());
+                Assert.Equal(5, visited.Distinct().Count());
+                Assert.Equal(bar.Items.Cast<GlassBarItem>(), visited.Where(i => bar.Items.IndexOf(i) >= 0));
+            }
+        }
+
+        [Fact]
+        public void GlassBarTabGoesOnWhenAnItemOnTheLeftIsDisabled()
+        {
+            using (Form form = new Form { ClientSize = new Size(480, 200) })
+            {
+                ClickBar bar = ShowBar(form, true, "A", "B", "C", "D", "E");
+                bar.Tab(false);
+                bar.Tab(false);
+                Assert.Same(bar.Items[3], bar.Enter());
+                // The next key comes before the bar is laid out again.
+                bar.Items[0].Enabled = false;
+                Assert.True(bar.Tab(true));
+                Assert.Same(bar.Items[4], bar.Enter());
+            }
+        }
+
+        [Fact]
+        public void GlassBarShiftTabLeavesAnItemPushedIntoOverflow()
+        {
+            using (Form form = new Form { ClientSize = new Size(480, 200) })
+            {
+                // Items are 40 wide with a 1 pixel separator; the rest of the bar and its margins
+                // take 163, so 300 leaves room for three of the five.
+                ClickBar bar = ShowBar(form, true, "A", "B", "C", "D", "E");
+                bar.MinimumButtons = 0;
+                bar.Tab(false);
+                Assert.Same(bar.Items[4], bar.Enter());
+                int x = bar.Items[0].ClientRectangle.X;
+                form.ClientSize = new Size(300, 200);
+                ShowUntil(form, () => bar.Items[0].ClientRectangle.X != x);
+                Assert.True(bar.Tab(false));
+                Assert.Same(bar.Items[2], bar.Enter());
             }
         }
 

@@ -642,9 +642,9 @@ namespace GlassLib
 			}
 
 			// index numbers visible items in keyboard order. At the first right-hand item, the
-			// left secondary, main and right secondary take the next three numbers, and right
-			// items shift past them. Example: two left items get 0 and 1, then left button 2, main
-			// 3, right button 4, first right item 5.
+			// left secondary, main and right secondary take the next three numbers (the main
+			// button alone takes one), and right items shift past them. Example: two left items
+			// get 0 and 1, then left button 2, main 3, right button 4, first right item 5.
 			int index					= 0;
 			int cxWidthOffset			= 0;
 			for (int i = 0; i < Items.Count; i++)
@@ -669,7 +669,7 @@ namespace GlassLib
 						{
 							if (ShowMainCommandButton)
 							{
-								m_gbiMainCmd.Index = index + 1;
+								m_gbiMainCmd.Index = index + (ShowSecondaryCommandButtons ? 1 : 0);
 								m_gbiMainCmd.Eligble = true;
 								if (ShowSecondaryCommandButtons)
 								{

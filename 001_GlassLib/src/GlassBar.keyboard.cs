@@ -49,9 +49,10 @@ namespace GlassLib
 			{
 				return null;
 			}
-			// Builds a temporary list in display order: eligible items, then the centre buttons
-			// inserted at their Index from left to right. Each list position then equals the
-			// item's Index.
+			// Builds a temporary list of the eligible items and the centre buttons. Index comes
+			// from the last layout, and an item that has become ineligible since then drops out
+			// of the list, so list positions can lag the Index values and the list is searched
+			// by Index alone.
 			GlassBarItemCollection coll = new GlassBarItemCollection(null);
 			foreach (GlassBarItem item in Items)
 			{
@@ -64,17 +65,20 @@ namespace GlassLib
 			{
 				if (ShowSecondaryCommandButtons && m_gbiSecBtnLeft.Eligble)
 				{
-					coll.Insert(m_gbiSecBtnLeft, m_gbiSecBtnLeft.Index);
+					coll.Add(m_gbiSecBtnLeft);
 				}
 				if (m_gbiMainCmd.Eligble)
 				{
-					coll.Insert(m_gbiMainCmd, m_gbiMainCmd.Index);
+					coll.Add(m_gbiMainCmd);
 				}
 				if (ShowSecondaryCommandButtons && m_gbiSecBtnRight.Eligble)
 				{
-					coll.Insert(m_gbiSecBtnRight, m_gbiSecBtnRight.Index);
+					coll.Add(m_gbiSecBtnRight);
 				}
 			}
+			// The nearest focusable Index at or past internalIndex in the search direction wins;
+			// none past the end returns null. Going back, 0x7FFF lies past every Index.
+			GlassBarItem found = null;
 			if (coll.Count > 0)
 			{
 				if (forward)
@@ -83,32 +87,28 @@ namespace GlassLib
 					{
 						internalIndex = 0;
 					}
-					// Because position and Index match, the search starts directly at
-					// internalIndex; going past the end returns null.
-					for (int i = internalIndex; i < coll.Count; i++)
+					for (int i = 0; i < coll.Count; i++)
 					{
-						if (coll[i].CanFocus && coll[i].Index >= internalIndex)
+						if (coll[i].CanFocus && coll[i].Index >= internalIndex
+							&& (found == null || coll[i].Index < found.Index))
 						{
-							return coll[i];
+							found = coll[i];
 						}
 					}
 				}
 				else
 				{
-					if (internalIndex == 0x7FFF)
+					for (int i = coll.Count - 1; i >= 0; i--)
 					{
-						internalIndex = coll.Count - 1;
-					}
-					for (int i = internalIndex; i >= 0; i--)
-					{
-						if (coll[i].CanFocus && coll[i].Index <= internalIndex)
+						if (coll[i].CanFocus && coll[i].Index <= internalIndex
+							&& (found == null || coll[i].Index > found.Index))
 						{
-							return coll[i];
+							found = coll[i];
 						}
 					}
 				}
 			}
-			return null;
+			return found;
 		}
 		#endregion
 
