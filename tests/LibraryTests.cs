@@ -134,6 +134,32 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void GlassBarLoadingAnimationTurnedOnAgainKeepsRunning()
+        {
+            using (Form form = new Form { ClientSize = new Size(480, 200) })
+            {
+                ClickBar bar = ShowBar(form, true, "A", "B");
+                bar.LoadingAnimationEnabled = true;
+                bar.LoadingAnimationEnabled = false;
+                bar.LoadingAnimationEnabled = true;
+                ShowUntil(form, () => !bar.LoadingAnimationEnabled);
+                Assert.True(bar.LoadingAnimationEnabled);
+            }
+        }
+
+        [Fact]
+        public void GlassBarItemSetThroughTheIndexerMovesTheOwner()
+        {
+            GlassBar bar = new GlassBar();
+            GlassBarItem old = new GlassBarItem("Old", new Bitmap(24, 24));
+            GlassBarItem item = new GlassBarItem("New", new Bitmap(24, 24));
+            bar.Items.Add(old);
+            bar.Items[0] = item;
+            Assert.Same(bar, item.Owner);
+            Assert.Null(old.Owner);
+        }
+
         // The plug-in server's part: one connection point that calls OnEvent on its advised sinks.
         class EventSource : IConnectionPointContainer, IConnectionPoint
         {

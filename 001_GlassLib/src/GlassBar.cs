@@ -1370,7 +1370,9 @@ namespace GlassLib
 			}
 			set
 			{
-				if (tmrLoadingAnim.Enabled != value)
+				// While the spinner slides out the timer still runs, so turning on again then
+				// counts as a change too.
+				if (tmrLoadingAnim.Enabled != value || (value && m_iMultiplier < 0))
 				{
 					// Turning on restarts the spinner just off the left edge. Turning off only
 					// reverses direction. The timer runs until the spinner has slid out, and the

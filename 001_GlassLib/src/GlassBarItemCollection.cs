@@ -46,8 +46,8 @@ using System.Threading;
 				// On an empty collection any index returns null. On a non-empty one, an
 				// out-of-range index throws.
 				get { return (List.Count > 0 ? List[index] as GlassBarItem : null); }
-				// Assigning the same reference does nothing. Otherwise OnSetComplete repaints, but
-				// neither item's Owner is changed.
+				// Assigning the same reference does nothing. Otherwise OnSetComplete moves the
+				// Owner from the replaced item to the new one and repaints.
 				set { 
 					// If we're not the same...
 					if (List[index] != value)
@@ -133,6 +133,10 @@ using System.Threading;
 				// Update.
 				m_gbOwner.BeginUpdate();
 
+				// Disown, as Remove does.
+				foreach (GlassBarItem item in List)
+					item.Owner = null;
+
 				// Clear.
 				List.Clear();
 
@@ -203,6 +207,14 @@ using System.Threading;
 			{
 				// Do base.
 				base.OnSetComplete (index, oldValue, newValue);
+
+				// If this isn't a test rig...
+				if (!m_fTest)
+				{
+					// Disown the old item and own the new one.
+					((GlassBarItem)oldValue).Owner = null;
+					((GlassBarItem)newValue).Owner = m_gbOwner;
+				}
 					
 				// Inform that we've changed.
 				AlertChanged();
