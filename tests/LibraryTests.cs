@@ -160,6 +160,29 @@ namespace Tests
             Assert.Null(old.Owner);
         }
 
+        [Fact]
+        public void DwmValuesHashAndClearAsTheyCompare()
+        {
+            HashSet<DwmColorization> colors = new HashSet<DwmColorization> { new DwmColorization(0x89FFFFFF, false) };
+            Assert.Contains(new DwmColorization(0x89FFFFFF, false), colors);
+
+            DwmMargins margins = DwmMargins.EntireWindow;
+            margins.IsEntireWindow = false;
+            Assert.Equal(DwmMargins.None, margins);
+        }
+
+        [Fact]
+        public void DwmEventsForAWindowHandleHookIt()
+        {
+            using (Form form = new Form())
+            {
+                GlassLib.DwmHelpers.EventsAttributes events = Dwm.Events[form.Handle];
+                events.AddHandlers();
+                Assert.True(events.Handled);
+                events.RemoveHandlers();
+            }
+        }
+
         // The plug-in server's part: one connection point that calls OnEvent on its advised sinks.
         class EventSource : IConnectionPointContainer, IConnectionPoint
         {

@@ -126,7 +126,8 @@ namespace GlassLib
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Built from the two compared fields, so equal instances share a hash code.
+			return this.m_crColor.GetHashCode() ^ this.m_fOpaqueBlend.GetHashCode();
 		}
 
 		/// <summary>

@@ -96,13 +96,14 @@ namespace GlassLib
             // True only when all four margins are exactly -1; other negative values compare
             // unequal.
             get { return Equals(DwmMargins.EntireWindow); }
-            // Any assigned value, including false, sets all four margins to -1.
+            // True sets all four margins to -1, false clears them to zero.
             set
             {
-                LeftWidth = DwmMargins.EntireWindow.LeftWidth;
-                TopHeight = DwmMargins.EntireWindow.TopHeight;
-                RightWidth = DwmMargins.EntireWindow.RightWidth;
-                BottomHeight = DwmMargins.EntireWindow.BottomHeight;
+                DwmMargins m = value ? DwmMargins.EntireWindow : DwmMargins.None;
+                LeftWidth = m.LeftWidth;
+                TopHeight = m.TopHeight;
+                RightWidth = m.RightWidth;
+                BottomHeight = m.BottomHeight;
             }
         }
 

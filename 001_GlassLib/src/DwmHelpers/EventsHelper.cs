@@ -42,9 +42,8 @@ namespace GlassLib.DwmHelpers
 
         public void AddHandlers()
         {
-            // Only a Form-built instance sets m_frm, so a hook is never installed for one made
-            // from a bare handle and its events never fire.
-            if (m_hook == null && m_frm != null)
+            // An instance made from a bare handle has no m_frm, and hooks its handle all the same.
+            if (m_hook == null)
             {
                 // Hooks are shared per handle, so the last instance to call AddHandlers receives
                 // the events.
