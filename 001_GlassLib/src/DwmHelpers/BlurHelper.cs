@@ -15,6 +15,7 @@ namespace GlassLib.DwmHelpers
 
         IntPtr m_hwnd;
         IntPtr m_hRgn;
+        IntPtr m_hRectRgn;
 
         bool m_fEnabled;
         bool m_fTrans;
@@ -75,12 +76,21 @@ namespace GlassLib.DwmHelpers
             }
             set
             {
-                // A new GDI region is created on every set and handed to HRegion.
-                this.HRegion = NativeMethods.CreateRectRgn(
-                    value.Left, value.Top, value.Right, value.Bottom);
+                // With DWM a new GDI region is created on every set and handed to HRegion, and
+                // the one the previous set made is deleted once the new one is in place. Without
+                // DWM HRegion would not keep it, so none is made.
+                if (Dwm.IsFeatureAvailable())
+                {
+                    IntPtr hRgnOld = this.m_hRectRgn;
+                    this.m_hRectRgn = NativeMethods.CreateRectRgn(
+                        value.Left, value.Top, value.Right, value.Bottom);
+                    this.HRegion = this.m_hRectRgn;
+                    if (hRgnOld != IntPtr.Zero)
+                        NativeMethods.DeleteObject(hRgnOld);
+                }
 
-                // Updated even when HRegion returned early without DWM. The getter then overwrites
-                // it with the client rectangle, because m_hRgn is still zero.
+                // Updated even without DWM. The getter then overwrites it with the client
+                // rectangle, because m_hRgn is still zero.
                 this.m_rcBlur = value;
             }
         }

@@ -123,6 +123,9 @@ using GlassLib.DwmHelpers;
 			[DllImport(Gdi32)]	
 			public static extern int GetRegionData(IntPtr hRgn, int dwCount, IntPtr lpRgnData);
 
+			[DllImport(Gdi32)]
+			public static extern int DeleteObject(IntPtr hObject);
+
 
 			[DllImport(User32)]	
 			public static extern int GetWindowRect(IntPtr hWnd, out DwmRect lpRect);
@@ -156,7 +159,7 @@ using GlassLib.DwmHelpers;
 			public static extern int DwmSetDxFrameDuration(IntPtr hwnd, int cRefreshes);
 
 			[DllImport(DwmApi)]
-			public static extern int DwmModifyPreviousDxFrameDuration(IntPtr hwnd, int cRefreshes, [MarshalAs(UnmanagedType.Bool)] out bool fRelative);
+			public static extern int DwmModifyPreviousDxFrameDuration(IntPtr hwnd, int cRefreshes, [MarshalAs(UnmanagedType.Bool)] bool fRelative);
 		
 
 			/// <summary>

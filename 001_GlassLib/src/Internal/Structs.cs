@@ -123,11 +123,12 @@ namespace GlassLib.Internal
 		[MarshalAs(UnmanagedType.I4)] public SourceFrameSamplingType eSampling;
 	}
 
-	[StructLayout(LayoutKind.Sequential)]
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	internal struct TimingInfo
 	{
 		/// <summary>
-		/// The size of this struct in bytes, as reported by Marshal.SizeOf.
+		/// The size of this struct in bytes, as reported by Marshal.SizeOf. The native struct is
+		/// byte-packed, 292 bytes.
 		/// </summary>
 		public uint cbSize;
 		public Ratio rateRefresh;
@@ -161,8 +162,14 @@ namespace GlassLib.Internal
 		public long cFramesAvailable;
 		public long cFramesDropped;
 		public long cFramesMissed;
+		public long cRefreshNextDisplayed;
+		public long cRefreshNextPresented;
+		public long cRefreshesDisplayed;
+		public long cRefreshesPresented;
+		public long cRefreshStarted;
 		public long cPixelsReceived;
 		public long cPixelsDrawn;
+		public long cBuffersEmpty;
 	}
 	#endregion
 }
