@@ -449,7 +449,8 @@ namespace GlassLib
 		private void OnMarginsChanged(object sender, DwmEventArgs e)
 		{
 			DwmMargins dmrg				= Dwm.Glass[m_frmParent].Margins;
-			if (dmrg.BottomHeight < Height)
+			// Only a bar docked at the bottom owns the bottom margin.
+			if (Dock == DockStyle.Bottom && dmrg.BottomHeight < Height)
 			{
 				dmrg.BottomHeight		= Height;
 				Dwm.Glass[m_frmParent].Margins = dmrg;

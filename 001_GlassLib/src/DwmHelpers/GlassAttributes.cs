@@ -91,13 +91,15 @@ namespace GlassLib.DwmHelpers
             if (m_frm != null && this.Enabled)
             {
                 // Remove first so repeated Extend calls never subscribe the same handler twice.
+                // With no margins (as Restore sets) both stay detached.
                 m_frm.Paint -= this.DwmOnPaint;
-                m_frm.Paint += this.DwmOnPaint;
+                if (this.m_Margins != DwmMargins.None)
+                    m_frm.Paint += this.DwmOnPaint;
 
                 // The resize repaint is attached only for partial margins. With the whole window
                 // on glass it stays detached.
                 m_frm.Resize -= this.DwmOnResize;
-                if (this.m_Margins != DwmMargins.EntireWindow)
+                if (this.m_Margins != DwmMargins.EntireWindow && this.m_Margins != DwmMargins.None)
                     m_frm.Resize += this.DwmOnResize;
             }
 

@@ -56,11 +56,12 @@ namespace GlassLib.Internal
 
         public static void UpdateThemeBorders()
         {
-            // A non-zero handle means a previous call created both brushes, so they are disposed
-            // before being replaced.
+            // A non-zero handle is closed, and the brushes a previous call created (with or
+            // without theme data) are disposed before being replaced.
             if (UxTheme.g_hTheme != IntPtr.Zero)
-            {
                 NativeMethods.CloseThemeData(UxTheme.g_hTheme);
+            if (m_sbBorderActive != null)
+            {
                 m_sbBorderActive.Dispose();
                 m_sbBorderActive = null;
                 m_sbBorderInactive.Dispose();

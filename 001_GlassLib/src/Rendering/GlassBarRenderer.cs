@@ -653,11 +653,13 @@ using GlassLib.Internal;
 						graphics.FillPie(b, rInner, flAngle, 180.0F);
 
 					// Draw stroke.
-					using (Pen p = new Pen(CreateBarStrokeBrush(rInner.Size)))
+					using (Brush bs = CreateBarStrokeBrush(rInner.Size))
+					using (Pen p = new Pen(bs))
 						graphics.DrawArc(p, rInner, flAngle, 180.0F);
 
 					// Draw outer stroke.
-					using (Pen p2 = new Pen(CreateBarOuterStrokeBrush(bounds.Size)))
+					using (Brush bo = CreateBarOuterStrokeBrush(bounds.Size))
+					using (Pen p2 = new Pen(bo))
 						graphics.DrawArc(p2, bounds, flAngle, 180.0F);
 				}
 
