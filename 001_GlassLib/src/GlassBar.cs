@@ -449,7 +449,8 @@ namespace GlassLib
 		private void OnMarginsChanged(object sender, DwmEventArgs e)
 		{
 			DwmMargins dmrg				= Dwm.Glass[m_frmParent].Margins;
-			if (dmrg.BottomHeight < Height)
+			// Only a bar docked at the bottom owns the bottom margin.
+			if (Dock == DockStyle.Bottom && dmrg.BottomHeight < Height)
 			{
 				dmrg.BottomHeight		= Height;
 				Dwm.Glass[m_frmParent].Margins = dmrg;
@@ -642,9 +643,9 @@ namespace GlassLib
 			}
 
 			// index numbers visible items in keyboard order. At the first right-hand item, the
-			// left secondary, main and right secondary take the next three numbers, and right
-			// items shift past them. Example: two left items get 0 and 1, then left button 2, main
-			// 3, right button 4, first right item 5.
+			// left secondary, main and right secondary take the next three numbers (the main
+			// button alone takes one), and right items shift past them. Example: two left items
+			// get 0 and 1, then left button 2, main 3, right button 4, first right item 5.
 			int index					= 0;
 			int cxWidthOffset			= 0;
 			for (int i = 0; i < Items.Count; i++)
@@ -669,7 +670,7 @@ namespace GlassLib
 						{
 							if (ShowMainCommandButton)
 							{
-								m_gbiMainCmd.Index = index + 1;
+								m_gbiMainCmd.Index = index + (ShowSecondaryCommandButtons ? 1 : 0);
 								m_gbiMainCmd.Eligble = true;
 								if (ShowSecondaryCommandButtons)
 								{
@@ -1370,7 +1371,9 @@ namespace GlassLib
 			}
 			set
 			{
-				if (tmrLoadingAnim.Enabled != value)
+				// While the spinner slides out the timer still runs, so turning on again then
+				// counts as a change too.
+				if (tmrLoadingAnim.Enabled != value || (value && m_iMultiplier < 0))
 				{
 					// Turning on restarts the spinner just off the left edge. Turning off only
 					// reverses direction. The timer runs until the spinner has slid out, and the
