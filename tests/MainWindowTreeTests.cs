@@ -78,5 +78,33 @@ namespace Tests
                 Assert.Equal("a.mr - Hex Editor", shown);
             }
         }
+
+        [Fact]
+        public void GraphicEditsGoToTheGraphicShownNotTheOneLastClicked()
+        {
+            string src = Path.Combine(dir, "g.narc_files");
+            Directory.CreateDirectory(src);
+            using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(16, 8))
+            {
+                NSCR_Creator.Generate(picture, Path.Combine(src, "pal.nclr"), Path.Combine(src, "a.ncgr"), Path.Combine(src, "s.nscr"), false, null);
+                File.Copy(Path.Combine(src, "a.ncgr"), Path.Combine(src, "b.ncgr"));
+            }
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Open(f, "openFileDialog1", "openToolStripMenuItem1", "g.narc", "x.bin");
+                TreeView tree = Field<TreeView>(f, "treeView1");
+                Func<string, TreeNodeMouseClickEventArgs> node = n => new TreeNodeMouseClickEventArgs(tree.Nodes.Cast<TreeNode>().Single(x => x.Text == n), MouseButtons.Left, 1, 0, 0);
+                MethodInfo click = typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                click.Invoke(tree, new object[] { node("pal.nclr") });
+                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { node("a.ncgr") });
+                // Another graphic is picked, then a pixel of the one shown is painted.
+                click.Invoke(tree, new object[] { node("b.ncgr") });
+                Tinke.iNCGR shown = (Tinke.iNCGR)Field<Panel>(f, "panel1").Controls[0];
+                typeof(Tinke.iNCGR).GetMethod("pic_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shown, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                Assert.Equal(File.ReadAllBytes(Path.Combine(src, "b.ncgr")), File.ReadAllBytes(f.path + "\\unpack\\b.ncgr"));
+                Assert.NotEqual(File.ReadAllBytes(Path.Combine(src, "a.ncgr")), File.ReadAllBytes(f.path + "\\unpack\\a.ncgr"));
+            }
+        }
     }
 }

@@ -1234,12 +1234,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                     case ".ncgr":
                         ncgr = dirpath + "\\unpack\\" + e.Node.FullPath;
                         // A graphic is only shown once a palette has been clicked. Its tilechange
-                        // event writes edits back to the graphic file.
+                        // event writes edits back to the graphic file, kept in the control's Tag.
                         if (nclr != "")
                         {
                             PluginInterface.NCGR NCGR = Tinke.Imagen_NCGR.Leer(ncgr);
                             PluginInterface.NCLR NCLR2 = Tinke.Imagen_NCLR.Leer(nclr);
                             Tinke.iNCGR ncgrControl = new Tinke.iNCGR(NCGR, NCLR2);
+                            ncgrControl.Tag = ncgr;
                             panel1.Controls.Clear();
                             panel1.Controls.Add(ncgrControl);
                             ncgrControl.tilechange += new EventHandler(iNCGR2_tilechange);
@@ -1318,13 +1319,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
 
         /// <summary>
-        /// Saves an edited graphic over the path in ncgr. That is the file last picked, which may
-        /// differ from the one the control was opened from.
+        /// Saves an edited graphic over the file the control was opened from, whose path is in its
+        /// Tag, even when another graphic has been picked since.
         /// </summary>
         private void iNCGR2_tilechange(object sender, EventArgs e)
         {
             Tinke.iNCGR sen = (Tinke.iNCGR)sender;
-            System.IO.File.WriteAllBytes(ncgr, Tinke.Imagen_NCGR.Write(sen.tile));
+            System.IO.File.WriteAllBytes((string)sen.Tag, Tinke.Imagen_NCGR.Write(sen.tile));
         }
 
         private void panel1_Paint(object sender, PaintEventArgs e)
