@@ -42,17 +42,20 @@ namespace Tests
         }
 
         /// <summary>
-        /// An NKM holding only an OBJI section, one item box (6500) at (x, y, z), stored scale 1, not a
-        /// time-trial object.
+        /// An NKM holding an OBJI section, one item box (6500) at (x, y, z), stored scale 1, not a
+        /// time-trial object, and a CAME section of one camera with 1, 2 and 3 after its first position.
         /// </summary>
         static byte[] Nkm(float x, float y, float z)
         {
             MemoryStream ms = new MemoryStream();
             BinaryWriter w = new BinaryWriter(ms);
-            w.Write(Encoding.ASCII.GetBytes("NKMD")); w.Write((short)0x25); w.Write((short)12); w.Write(0);
+            w.Write(Encoding.ASCII.GetBytes("NKMD")); w.Write((short)0x25); w.Write((short)16); w.Write(0); w.Write(68);
             w.Write(Encoding.ASCII.GetBytes("OBJI")); w.Write(1);
             foreach (float f in new[] { x, y, z, 0, 0, 0, 1, 1, 1 }) w.Write((int)(f * 4096));
             w.Write(new byte[] { 0x65, 0x00 }); w.Write((short)-1); w.Write(new byte[16]); w.Write(0);
+            w.Write(Encoding.ASCII.GetBytes("CAME")); w.Write(1);
+            foreach (float f in new[] { 0, 0, 0, 1, 2, 3, 0, 0, 0, 0, 0, 0 }) w.Write((int)(f * 4096));
+            w.Write(new byte[28]);
             return ms.ToArray();
         }
 
@@ -160,6 +163,8 @@ namespace Tests
                     Application.DoEvents();
                 Assert.True(((List<int[]>)typeof(CourseEditor).GetField("aniframeS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f))[0][0] > 0);
                 Assert.Equal(new[] { "6500" }, ((TreeView)f.Controls.Find("treeView1", true)[0]).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                nkm.CAMe came = ((nkm.nkmFile)typeof(CourseEditor).GetField("m", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).CAME.Items[0];
+                Assert.Equal(new[] { 1f, 2f, 3f }, new[] { came.Zero1, came.Zero2, came.Zero3 });
                 Control view = f.Controls.Find("simpleOpenGlControl1", true)[0];
                 ToolStripButton timeTrials = (ToolStripButton)((ToolStrip)f.Controls.Find("toolStrip1", true)[0]).Items[0];
                 // With Time Trials on, the box (no time-trial object) is hidden and the mark shows.

@@ -70,7 +70,7 @@ namespace Tests
                 battle ? Section("MEPO", E(1f, 2f, 3f, 10f, B(4), B(4))) : Section("EPOI", E(1f, 2f, 3f, 10f, B(4), B(4))),
                 battle ? Section("MEPA", E(B(4), B(4), B(4), B(4), B(4))) : Section("EPAT", PathEntry(0, 1)),
                 Section("AREA", E(1f, 2f, 3f, 1f, 1f, 1f, B(40), B(3), (sbyte)0, B(4))),
-                Section("CAME", E(0f, 0f, 5f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, B(16), (short)0, (short)0, (short)0, (short)0, (short)-1, B(2)),
+                Section("CAME", E(0f, 0f, 5f, 1f, 2f, 3f, 0f, 0f, 0f, 0f, 0f, 0f, B(16), (short)0, (short)0, (short)0, (short)0, (short)-1, B(2)),
                     E(0f, 0f, 5f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, B(16), (short)1, (short)0, (short)0, (short)0, (short)-1, B(2)))
             };
             MemoryStream ms = new MemoryStream();
@@ -161,6 +161,7 @@ namespace Tests
                 Assert.Equal("0100", C<ListView>(f, "listView1").Items[0].SubItems[10].Text);
                 Assert.Equal("3", C<ListView>(f, "listView4").Items[0].SubItems[1].Text);
                 Assert.Equal("7", C<ListView>(f, "listView6").Items[0].SubItems[9].Text);
+                Assert.Equal(new[] { "1", "2", "3" }, new[] { 4, 5, 6 }.Select(i => C<ListView>(f, "listView19").Items[0].SubItems[i].Text));
                 // A race course hides the battle pages; the map holds every drawn point.
                 var tabs = C<TabControl>(f, "tabControl1").TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
                 Assert.Equal(17, tabs.Length);

@@ -154,7 +154,7 @@ namespace MKDS_Course_Editor
                 case ItemType.CAME:
                     var came = new CAMe() { Setting1 = new byte[4], Setting2 = new byte[4], Setting3 = new byte[4], Setting4 = new byte[4], Setting5 = new byte[2] };
                     m.CAME.Items.Add(came);
-                    AddRow(listView19, came.X1, came.Y1, came.Z1, came.Zero1, came.Zero1, came.Zero1, came.X2, came.Y2, came.Z2, came.X3, came.Y3, came.Z3, came.Setting1, came.Setting2,
+                    AddRow(listView19, came.X1, came.Y1, came.Z1, came.Zero1, came.Zero2, came.Zero3, came.X2, came.Y2, came.Z2, came.X3, came.Y3, came.Z3, came.Setting1, came.Setting2,
                         came.Setting3, came.Setting4, came.LinkedRoute, came.RouteSpeed, came.ViewPointSpeed, came.AnimLength.TotalSeconds, came.NextCame, came.Setting5);
                     nkmEditorControl1.CAME.Add(came.X1, came.Y1, came.Z1, came.X2, came.Y2, came.Z2, came.X3, came.Y3, came.Z3);
                     break;
@@ -1037,8 +1037,8 @@ namespace MKDS_Course_Editor
                                 m.CAME.Items[j].Z1 = (float)read.ReadInt32() / 4096;
 
                                 m.CAME.Items[j].Zero1 = (float)read.ReadInt32() / 4096;
-                                m.CAME.Items[j].Zero1 = (float)(read.ReadInt32()) / 4096;
-                                m.CAME.Items[j].Zero1 = (float)(read.ReadInt32()) / 4096;
+                                m.CAME.Items[j].Zero2 = (float)(read.ReadInt32()) / 4096;
+                                m.CAME.Items[j].Zero3 = (float)(read.ReadInt32()) / 4096;
 
                                 m.CAME.Items[j].X2 = (float)read.ReadInt32() / 4096;
                                 m.CAME.Items[j].Y2 = (float)read.ReadInt32() / 4096;
@@ -1072,8 +1072,8 @@ namespace MKDS_Course_Editor
                                 lvi.SubItems.Add(m.CAME.Items[j].Z1.ToString());
 
                                 lvi.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                lvi.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                lvi.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
+                                lvi.SubItems.Add(m.CAME.Items[j].Zero2.ToString());
+                                lvi.SubItems.Add(m.CAME.Items[j].Zero3.ToString());
 
                                 lvi.SubItems.Add(m.CAME.Items[j].X2.ToString());
                                 lvi.SubItems.Add(m.CAME.Items[j].Y2.ToString());

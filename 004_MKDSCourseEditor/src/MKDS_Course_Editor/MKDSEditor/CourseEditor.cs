@@ -844,11 +844,9 @@ namespace MKDS_Course_Editor.MKDSEditor
                                 m.CAME.Items[j].Y1 = er.ReadInt32() / 4096.0f;
                                 m.CAME.Items[j].Z1 = er.ReadInt32() / 4096.0f;
 
-                                // All three words land in Zero1, so only the last one read is
-                                // kept. The reads still have to happen to advance the stream.
                                 m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
-                                m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
-                                m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
+                                m.CAME.Items[j].Zero2 = er.ReadInt32() / 4096.0f;
+                                m.CAME.Items[j].Zero3 = er.ReadInt32() / 4096.0f;
 
                                 m.CAME.Items[j].X2 = er.ReadInt32() / 4096.0f;
                                 m.CAME.Items[j].Y2 = er.ReadInt32() / 4096.0f;
@@ -876,8 +874,8 @@ namespace MKDS_Course_Editor.MKDSEditor
                                 item.SubItems.Add(m.CAME.Items[j].Y1.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Z1.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
+                                item.SubItems.Add(m.CAME.Items[j].Zero2.ToString());
+                                item.SubItems.Add(m.CAME.Items[j].Zero3.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].X2.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Y2.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Z2.ToString());
