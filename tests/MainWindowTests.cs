@@ -269,6 +269,23 @@ namespace Tests
         }
    
         [Fact]
+        public void FileWithoutExtensionOpensNothingInEitherPane()
+        {
+            string file = Path.Combine(dir, "README");
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Answer(Field<OpenFileDialog>(f, "openFileDialog1"), file);
+                Click(f, "openToolStripMenuItem1");
+                Answer(Field<OpenFileDialog>(f, "openFileDialog2"), file);
+                Click(f, "openTextureToolStripMenuItem");
+                Assert.Empty(Field<TreeView>(f, "treeView1").Nodes);
+                Assert.Empty(Field<TreeView>(f, "treeView2").Nodes);
+            }
+        }
+
+        [Fact]
         public void RawPaletteBinShowsItsColours()
         {
             string bin = Path.Combine(dir, "cupncl.bin");

@@ -476,8 +476,8 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
         /// <summary>
         /// Opens a file from disk into the first pane or into a dedicated viewer, chosen by the
-        /// part of the file name from the last dot. Both ROM file IDs are set to -1 first, so Save
-        /// later writes to disk instead of into a ROM.
+        /// part of the file name from the last dot (a name without a dot opens nothing). Both ROM
+        /// file IDs are set to -1 first, so Save later writes to disk instead of into a ROM.
         /// </summary>
         private void openToolStripMenuItem1_Click(object sender, EventArgs e)
         {
@@ -486,7 +486,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 treeView1.Nodes.Clear();
                 useNDSfileID1 = -1;
                 useNDSfileID2 = -1;
-                switch (openFileDialog1.SafeFileName.Remove(0, openFileDialog1.SafeFileName.LastIndexOf(".")).ToLower())
+                switch (System.IO.Path.GetExtension(openFileDialog1.SafeFileName).ToLower())
                 {
                     case ".carc":
                         path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\MKDS temp\" + Guid.NewGuid().ToString();
@@ -1420,7 +1420,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 treeView2.Nodes.Clear();
                 // Unlike the first pane, the extension is matched case-sensitively here, so
                 // ".NARC" is ignored.
-                switch (openFileDialog2.SafeFileName.Remove(0, openFileDialog2.SafeFileName.LastIndexOf(".")))
+                switch (System.IO.Path.GetExtension(openFileDialog2.SafeFileName))
                 {
                     case ".carc":
                         path2 = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\MKDS temp\" + Guid.NewGuid().ToString();
