@@ -269,6 +269,29 @@ namespace Tests
         }
    
         [Fact]
+        public void SaveAsPacksTheFirstPaneAfterAClickInTheSecond()
+        {
+            string one = Path.Combine(dir, "one.narc"), two = Path.Combine(dir, "two.narc"), copy = Path.Combine(dir, "copy.carc");
+            File.WriteAllBytes(one, Narc("a.bin"));
+            File.WriteAllBytes(two, Narc("b.bin"));
+            using (Form1 f = new Form1())
+            {
+                f.Show();
+                Answer(Field<OpenFileDialog>(f, "openFileDialog1"), one);
+                Click(f, "openToolStripMenuItem1");
+                Answer(Field<OpenFileDialog>(f, "openFileDialog2"), two);
+                Click(f, "openTextureToolStripMenuItem");
+                TreeView second = Field<TreeView>(f, "treeView2");
+                typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(second, new object[] { new TreeNodeMouseClickEventArgs(second.Nodes[0], MouseButtons.Left, 1, 0, 0) });
+                Field<SaveFileDialog>(f, "saveFileDialog1").FilterIndex = 2;
+                Answer(Field<SaveFileDialog>(f, "saveFileDialog1"), copy);
+                Click(f, "saveAsToolStripMenuItem");
+            }
+            Assert.Equal(new byte[6], Unpacked(NSMBe4.ROM.LZ77_Decompress(File.ReadAllBytes(copy)), "a.bin"));
+        }
+
+        [Fact]
         public void FileWithoutExtensionOpensNothingInEitherPane()
         {
             string file = Path.Combine(dir, "README");

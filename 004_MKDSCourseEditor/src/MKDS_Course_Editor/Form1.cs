@@ -1974,8 +1974,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
 
         /// <summary>
-        /// Filter 1 packs to NARC at the chosen path. Filter 2 packs a NARC beside the unpacked
-        /// folder and writes an LZ77-compressed copy to the chosen path. Other filters do nothing.
+        /// Packs the first pane's archive, as Save does, whichever pane was clicked last. Filter 1
+        /// packs to NARC at the chosen path. Filter 2 packs a NARC beside the unpacked folder and
+        /// writes an LZ77-compressed copy to the chosen path. Other filters do nothing.
         /// </summary>
         private void saveAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1984,11 +1985,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                     switch (saveFileDialog1.FilterIndex)
                     {
                         case 2:
-                            narc.pack(dirpath + "\\unpack", dirpath + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"));
-                            System.IO.File.WriteAllBytes(saveFileDialog1.FileName, ROM.LZ77_FastCompress(System.IO.File.ReadAllBytes(dirpath + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"))));
+                            narc.pack(path + "\\unpack", path + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"));
+                            System.IO.File.WriteAllBytes(saveFileDialog1.FileName, ROM.LZ77_FastCompress(System.IO.File.ReadAllBytes(path + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"))));
                             break;
                         case 1:
-                            narc.pack(dirpath + "\\unpack", saveFileDialog1.FileName);
+                            narc.pack(path + "\\unpack", saveFileDialog1.FileName);
                             break;
                     }
             }
