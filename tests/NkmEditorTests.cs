@@ -177,6 +177,8 @@ namespace Tests
                     Color c = b.GetPixel(map.Width / 2, map.Height / 2);
                     Assert.True(c.R > 200 && c.G < 50, c.ToString());
                 }
+                // Its bounds are the dot's too.
+                Assert.Equal(48f, ((MKDS_Course_Editor.NKM.NkmObjiPoint)Map(f, "KTPS")[0]).GetMinX(1, 100));
             }
             using (nkm f = Open(Nkm(true)))
             {

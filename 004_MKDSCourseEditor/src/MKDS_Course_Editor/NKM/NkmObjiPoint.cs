@@ -41,10 +41,15 @@ namespace MKDS_Course_Editor.NKM {
             // Rendering
             // The marker is rotated first and then trimmed of fully transparent borders, so its
             // size and centring follow only the visible pixels at this angle.
-            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            // Both bitmaps are made anew for each paint, so they are released once drawn.
+            Bitmap rotated = MarkerImage != null ? RotateImg(MarkerImage, Angle) : null;
+            Bitmap img = rotated != null ? TrimBitmap(rotated) : null;
+            if (rotated != null)
+                rotated.Dispose();
             if (img != null) {
                 e.Graphics.DrawImage((Image)(img), this.X * ScaleX - img.Width / 2 + e.ClipRectangle.Width / 2,
                                              (this.Z * ScaleY - img.Height / 2 + e.ClipRectangle.Height / 2));
+                img.Dispose();
             } else {
                 // Without a visible marker, a 5x5 red dot is drawn, shifted by half its size (2.5) so that
                 // it sits centred on the point.
@@ -54,12 +59,13 @@ namespace MKDS_Course_Editor.NKM {
         }
 
         /// <summary>
-        /// The bound getters rebuild the same rotated, trimmed image that Render draws. They agree
-        /// with the drawing only when given the same scale and the same width or height.
+        /// The bound getters rebuild the same rotated, trimmed image that Render draws, and fall back
+        /// to the red dot's size as Render does when no pixel of it is visible. They agree with the
+        /// drawing only when given the same scale and the same width or height.
         /// </summary>
         public float GetMinX(float ScaleX, int Width) {
-            if (MarkerImage != null) {
-                Bitmap img = TrimBitmap(RotateImg(MarkerImage, Angle));
+            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            if (img != null) {
                 return (this.X * ScaleX) - (img.Width / 2f) + (Width / 2f);
             } else {
                 return (this.X * ScaleX) - (5f * 0.5f) + (Width / 2f);
@@ -67,8 +73,8 @@ namespace MKDS_Course_Editor.NKM {
         }
 
         public float GetMaxX(float ScaleX, int Width) {
-            if (MarkerImage != null) {
-                Bitmap img = TrimBitmap(RotateImg(MarkerImage, Angle));
+            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            if (img != null) {
                 return (this.X * ScaleX) + (img.Width / 2f) + (Width / 2f);
             } else {
                 return (this.X * ScaleX) + (5f * 0.5f) + (Width / 2f);
@@ -76,8 +82,8 @@ namespace MKDS_Course_Editor.NKM {
         }
 
         public float GetMinY(float ScaleY, int Height) {
-            if (MarkerImage != null) {
-                Bitmap img = TrimBitmap(RotateImg(MarkerImage, Angle));
+            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            if (img != null) {
                 return (this.Z * ScaleY) - (img.Height / 2f) + (Height / 2f);
             } else {
                 return (this.Z * ScaleY) - (5f * 0.5f) + (Height / 2f);
@@ -85,8 +91,8 @@ namespace MKDS_Course_Editor.NKM {
         }
 
         public float GetMaxY(float ScaleY, int Height) {
-            if (MarkerImage != null) {
-                Bitmap img = TrimBitmap(RotateImg(MarkerImage, Angle));
+            Bitmap img = MarkerImage != null ? TrimBitmap(RotateImg(MarkerImage, Angle)) : null;
+            if (img != null) {
                 return (this.Z * ScaleY) + (img.Height / 2f) + (Height / 2f);
             } else {
                 return (this.Z * ScaleY) + (5f * 0.5f) + (Height / 2f);
