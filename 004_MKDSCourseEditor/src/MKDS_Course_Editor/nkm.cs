@@ -1118,8 +1118,8 @@ namespace MKDS_Course_Editor
                             return;
                     }
                 }
-                read.Close();
             }
+            read.Close();
         }
     }
 }
