@@ -1171,10 +1171,13 @@ namespace MKDS_Course_Editor.MKDSEditor
         /// <summary>
         /// Appends one map-object model to every parallel list and returns the material total after
         /// it. For example, an offset of 40 plus a model with 6 materials returns 46. Unlike the
-        /// course model, MatchTextures failures here are not caught.
+        /// course model, MatchTextures failures here are not caught. A model file missing from the
+        /// folder adds nothing and returns the total unchanged.
         /// </summary>
         private int AddModel(string pathh, Vector3 posi, int mats,Vector3 ro, Vector3 sc, int ti, object ob)
         {
+            if (!File.Exists(pathh))
+                return mats;
             nsbm.Add(NsbmdLoader.LoadNsbmd(File.OpenRead(pathh)));
             nsbm[nsbm.Count - 1].MatchTextures();
             t.Add(new NsbmdGlRenderer(mats));
