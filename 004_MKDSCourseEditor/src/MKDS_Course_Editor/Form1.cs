@@ -476,8 +476,8 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
         /// <summary>
         /// Opens a file from disk into the first pane or into a dedicated viewer, chosen by the
-        /// part of the file name from the last dot. Both ROM file IDs are set to -1 first, so Save
-        /// later writes to disk instead of into a ROM.
+        /// part of the file name from the last dot (a name without a dot opens nothing). Both ROM
+        /// file IDs are set to -1 first, so Save later writes to disk instead of into a ROM.
         /// </summary>
         private void openToolStripMenuItem1_Click(object sender, EventArgs e)
         {
@@ -486,7 +486,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 treeView1.Nodes.Clear();
                 useNDSfileID1 = -1;
                 useNDSfileID2 = -1;
-                switch (openFileDialog1.SafeFileName.Remove(0, openFileDialog1.SafeFileName.LastIndexOf(".")).ToLower())
+                switch (System.IO.Path.GetExtension(openFileDialog1.SafeFileName).ToLower())
                 {
                     case ".carc":
                         path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\MKDS temp\" + Guid.NewGuid().ToString();
@@ -1234,12 +1234,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                     case ".ncgr":
                         ncgr = dirpath + "\\unpack\\" + e.Node.FullPath;
                         // A graphic is only shown once a palette has been clicked. Its tilechange
-                        // event writes edits back to the graphic file.
+                        // event writes edits back to the graphic file, kept in the control's Tag.
                         if (nclr != "")
                         {
                             PluginInterface.NCGR NCGR = Tinke.Imagen_NCGR.Leer(ncgr);
                             PluginInterface.NCLR NCLR2 = Tinke.Imagen_NCLR.Leer(nclr);
                             Tinke.iNCGR ncgrControl = new Tinke.iNCGR(NCGR, NCLR2);
+                            ncgrControl.Tag = ncgr;
                             panel1.Controls.Clear();
                             panel1.Controls.Add(ncgrControl);
                             ncgrControl.tilechange += new EventHandler(iNCGR2_tilechange);
@@ -1318,13 +1319,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
 
         /// <summary>
-        /// Saves an edited graphic over the path in ncgr. That is the file last picked, which may
-        /// differ from the one the control was opened from.
+        /// Saves an edited graphic over the file the control was opened from, whose path is in its
+        /// Tag, even when another graphic has been picked since.
         /// </summary>
         private void iNCGR2_tilechange(object sender, EventArgs e)
         {
             Tinke.iNCGR sen = (Tinke.iNCGR)sender;
-            System.IO.File.WriteAllBytes(ncgr, Tinke.Imagen_NCGR.Write(sen.tile));
+            System.IO.File.WriteAllBytes((string)sen.Tag, Tinke.Imagen_NCGR.Write(sen.tile));
         }
 
         private void panel1_Paint(object sender, PaintEventArgs e)
@@ -1419,7 +1420,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                 treeView2.Nodes.Clear();
                 // Unlike the first pane, the extension is matched case-sensitively here, so
                 // ".NARC" is ignored.
-                switch (openFileDialog2.SafeFileName.Remove(0, openFileDialog2.SafeFileName.LastIndexOf(".")))
+                switch (System.IO.Path.GetExtension(openFileDialog2.SafeFileName))
                 {
                     case ".carc":
                         path2 = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\MKDS temp\" + Guid.NewGuid().ToString();
@@ -1973,8 +1974,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         }
 
         /// <summary>
-        /// Filter 1 packs to NARC at the chosen path. Filter 2 packs a NARC beside the unpacked
-        /// folder and writes an LZ77-compressed copy to the chosen path. Other filters do nothing.
+        /// Packs the first pane's archive, as Save does, whichever pane was clicked last. Filter 1
+        /// packs to NARC at the chosen path. Filter 2 packs a NARC beside the unpacked folder and
+        /// writes an LZ77-compressed copy to the chosen path. Other filters do nothing.
         /// </summary>
         private void saveAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1983,11 +1985,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                     switch (saveFileDialog1.FilterIndex)
                     {
                         case 2:
-                            narc.pack(dirpath + "\\unpack", dirpath + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"));
-                            System.IO.File.WriteAllBytes(saveFileDialog1.FileName, ROM.LZ77_FastCompress(System.IO.File.ReadAllBytes(dirpath + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"))));
+                            narc.pack(path + "\\unpack", path + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"));
+                            System.IO.File.WriteAllBytes(saveFileDialog1.FileName, ROM.LZ77_FastCompress(System.IO.File.ReadAllBytes(path + "\\" + openFileDialog1.SafeFileName.Replace("carc", "NARC"))));
                             break;
                         case 1:
-                            narc.pack(dirpath + "\\unpack", saveFileDialog1.FileName);
+                            narc.pack(path + "\\unpack", saveFileDialog1.FileName);
                             break;
                     }
             }

@@ -844,11 +844,9 @@ namespace MKDS_Course_Editor.MKDSEditor
                                 m.CAME.Items[j].Y1 = er.ReadInt32() / 4096.0f;
                                 m.CAME.Items[j].Z1 = er.ReadInt32() / 4096.0f;
 
-                                // All three words land in Zero1, so only the last one read is
-                                // kept. The reads still have to happen to advance the stream.
                                 m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
-                                m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
-                                m.CAME.Items[j].Zero1 = er.ReadInt32() / 4096.0f;
+                                m.CAME.Items[j].Zero2 = er.ReadInt32() / 4096.0f;
+                                m.CAME.Items[j].Zero3 = er.ReadInt32() / 4096.0f;
 
                                 m.CAME.Items[j].X2 = er.ReadInt32() / 4096.0f;
                                 m.CAME.Items[j].Y2 = er.ReadInt32() / 4096.0f;
@@ -876,8 +874,8 @@ namespace MKDS_Course_Editor.MKDSEditor
                                 item.SubItems.Add(m.CAME.Items[j].Y1.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Z1.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
-                                item.SubItems.Add(m.CAME.Items[j].Zero1.ToString());
+                                item.SubItems.Add(m.CAME.Items[j].Zero2.ToString());
+                                item.SubItems.Add(m.CAME.Items[j].Zero3.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].X2.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Y2.ToString());
                                 item.SubItems.Add(m.CAME.Items[j].Z2.ToString());
@@ -1173,10 +1171,13 @@ namespace MKDS_Course_Editor.MKDSEditor
         /// <summary>
         /// Appends one map-object model to every parallel list and returns the material total after
         /// it. For example, an offset of 40 plus a model with 6 materials returns 46. Unlike the
-        /// course model, MatchTextures failures here are not caught.
+        /// course model, MatchTextures failures here are not caught. A model file missing from the
+        /// folder adds nothing and returns the total unchanged.
         /// </summary>
         private int AddModel(string pathh, Vector3 posi, int mats,Vector3 ro, Vector3 sc, int ti, object ob)
         {
+            if (!File.Exists(pathh))
+                return mats;
             nsbm.Add(NsbmdLoader.LoadNsbmd(File.OpenRead(pathh)));
             nsbm[nsbm.Count - 1].MatchTextures();
             t.Add(new NsbmdGlRenderer(mats));
