@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using MKDS_Course_Editor;
@@ -132,6 +134,64 @@ namespace Tests
                 Application.DoEvents();
                 Color c = Centre(f);
                 Assert.True(c.B > 200 && c.R < 40 && c.G < 40, c.ToString());
+            }
+        }
+
+        /// <summary>
+        /// A model file with one model name and no other names, then its command list: MTX_RESTORE 0,
+        /// MTX_TRANS (0, 2, 0), MTX_SCALE 0.5, COLOR (31, 15, 0); NORMAL (-0.5, 0.25, 0.5), TEXCOORD
+        /// (2.5, -1.25), BEGIN_VTXS triangles, VTX_16 (-0.5, 0.25, 0.125); in the next word VTX_DIFF
+        /// (1/16, -1/32, 0), VTX_10 (0.5, -0.5, 0) and END_VTXS.
+        /// </summary>
+        static string SceneModel()
+        {
+            byte[] head = new byte[220];
+            Encoding.ASCII.GetBytes("BMD0").CopyTo(head, 0);
+            Encoding.ASCII.GetBytes("MDL0").CopyTo(head, 20);
+            head[12] = 16; head[16] = 20; head[29] = 1; head[52] = (byte)'m'; head[76] = 132;
+            int[] list = { 0x201B1C14, 0, 0, 0x2000, 0, 0x800, 0x800, 0x800, 15 << 5 | 31,
+                0x23402221, 0x300 | 128 << 10 | 256 << 20, unchecked((int)0xFFEC0028), 0, 0x0400F800, 512,
+                0x00412428, 256 | 0x380 << 10, 32 | 0x3E0 << 10 };
+            string path = Path.Combine(Path.GetTempPath(), "modelview_" + Guid.NewGuid().ToString("N") + ".nsbmd");
+            File.WriteAllBytes(path, head.Concat(list.SelectMany(BitConverter.GetBytes)).ToArray());
+            return path;
+        }
+
+        [Fact]
+        public void SceneReplayDecodesCommandList()
+        {
+            using (Form f = new Form())
+            {
+                Tao.Platform.Windows.SimpleOpenGlControl view = new Tao.Platform.Windows.SimpleOpenGlControl();
+                f.Controls.Add(view);
+                f.Show();
+                view.InitializeContexts();
+                GL.MatrixMode(MatrixMode.Projection); GL.LoadIdentity();
+                GL.MatrixMode(MatrixMode.Modelview); GL.LoadIdentity();
+                GL.Viewport(0, 0, 2, 2);
+                // The vertices come back from GL in window coordinates, each x, y, z, colour, texture coordinate.
+                float[] fb = new float[64];
+                GCHandle pin = GCHandle.Alloc(fb, GCHandleType.Pinned);
+                GL.FeedbackBuffer(fb.Length, FeedbackType.Gl3DColorTexture, fb);
+                GL.RenderMode(RenderingMode.Feedback);
+                // Each name read is shown in a message box.
+                Timer close = new Timer { Interval = 100 };
+                close.Tick += delegate { Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal)?.Close(); };
+                close.Start();
+                Type t = typeof(HBDF_MDLF).Assembly.GetType("MKDS_Course_Editor.nsbmd2");
+                t.GetMethod("load").Invoke(Activator.CreateInstance(t), new object[] { SceneModel(), new SharpGL.SceneGraph.Scene() });
+                close.Dispose();
+                int n = GL.RenderMode(RenderingMode.Render);
+                pin.Free();
+                float[] normal = new float[4];
+                GL.GetFloat(GetPName.CurrentNormal, normal);
+                Assert.Equal(new[] { -0.5f, 0.25f, 0.5f }, normal.Take(3));
+                // Scaled by 0.5: (-0.25, 0.125, 0.0625), (-0.21875, 0.109375, 0.0625), (0.25, -0.25, 0).
+                float[][] v = { new[] { 0.75f, 1.125f, 0.53125f }, new[] { 0.78125f, 1.109375f, 0.53125f }, new[] { 1.25f, 0.75f, 0.5f } };
+                float[] expected = new float[] { (int)All.PolygonToken, 3 }.Concat(v.SelectMany(p => p.Concat(new[] { 1, 15 / 31f, 0, 1, 2.5f, -1.25f, 0, 1 }))).ToArray();
+                Assert.Equal(expected.Length, n);
+                for (int i = 0; i < n; i++)
+                    Assert.True(Math.Abs(expected[i] - fb[i]) < 1e-4, i + ": " + string.Join(" ", fb.Take(n)));
             }
         }
     }

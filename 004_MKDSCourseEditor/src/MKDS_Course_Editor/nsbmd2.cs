@@ -288,13 +288,12 @@ namespace MKDS_Course_Editor
             g.ClearColor = Color.Orange;
             g.DrawExtras = true;
             SharpGL.SceneGraph.Polygon model = new SharpGL.SceneGraph.Polygon();
-            while (br.BaseStream.Position > br.BaseStream.Length)
+            // Both arrays last across command words, so commands 37-40 build on the last vertex,
+            // and anything not set yet is 0. No stack matrices are kept, so pos is that same vertex.
+            float[] vertex = new float[3];
+            float[] pos = vertex;
+            while (br.BaseStream.Position < br.BaseStream.Length)
             {
-                // Both arrays are recreated for every 4-byte command word. Commands 37-40
-                // therefore only build on values set earlier within the same word, and anything
-                // not set is 0.
-                float[] vertex = new float[3];
-                float[] pos = new float[3];
                 // One word packs four 1-byte command IDs, handled in order. Each command's
                 // parameters follow in the stream in that same order. An ID of 0 takes no
                 // parameters.
@@ -311,9 +310,8 @@ namespace MKDS_Course_Editor
                         case 20:
                             // stackID is static, so it is shared by all instances and keeps its
                             // value into later loads until another command 20 sets it. Command 20
-                            // reads 8 bytes, and only the first 4 are kept.
+                            // reads its one parameter word.
                             stackID = br.ReadInt32();
-                            br.ReadBytes(4);
                             break;
 
                         case 27: //SCALE
@@ -321,7 +319,7 @@ namespace MKDS_Course_Editor
                             Int32 y = br.ReadInt32();
                             Int32 z = br.ReadInt32();
                             // Each parameter is divided by 4096, so 8192 scales by 2.
-                            g.OpenGL.Scale((x / 4096), (y / 4096), (z / 4096));
+                            g.OpenGL.Scale((x / 4096f), (y / 4096f), (z / 4096f));
                             break;
 
                         case 32: //COLOR
@@ -333,144 +331,142 @@ namespace MKDS_Course_Editor
                             Int32 green = (color >> 5) & 0x1F;
                             Int32 blue = (color >> 10) & 0x1F;
 
-                            g.OpenGL.Color((red / 31), (green / 31), (blue / 31));
+                            g.OpenGL.Color((red / 31f), (green / 31f), (blue / 31f));
                             break;
 
                         case 33:
                             Int32 normal = br.ReadInt32();
-                            // Three 10-bit fields, each divided by 512.
-                            x = normal & 0x3FF; // Vertex normal, X component
-                            y = (normal >> 10) & 0x3FF; // Vertex normal, Y component
-                            z = (normal >> 20) & 0x3FF; // Vertex normal, Z component
+                            // Three signed 10-bit fields, each divided by 512.
+                            x = (normal << 22) >> 22; // Vertex normal, X component
+                            y = (normal << 12) >> 22; // Vertex normal, Y component
+                            z = (normal << 2) >> 22; // Vertex normal, Z component
 
-                            g.OpenGL.Normal3i((x / 512), (y / 512), (z / 512));
+                            g.OpenGL.Normal((x / 512f), (y / 512f), (z / 512f));
                             break;
 
                         case 34:
                             Int32 texCoord = br.ReadInt32();
-                            x = texCoord & 0xFFFF; // Texture coordinate, X component
-                            y = (texCoord >> 16) & 0xFFFF; // Texture coordinate, Y component
+                            x = (short)(texCoord & 0xFFFF); // Texture coordinate, X component
+                            y = (short)((texCoord >> 16) & 0xFFFF); // Texture coordinate, Y component
 
-                            // Two 16-bit fields, each divided by 16, so 32 becomes 2.
-                            g.OpenGL.TexCoord2f((x / 16), (y / 16));
+                            // Two signed 16-bit fields, each divided by 16, so 32 becomes 2 and
+                            // -8 becomes -0.5.
+                            g.OpenGL.TexCoord2f((x / 16f), (y / 16f));
                             break;
 
                         case 35:
                             Int32 xyCoord = br.ReadInt32();
                             // This command reads two words. X and Y come from the first, and Z
-                            // from the low 16 bits of the second. Dividing by 4096 makes 4096 into
-                            // 1.0.
-                            x = xyCoord & 0xFFFF;
-                            y = (xyCoord >> 16) & 0xFFFF;
+                            // from the low 16 bits of the second, all signed. Dividing by 4096
+                            // makes 4096 into 1.0 and -2048 into -0.5.
+                            x = (short)(xyCoord & 0xFFFF);
+                            y = (short)((xyCoord >> 16) & 0xFFFF);
                             Int32 zCoord = br.ReadInt32();
-                            z = zCoord & 0xFFFF;
+                            z = (short)(zCoord & 0xFFFF);
 
                             vertex[0] = x / 4096f;
                             vertex[1] = y / 4096f;
                             vertex[2] = z / 4096f;
 
                             // A stack ID of -1 sends the decoded vertex. Any other ID sends pos
-                            // instead.
+                            // instead, which is the same vertex.
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
                         case 36:
                             Int32 xyzCoord10 = br.ReadInt32();
-                            x = xyzCoord10 & 0x3FF;
-                            y = (xyzCoord10 >> 10) & 0x3FF;
-                            z = (xyzCoord10 >> 20) & 0x3FF;
-                            // Three 10-bit fields divided by 64, so 640 becomes 10.
+                            x = (xyzCoord10 << 22) >> 22;
+                            y = (xyzCoord10 << 12) >> 22;
+                            z = (xyzCoord10 << 2) >> 22;
+                            // Three signed 10-bit fields divided by 64, so 320 becomes 5.
                             vertex[0] = x / 64f;
                             vertex[1] = y / 64f;
                             vertex[2] = z / 64f;
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
-                        // Replaces only X and Y. Z stays whatever was set earlier in this command
-                        // word.
+                        // Replaces only X and Y. Z stays whatever the last vertex set.
                         case 37:
                             Int32 xyDifference = br.ReadInt32();
-                            x = xyDifference & 0xFFFF;
-                            y = (xyDifference >> 16) & 0xFFFF;
+                            x = (short)(xyDifference & 0xFFFF);
+                            y = (short)((xyDifference >> 16) & 0xFFFF);
                             vertex[0] = x / 4096f;
                             vertex[1] = y / 4096f;
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
-                        // Replaces only X and Z. Y stays whatever was set earlier in this command
-                        // word.
+                        // Replaces only X and Z. Y stays whatever the last vertex set.
                         case 38:
                             Int32 xzDifference = br.ReadInt32();
-                            x = xzDifference & 0xFFFF;
-                            z = (xzDifference >> 16) & 0xFFFF;
+                            x = (short)(xzDifference & 0xFFFF);
+                            z = (short)((xzDifference >> 16) & 0xFFFF);
                             vertex[0] = x / 4096f;
                             vertex[2] = z / 4096f;
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
-                        // Replaces only Y and Z. X stays whatever was set earlier in this command
-                        // word.
+                        // Replaces only Y and Z. X stays whatever the last vertex set.
                         case 39:
                             Int32 yzDifference = br.ReadInt32();
-                            y = yzDifference & 0xFFFF;
-                            z = (yzDifference >> 16) & 0xFFFF;
+                            y = (short)(yzDifference & 0xFFFF);
+                            z = (short)((yzDifference >> 16) & 0xFFFF);
                             vertex[1] = y / 4096f;
                             vertex[2] = z / 4096f;
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
                         case 40:
                             Int32 xyzCoord = br.ReadInt32();
-                            x = xyzCoord & 0x3FF;
-                            y = (xyzCoord >> 10) & 0x3FF;
-                            z = (xyzCoord >> 20) & 0x3FF;
-                            // Adds offsets to the vertex decoded earlier in this command word
-                            // instead of replacing it.
+                            x = (xyzCoord << 22) >> 22;
+                            y = (xyzCoord << 12) >> 22;
+                            z = (xyzCoord << 2) >> 22;
+                            // Adds signed offsets to the last vertex decoded instead of replacing
+                            // it.
                             vertex[0] += x / 4096f;
                             vertex[1] += y / 4096f;
                             vertex[2] += z / 4096f;
                             if (stackID == -1)
                             {
-                                g.OpenGL.Vertex3i((int)vertex[0], (int)vertex[1], (int)vertex[2]);
+                                g.OpenGL.Vertex(vertex[0], vertex[1], vertex[2]);
                             }
                             else
                             {
-                                g.OpenGL.Vertex3i((int)pos[0], (int)pos[1], (int)pos[2]);
+                                g.OpenGL.Vertex(pos[0], pos[1], pos[2]);
                             }
                             break;
 
@@ -506,26 +502,33 @@ namespace MKDS_Course_Editor
                             g.OpenGL.End();
                             break;
 
-                        // These IDs are accepted without reading any parameters.
+                        // No matrices are kept: 21, 29, 30 and 31 read no parameters, and the
+                        // parameter words of the load, multiply and translate commands are skipped.
                         case 21:
                             break;
 
                         case 22:
+                            br.ReadBytes(64);
                             break;
 
                         case 23:
+                            br.ReadBytes(48);
                             break;
 
                         case 24:
+                            br.ReadBytes(64);
                             break;
 
                         case 25:
+                            br.ReadBytes(48);
                             break;
 
                         case 26:
+                            br.ReadBytes(36);
                             break;
 
                         case 28:
+                            br.ReadBytes(12);
                             break;
 
                         case 29:
