@@ -97,8 +97,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// An HBDF/MDLF file: a TEXS block with one 8 x 8 direct-colour blue texture, then one
-        /// object whose command list draws a triangle around the origin.
+        /// An HBDF/MDLF file: a TEXS block with one 8 x 8 direct-colour blue texture, an object
+        /// section with no polygon block, then an object whose command list draws a small triangle
+        /// in a corner and, in a second batch, a triangle around the origin.
         /// </summary>
         static string BlueTriangleMdlf()
         {
@@ -106,20 +107,25 @@ namespace Tests
             BinaryWriter w = new BinaryWriter(ms);
             w.Write(Encoding.ASCII.GetBytes("HBDF")); w.Write(0);
             w.Write(Encoding.ASCII.GetBytes("MDLF")); w.Write(new byte[44]);
-            w.Write((short)1); w.Write((short)0);
+            w.Write((short)2); w.Write((short)0);
             // TEXS: one image record, and room for one palette (format 7 needs none).
             w.Write(Encoding.ASCII.GetBytes("TEXS")); w.Write(180); w.Write((short)1); w.Write((short)1); w.Write(1);
             w.Write(Encoding.ASCII.GetBytes("IMGO")); w.Write(172); w.Write(Encoding.ASCII.GetBytes("NAME")); w.Write(4); w.Write(Encoding.ASCII.GetBytes("blue"));
             w.Write(7); w.Write((short)8); w.Write((short)8); w.Write((short)0); w.Write((byte)0); w.Write((byte)0);
             w.Write(128); w.Write(0); w.Write(0);
             for (int i = 0; i < 64; i++) w.Write((ushort)0xFC00);
-            // BEGIN_VTXS (triangles), three VTX_16, END_VTXS.
-            int[] xy = { -4096, -4096, 4096, -4096, 0, 4096 };
-            w.Write(Encoding.ASCII.GetBytes("OBJO")); w.Write(124); w.Write(new byte[48]); w.Write(0); w.Write(32 + 36);
-            w.Write(new byte[30]); w.Write((short)36);
+            w.Write(Encoding.ASCII.GetBytes("OBJO")); w.Write(48); w.Write(new byte[48]);
+            // BEGIN_VTXS (triangles), three VTX_16, END_VTXS, then the same again.
+            int[] xy = { -4096, -4096, -3072, -4096, -4096, -3072, -4096, -4096, 4096, -4096, 0, 4096 };
+            w.Write(Encoding.ASCII.GetBytes("OBJO")); w.Write(156); w.Write(new byte[48]); w.Write(0); w.Write(32 + 68);
+            w.Write(new byte[30]); w.Write((short)68);
+            Action<int> vtx = i => { w.Write((ushort)xy[i * 2]); w.Write((ushort)xy[i * 2 + 1]); w.Write(0); };
             w.Write(new byte[] { 0x40, 0x23, 0x23, 0x23 }); w.Write(0);
-            for (int i = 0; i < 3; i++) { w.Write((ushort)xy[i * 2]); w.Write((ushort)xy[i * 2 + 1]); w.Write(0); }
-            w.Write(new byte[] { 0x41, 0, 0, 0 });
+            vtx(0); vtx(1); vtx(2);
+            w.Write(new byte[] { 0x41, 0x40, 0x23, 0x23 }); w.Write(0);
+            vtx(3); vtx(4);
+            w.Write(new byte[] { 0x23, 0x41, 0, 0 });
+            vtx(5);
             string path = Path.Combine(Path.GetTempPath(), "modelview_" + Guid.NewGuid().ToString("N") + ".bin");
             File.WriteAllBytes(path, ms.ToArray());
             return path;

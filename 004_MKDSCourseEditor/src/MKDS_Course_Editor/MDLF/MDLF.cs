@@ -99,7 +99,7 @@ namespace MKDS_Course_Editor.MDLF
                                 int size = reader.ReadInt32();
                                 // Sections of 48 bytes or less carry no polygon block and are
                                 // skipped, but object_id still advances. Objects is then no longer
-                                // indexed by object_id, and the next Objects[object_id] can fail.
+                                // indexed by object_id, so the block goes to the object just added.
                                 if (size > 48)
                                 {
                                     
@@ -116,7 +116,7 @@ namespace MKDS_Course_Editor.MDLF
                                     // block. For example, realsize 100 and polygon_size 40 skip 28
                                     // bytes.
                                     reader.ReadBytes(realsize - 30 - 2 - polygon_size);
-                                    model.Objects[object_id].Mesh.primitives = reader.ReadBytes(polygon_size);
+                                    model.Objects[model.Objects.Count - 1].Mesh.primitives = reader.ReadBytes(polygon_size);
                                 }
                                 else
                                 {
@@ -469,8 +469,7 @@ namespace MKDS_Course_Editor.MDLF
 
         /// <summary>
         /// Walks a packed command list. Each group has 4 command bytes followed by the parameters
-        /// of those commands, in order. Drawing stops at the first END_VTXS, so only one primitive
-        /// batch is drawn per call.
+        /// of those commands, in order. Every primitive batch in the list is drawn.
         /// </summary>
         private void RenderPrimitives(byte[] polydata)
         {
@@ -514,17 +513,15 @@ namespace MKDS_Course_Editor.MDLF
                             switch (p)
                             {
                                 case 0:
-                                    // Uses the *_MATRIX query enums rather than the matrix-mode
-                                    // enums, so GL can reject these calls.
-                                    Gl.glMatrixMode(Gl.GL_PROJECTION_MATRIX);
+                                    Gl.glMatrixMode(Gl.GL_PROJECTION);
                                     break;
                                 case 1:
-                                    Gl.glMatrixMode(Gl.GL_MODELVIEW_MATRIX);
+                                    Gl.glMatrixMode(Gl.GL_MODELVIEW);
                                     break;
                                 case 2:
                                     break;
                                 case 3:
-                                    Gl.glMatrixMode(Gl.GL_TEXTURE_MATRIX);
+                                    Gl.glMatrixMode(Gl.GL_TEXTURE);
                                     break;
                             }
                             break;
@@ -742,7 +739,7 @@ namespace MKDS_Course_Editor.MDLF
                         case 0x41: //END_VTXS
                             Gl.glEnd();
                             alpha++;
-                            return;
+                            break;
                         case 0x50: //SWAP_BUFFERS
                         case 0x60: //VIEWPORT
                             index += 4;
