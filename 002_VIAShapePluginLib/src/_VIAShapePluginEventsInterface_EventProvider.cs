@@ -22,6 +22,20 @@ namespace VIAShapePluginLib
 
         public void Dispose ()
         {
+            lock(this)
+            {
+                // Unadvises every sink still attached and releases the connection point, as
+                // remove_OnEvent does for the last one.
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_VIAShapePluginEventsInterface_SinkHelper EvSink in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(EvSink.m_dwCookie);
+                    if (Marshal.IsComObject (m_ConnectionPoint))
+                        Marshal.ReleaseComObject (m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
             System.GC.SuppressFinalize (this);
         }
 
