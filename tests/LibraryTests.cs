@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -103,6 +104,20 @@ namespace Tests
         }
 
         [Fact]
+        public void VIAShapeProviderUnadvisesItsHandlersWhenDisposed()
+        {
+            EventSource source = new EventSource();
+            _VIAShapePluginEventsInterface_EventProvider provider = new _VIAShapePluginEventsInterface_EventProvider(source);
+            int calls = 0;
+            provider.add_OnEvent(() => calls++);
+            provider.add_OnEvent(() => calls++);
+            provider.Dispose();
+            source.Fire();
+            Assert.Equal(0, calls);
+            Assert.Empty(source.Sinks);
+        }
+
+        [Fact]
         public void NDSRomListsFilesAndReadsTheirData()
         {
             // Root: subdirectory "d" (0xF001) before file "a.bin"; "d" holds "b.bin". File IDs
@@ -182,6 +197,43 @@ namespace Tests
                 Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(50, 50).ToArgb());
                 Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(100, 100).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(2, 100).ToArgb());
+            }
+        }
+
+        public class PressControl : UserControl1
+        {
+            public void Press(bool down, int x, int y)
+            {
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                // Under Mono selecting an item in the designer and the designer's SetCursor throw
+                // after the state this test looks at is set; the exceptions are let pass.
+                try
+                {
+                    if (down) OnMouseDown(e); else OnMouseUp(e);
+                }
+                catch (InvalidCastException) { }
+                catch (EntryPointNotFoundException) { }
+            }
+        }
+
+        [Fact]
+        public void DesignerClickOnTheSelectedItemKeepsItsBounds()
+        {
+            using (DesignSurface surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                PressControl control = (PressControl)host.CreateComponent(typeof(PressControl));
+                ((Form)host.RootComponent).Controls.Add(control);
+                RectItem rect = new RectItem { Bounds = new Rectangle(20, 20, 40, 40) };
+                control.Rects.Add(rect);
+                control.Press(true, 30, 30);
+                control.Press(false, 30, 30);
+                // Moved elsewhere (as by the property grid), then pressed and released without a drag.
+                rect.Bounds = new Rectangle(100, 100, 40, 40);
+                control.Press(true, 110, 110);
+                control.Press(false, 110, 110);
+                Assert.Equal(new Rectangle(100, 100, 40, 40), rect.Bounds);
             }
         }
 

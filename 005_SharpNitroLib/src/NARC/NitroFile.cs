@@ -91,8 +91,8 @@ namespace SharpNitroLib.NARC
             {
                 throw new InvalidOperationException("Invalid index for NitroFileFrame.");
             }
-            // The removed frame's FrameSizeChanged subscription is left in place here, unlike in
-            // RemoveFrame.
+            // Unsubscribed before removal, as in RemoveFrame.
+            _frames[index].FrameSizeChanged -= OnFrameSizeChanged;
             _frames.RemoveAt(index);
             CalculateFileSize();
         }

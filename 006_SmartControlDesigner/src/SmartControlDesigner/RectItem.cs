@@ -13,7 +13,8 @@ namespace SmartControlDesigner
         public override void Draw(Graphics g)
         {
             // The whole Bounds area is filled with one solid colour; the default is black.
-            g.FillRectangle(new SolidBrush(color),rect);
+            using (SolidBrush brush = new SolidBrush(color))
+                g.FillRectangle(brush, rect);
         }
     }
 }

@@ -93,7 +93,8 @@ namespace SmartControlDesigner
         void UserControl1_Paint(object sender, PaintEventArgs e)
         {
             // The border is inset two pixels on every side; items are not clipped to it.
-            e.Graphics.DrawRectangle(new Pen(Color.Black, 1), Rectangle.Inflate(this.ClientRectangle, -2, -2));
+            using (Pen pen = new Pen(Color.Black, 1))
+                e.Graphics.DrawRectangle(pen, Rectangle.Inflate(this.ClientRectangle, -2, -2));
             
             // Each item is cast to Item here, so any IRegion that is not an Item would throw.
             foreach (Item region in Regions)

@@ -415,15 +415,14 @@ namespace SyraNia.Controls
                         SystemColors.Control, FrameStyle.Thick);
                 }
 
-                isFirstMoveFrameDrawing = true;
-
-                // The previewed position is applied only when the button is released inside the
-                // client area.
-                if (Control.ClientRectangle.Contains(e.X, e.Y))
+                // The previewed position is applied only when a frame was drawn in this drag and
+                // the button is released inside the client area.
+                if (!isFirstMoveFrameDrawing && Control.ClientRectangle.Contains(e.X, e.Y))
                 {
                     selectedRegion.Bounds = lastSelectionFrameBounds;
                 }
 
+                isFirstMoveFrameDrawing = true;
                 isItemMoving = false;
             }
 
@@ -1120,9 +1119,10 @@ namespace SyraNia.Controls
 
             SetCursor(frameMovingAllowed ? Cursors.SizeAll.Handle : Cursors.No.Handle);
 
-            // Erasing previous selection frame drawing
-            DrawReversibleFrame(new Rectangle(Control.PointToScreen(lastSelectionFrameBounds.Location), lastSelectionFrameBounds.Size),
-                SystemColors.Control, FrameStyle.Thick);
+            // Erasing previous selection frame drawing, if one is on screen
+            if (isMousePositionOverControl && !isFirstMoveFrameDrawing)
+                DrawReversibleFrame(new Rectangle(Control.PointToScreen(lastSelectionFrameBounds.Location), lastSelectionFrameBounds.Size),
+                    SystemColors.Control, FrameStyle.Thick);
 
             if (!frameMovingAllowed)
             {
