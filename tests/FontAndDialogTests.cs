@@ -122,6 +122,56 @@ namespace Tests
         }
 
         [Fact]
+        public void CharacterMapAppliesAGlyphWithANegativeOffset()
+        {
+            string path = Path.Combine(dir, "font.nftr");
+            byte[] data = Nftr();
+            data[106] = 255; // C's offset: -1
+            File.WriteAllBytes(path, data);
+            Utility.AutoApply = false;
+            MainForm editor = new MainForm(path);
+            editor.Show();
+            ((ToolStripMenuItem)Field(editor, "characterMapToolStripMenuItem")).PerformClick();
+            MapForm map = Application.OpenForms.OfType<MapForm>().Single();
+            Application.DoEvents();
+            Raise((Control)Field(map, "pictureBoxMap"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 14 + 2, 2, 0));
+            Raise((Control)Field(map, "pictureBoxMap"), "OnClick", EventArgs.Empty);
+            Assert.Equal("-1", ((TextBox)Field(map, "textBoxOffset")).Text);
+            // A pixel drawn, then Apply: the offset goes back as it was.
+            Raise((Control)Field(map, "panelTile"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
+            Raise((Control)Field(map, "buttonApply"), "OnClick", EventArgs.Empty);
+            Assert.Equal(new byte[] { 255, 3, 6 }, ((NFTRedit.Font)Field(editor, "font")).Properties[2]);
+            map.Close();
+            editor.Close();
+        }
+
+        [Fact]
+        public void FontWithCodesSharingAGlyphLoadsResizesAndSaves()
+        {
+            // The font with a layout 1 CMAP instead: 'C' shares glyph 0 with 'A', and no code maps to glyph 2.
+            MemoryStream ms = new MemoryStream();
+            ms.Write(Nftr(), 0, 112);
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write(0x434D4150u); w.Write(28u); w.Write((ushort)'A'); w.Write((ushort)'C'); w.Write((ushort)1); w.Write((ushort)0); w.Write(0u);
+            w.Write(new ushort[] { 0, 1, 0, 0 }.SelectMany(BitConverter.GetBytes).ToArray());
+            byte[] data = ms.ToArray();
+            data[8] = (byte)data.Length;
+
+            NFTRedit.Font font = new NFTRedit.Font(new BinaryReader(new MemoryStream(data)));
+            Assert.Same(font.GetTileByCode('A'), font.GetTileByCode('C'));
+            font.ResizeTiles(8, 6);
+            Assert.Equal(8, font.GetTileByCode('C').Tile.Width);
+            MemoryStream saved = new MemoryStream();
+            font.Save(new BinaryWriter(saved));
+            NFTRedit.Font back = new NFTRedit.Font(new BinaryReader(new MemoryStream(saved.ToArray())));
+            Assert.Equal(saved.Length, back.Length);
+            Assert.Equal(8, back.MaxWidth);
+            for (int y = 0; y < 5; y++)
+                for (int x = 0; x < 6; x++)
+                    Assert.Equal(Level(0, x, y) * 85, back.GetTileByCode('C').Tile.GetPixel(x, y).A);
+        }
+
+        [Fact]
         public void AssociationsWritesTheKeysOfTheCheckedExtensions()
         {
             string[] extensions = MKDS_Course_Editor.Properties.Resources.Extensions.Split(';');

@@ -82,11 +82,16 @@ namespace NFTRedit {
                     continue;
                 }
 
-                Character character = new Character(this.Tiles[mapping.Value], mapping.Key, ' ',
-                    this.Properties[mapping.Value][0], this.Properties[mapping.Value][1],
-                    this.Properties[mapping.Value][2], this.MaxHeight);
-                characterList.Add(character);
-                this.mIndexToTile.Add(mapping.Value, character);
+                // Codes that share a glyph share its character, so an edit of the glyph reaches
+                // every code drawn with it.
+                Character character;
+                if (!this.mIndexToTile.TryGetValue(mapping.Value, out character)) {
+                    character = new Character(this.Tiles[mapping.Value], mapping.Key, ' ',
+                        this.Properties[mapping.Value][0], this.Properties[mapping.Value][1],
+                        this.Properties[mapping.Value][2], this.MaxHeight);
+                    characterList.Add(character);
+                    this.mIndexToTile.Add(mapping.Value, character);
+                }
 
                 // A code may appear in only one map, so a repeat across maps fails the whole load.
                 if (this.mCodeToTile.ContainsKey(mapping.Key)) {
@@ -233,9 +238,12 @@ namespace NFTRedit {
             this.mTileGraphics.ResizeTiles(w, h);
 
             // Characters keep their own bitmap reference, so after resizing each one is pointed at
-            // the new tile with the same index.
+            // the new tile with the same index. Tiles that no code maps to have no character.
             for (int i = 0; i < Tiles.Length; i++) {
-                GetTileByIndex((ushort)i).Tile = Tiles[i];
+                Character character = GetTileByIndex((ushort)i);
+                if (character != null) {
+                    character.Tile = Tiles[i];
+                }
             }
 
             RecalculateFileSize();

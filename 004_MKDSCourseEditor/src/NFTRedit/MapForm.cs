@@ -80,14 +80,14 @@ namespace NFTRedit {
 
 		private void ApplyNextOffset() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte nextWidth = Byte.Parse(textBoxNextOffset.Text);
+			Byte nextWidth = (Byte)Int16.Parse(textBoxNextOffset.Text);
 			font.Properties[selectedIndex][2] = nextWidth;
 			tile.Width = nextWidth;
 		}
 
 		private void ApplyOffset() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte newOffset = Byte.Parse(textBoxOffset.Text);
+			Byte newOffset = (Byte)Int16.Parse(textBoxOffset.Text);
 			font.Properties[selectedIndex][0] = newOffset;
 			tile.OffsetX = newOffset;
 		}
@@ -104,7 +104,7 @@ namespace NFTRedit {
 
 		private void ApplyWidth() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte newWidth = Byte.Parse(textBoxWidth.Text);
+			Byte newWidth = (Byte)Int16.Parse(textBoxWidth.Text);
 			font.Properties[selectedIndex][1] = newWidth;
 			tile.LetterWidth = newWidth;
 		}
