@@ -142,8 +142,8 @@ namespace NFTRedit {
                     break;
 
                 case 2:
-                    // Layout 2 also writes a 2-byte pair count that this sum leaves out.
-                    calculatedLength += 4 * mType2Mappings.Length; //numEntries * 2 shorts
+                    // Layout 2 also writes a 2-byte pair count.
+                    calculatedLength += 2 + 4 * mType2Mappings.Length; //count + numEntries * 2 shorts
                     break;
             }
 
@@ -151,6 +151,7 @@ namespace NFTRedit {
             while (calculatedLength % 4 != 0) {
                 calculatedLength += 2;
             }
+            mSize = (uint)calculatedLength;
         }
 
         public void Save(BinaryWriter writer, bool isLast) {

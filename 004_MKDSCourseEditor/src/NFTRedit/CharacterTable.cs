@@ -94,6 +94,7 @@ namespace NFTRedit
                     }
                     catch (ArgumentException)
                     {
+                        codeToChar.Remove(key);
                         throw new ArgumentException("Duplicate entry found for character " + chr + ".");
                     }
                 }
