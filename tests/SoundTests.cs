@@ -273,6 +273,21 @@ namespace Tests
             form.Close();
         }
 
+        [Fact]
+        public void BaaOfALengthNotAMultipleOfFourIsReadToItsEnd()
+        {
+            string path = Temp(".baa");
+            byte[] baa = Bytes("AA_<", "bst ", 0x20, 0x28, ">_AA", new byte[12], new byte[8], new byte[2]);
+            for (int i = 4; i < 0x10; i += 4)
+                if (baa[i] < 'A') Array.Reverse(baa, i, 4);
+            File.WriteAllBytes(path, baa);
+
+            Type baad = typeof(MKDS_Course_Editor.GCN.Sound.BAA).Assembly.GetType("MKDS_Course_Editor.GCN.Sound.BAAD");
+            var read = System.Threading.Tasks.Task.Run(() => (System.Collections.IList)baad.GetMethod("ReadBAA").Invoke(null, new object[] { path }));
+            Assert.True(read.Wait(10000), "the archive is read to its end");
+            Assert.Equal(1, read.Result.Count);
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(2)]

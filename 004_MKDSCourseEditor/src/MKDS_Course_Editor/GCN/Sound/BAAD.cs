@@ -36,8 +36,8 @@ namespace MKDS_Course_Editor.GCN.Sound
 
         /// <summary>
         /// Reads tagged entries one after another. Offsets are relative to the latest "AA_&lt;"
-        /// marker, and any failed read is swallowed and the loop moves on. The loop ends only when
-        /// exactly 4 bytes are left, so it depends on reads staying 4-byte aligned.
+        /// marker, and any failed read is swallowed and the loop moves on. The loop ends when 4
+        /// bytes or fewer are left.
         /// </summary>
         public static List<BAAD.BaaContentFile> ReadBAA(string file)
         {
@@ -47,7 +47,7 @@ namespace MKDS_Course_Editor.GCN.Sound
             long pos = 0;
             // wsStart records the furthest end of any extracted file, but it is not used for
             // anything here.
-            while (reader.BaseStream.Position != reader.BaseStream.Length - 4)
+            while (reader.BaseStream.Position < reader.BaseStream.Length - 4)
             {
                 try
                 {
@@ -176,7 +176,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                         // The end marker skips ahead to the next "AA_<" and rewinds onto it, so
                         // that marker resets pos for the next table.
                         case ">_AA":
-                            while (reader.BaseStream.Position != reader.BaseStream.Length - 4)
+                            while (reader.BaseStream.Position < reader.BaseStream.Length - 4)
                                 if (reader.ReadString(System.Text.Encoding.ASCII, 4) == "AA_<")
                                 {
                                     reader.BaseStream.Position -= 4;
