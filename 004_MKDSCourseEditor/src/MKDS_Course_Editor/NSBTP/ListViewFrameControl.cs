@@ -142,8 +142,8 @@ namespace MKDS_Course_Editor.NSBTP
         protected override void OnDrawItem(DrawListViewItemEventArgs e)
         {
             Color TopBorderCol = Color.FromArgb(160, 160, 160);
-            e.Graphics.DrawLine(new Pen(TopBorderCol), 2, 0, Width - 2, 0);
-            e.Graphics.DrawLine(new Pen(TopBorderCol), 2, 81, Width - 2, 81);
+            using (Pen pen = new Pen(TopBorderCol)) e.Graphics.DrawLine(pen, 2, 0, Width - 2, 0);
+            using (Pen pen = new Pen(TopBorderCol)) e.Graphics.DrawLine(pen, 2, 81, Width - 2, 81);
             // Moves the origin to this tile. Example: index 3 with offset 60 gives 3*69+2-60 =
             // 149.
             e.Graphics.TranslateTransform(e.Item.Index * 69 + 2 - offset, 1);
@@ -167,14 +167,14 @@ namespace MKDS_Course_Editor.NSBTP
 
             int imgSize = 67;
             brush.Color = Color.FromArgb(160, 160, 160);
-            e.Graphics.DrawLine(new Pen(brush), 68, 0, imgSize + 1, 80);
+            using (Pen pen = new Pen(brush)) e.Graphics.DrawLine(pen, 68, 0, imgSize + 1, 80);
             int margin = 4;
             brush.Color = BorderCol;
-            e.Graphics.DrawRectangle(new Pen(brush), margin, margin, imgSize - margin * 2, imgSize - margin * 2);
+            using (Pen pen = new Pen(brush)) e.Graphics.DrawRectangle(pen, margin, margin, imgSize - margin * 2, imgSize - margin * 2);
             margin = 7;
             // 53x53 checkerboard (67 - 2*7) drawn under the frame image, so transparent pixels
             // show the pattern.
-            e.Graphics.DrawImage(drawGrid(4, 4, imgSize - margin * 2, imgSize - margin * 2), margin + 1, margin + 1);
+            using (Image grid = drawGrid(4, 4, imgSize - margin * 2, imgSize - margin * 2)) e.Graphics.DrawImage(grid, margin + 1, margin + 1);
             // A missing ImageList, a bad ImageIndex or a draw failure leaves only the
             // checkerboard.
             try
@@ -189,16 +189,17 @@ namespace MKDS_Course_Editor.NSBTP
             brush.Color = BackgroundCol;
             e.Graphics.FillRectangle(brush, margin, margin, TWNIndex, 14);
             brush.Color = InCol;
-            e.Graphics.DrawRectangle(new Pen(brush), margin, margin, imgSize - margin * 2, imgSize - margin * 2);
-            e.Graphics.DrawRectangle(new Pen(brush), margin, margin, TWNIndex, 14);
+            using (Pen pen = new Pen(brush)) e.Graphics.DrawRectangle(pen, margin, margin, imgSize - margin * 2, imgSize - margin * 2);
+            using (Pen pen = new Pen(brush)) e.Graphics.DrawRectangle(pen, margin, margin, TWNIndex, 14);
 
             brush.Color = Color.FromArgb(100, 100, 100);
-            e.Graphics.DrawString(txtIndex, new Font(new FontFamily("Tahoma"), 9), brush, margin, margin);
+            using (Font font = new Font(new FontFamily("Tahoma"), 9)) e.Graphics.DrawString(txtIndex, font, brush, margin, margin);
 
             brush.Color = ForeCol;
             // Centres the label on x 34.5, half the tile width. Example: a 2-character text gives
             // 17, so it starts at x 26.
-            e.Graphics.DrawString(e.Item.Text, new Font(new FontFamily("Tahoma"), 9), brush, 34.5f - textlen / 2f, imgSize - 4);
+            using (Font font = new Font(new FontFamily("Tahoma"), 9)) e.Graphics.DrawString(e.Item.Text, font, brush, 34.5f - textlen / 2f, imgSize - 4);
+            brush.Dispose();
         }
         private Image drawGrid(int tw, int th, int width, int height)
         {
@@ -207,7 +208,7 @@ namespace MKDS_Course_Editor.NSBTP
             Color transparentDarker = Color.FromArgb(204, 204, 204);
             using (Graphics g = Graphics.FromImage(img))
             {
-                g.FillRectangle(new SolidBrush(transparentNoAlpha), 0, 0, width, height);
+                using (SolidBrush brush = new SolidBrush(transparentNoAlpha)) g.FillRectangle(brush, 0, 0, width, height);
                 // Ceiling covers a partial last cell. Example: 53/4 gives 14 cells, and the last
                 // one is clipped by the bitmap.
                 int itX = (int)Math.Ceiling((double)width / (double)tw);
@@ -220,7 +221,7 @@ namespace MKDS_Course_Editor.NSBTP
 
                         // A cell is dark when x+y is odd, so the top-left cell stays white.
                         if (checkCond1 || checkCond2)
-                            g.FillRectangle(new SolidBrush(transparentDarker), x * tw, y * th, tw, th);
+                            using (SolidBrush brush = new SolidBrush(transparentDarker)) g.FillRectangle(brush, x * tw, y * th, tw, th);
                     }
                 }
             }
