@@ -121,34 +121,11 @@ namespace Tests
                 }
         }
 
-        [Fact]
-        public void CharacterMapAppliesAGlyphWithANegativeOffset()
+        /// <summary>
+        /// The font with a layout 1 CMAP instead: 'C' shares glyph 0 with 'A', and no code maps to glyph 2.
+        /// </summary>
+        static byte[] SharedGlyphNftr()
         {
-            string path = Path.Combine(dir, "font.nftr");
-            byte[] data = Nftr();
-            data[106] = 255; // C's offset: -1
-            File.WriteAllBytes(path, data);
-            Utility.AutoApply = false;
-            MainForm editor = new MainForm(path);
-            editor.Show();
-            ((ToolStripMenuItem)Field(editor, "characterMapToolStripMenuItem")).PerformClick();
-            MapForm map = Application.OpenForms.OfType<MapForm>().Single();
-            Application.DoEvents();
-            Raise((Control)Field(map, "pictureBoxMap"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 14 + 2, 2, 0));
-            Raise((Control)Field(map, "pictureBoxMap"), "OnClick", EventArgs.Empty);
-            Assert.Equal("-1", ((TextBox)Field(map, "textBoxOffset")).Text);
-            // A pixel drawn, then Apply: the offset goes back as it was.
-            Raise((Control)Field(map, "panelTile"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
-            Raise((Control)Field(map, "buttonApply"), "OnClick", EventArgs.Empty);
-            Assert.Equal(new byte[] { 255, 3, 6 }, ((NFTRedit.Font)Field(editor, "font")).Properties[2]);
-            map.Close();
-            editor.Close();
-        }
-
-        [Fact]
-        public void FontWithCodesSharingAGlyphLoadsResizesAndSaves()
-        {
-            // The font with a layout 1 CMAP instead: 'C' shares glyph 0 with 'A', and no code maps to glyph 2.
             MemoryStream ms = new MemoryStream();
             ms.Write(Nftr(), 0, 112);
             BinaryWriter w = new BinaryWriter(ms);
@@ -156,7 +133,46 @@ namespace Tests
             w.Write(new ushort[] { 0, 1, 0, 0 }.SelectMany(BitConverter.GetBytes).ToArray());
             byte[] data = ms.ToArray();
             data[8] = (byte)data.Length;
+            return data;
+        }
 
+        [Fact]
+        public void CharacterMapAppliesANegativeOffsetAndLeavesAnUnmappedTile()
+        {
+            string path = Path.Combine(dir, "font.nftr");
+            byte[] data = SharedGlyphNftr();
+            data[100] = 255; // glyph 0's offset: -1
+            File.WriteAllBytes(path, data);
+            Utility.AutoApply = false;
+            MainForm editor = new MainForm(path);
+            editor.Show();
+            ((ToolStripMenuItem)Field(editor, "characterMapToolStripMenuItem")).PerformClick();
+            MapForm map = Application.OpenForms.OfType<MapForm>().Single();
+            Application.DoEvents();
+            Control grid = (Control)Field(map, "pictureBoxMap"), tile = (Control)Field(map, "panelTile");
+            NFTRedit.Font font = (NFTRedit.Font)Field(editor, "font");
+            Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 2, 2, 0));
+            Raise(grid, "OnClick", EventArgs.Empty);
+            Assert.Equal("-1", ((TextBox)Field(map, "textBoxOffset")).Text);
+            // A pixel drawn, then Apply: the offset goes back as it was.
+            Raise(tile, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
+            Raise((Control)Field(map, "buttonApply"), "OnClick", EventArgs.Empty);
+            Assert.Equal(new byte[] { 255, 5, 7 }, font.Properties[0]);
+
+            // Glyph 2 has no code, so it has no character to edit: a pixel drawn with auto apply leaves it.
+            Utility.AutoApply = true;
+            Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 14 + 2, 2, 0));
+            Raise(grid, "OnClick", EventArgs.Empty);
+            Raise(tile, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
+            Assert.Equal(Level(2, 0, 0) * 85, font.Tiles[2].GetPixel(0, 0).A);
+            map.Close();
+            editor.Close();
+        }
+
+        [Fact]
+        public void FontWithCodesSharingAGlyphLoadsResizesAndSaves()
+        {
+            byte[] data = SharedGlyphNftr();
             NFTRedit.Font font = new NFTRedit.Font(new BinaryReader(new MemoryStream(data)));
             Assert.Same(font.GetTileByCode('A'), font.GetTileByCode('C'));
             font.ResizeTiles(8, 6);

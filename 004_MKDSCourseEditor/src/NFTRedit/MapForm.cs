@@ -176,7 +176,7 @@ namespace NFTRedit {
 			LoadTileFields();
 		}
 		private void CopyCharacter() {
-			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length) {
+			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length && font.GetTileByIndex((UInt16)selectedIndex) != null) {
 				Character tile = font.GetTileByIndex((UInt16)selectedIndex);
 				Clipboard.SetData("NFTRChar", Serialize(tile));
 			}
@@ -227,7 +227,8 @@ namespace NFTRedit {
 			pictureBoxMap.Image = mapBuffer;
 		}
 		private void DrawPixel(Int32 x, Int32 y, Int32 intensity) {
-			if (selectedIndex == -1) {
+			// A tile that no code maps to has no character to edit, and its fields stay empty.
+			if (selectedIndex == -1 || font.GetTileByIndex((UInt16)selectedIndex) == null) {
 				return;
 			}
 			if (x < 0 || x >= font.MaxWidth || y < 0 || y >= font.MaxHeight) {
@@ -426,7 +427,7 @@ namespace NFTRedit {
 		}
 
 		private void PasteCharacter() {
-			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length) {
+			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length && font.GetTileByIndex((UInt16)selectedIndex) != null) {
 				Object objectData = Clipboard.GetData("NFTRChar");
 				if (objectData != null) {
 					CharacterData copiedCharacter = Deserialize(objectData.ToString());
@@ -594,7 +595,7 @@ namespace NFTRedit {
 				s.Text = "0";
 				s.SelectAll();
 			}
-			if (isLoading || selectedIndex == -1) {
+			if (isLoading || selectedIndex == -1 || font.GetTileByIndex((UInt16)selectedIndex) == null) {
 				return;
 			}
 			if (!Utility.AutoApply) {
