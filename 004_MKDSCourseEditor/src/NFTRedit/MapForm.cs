@@ -588,7 +588,7 @@ namespace NFTRedit {
 		}
 		private void TextBoxTextChanged(object sender, EventArgs e) {
 			TextBox s = sender as TextBox;
-			// An emptied number box is set back to 0, which keeps Byte.Parse in the apply methods
+			// An emptied number box is set back to 0, which keeps Int16.Parse in the apply methods
 			// from getting an empty string. The character box may stay empty to remove the
 			// mapping.
 			if (s.Text.Length == 0 && s != textBoxCharacter) {
