@@ -80,14 +80,14 @@ namespace NFTRedit {
 
 		private void ApplyNextOffset() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte nextWidth = Byte.Parse(textBoxNextOffset.Text);
+			Byte nextWidth = (Byte)Int16.Parse(textBoxNextOffset.Text);
 			font.Properties[selectedIndex][2] = nextWidth;
 			tile.Width = nextWidth;
 		}
 
 		private void ApplyOffset() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte newOffset = Byte.Parse(textBoxOffset.Text);
+			Byte newOffset = (Byte)Int16.Parse(textBoxOffset.Text);
 			font.Properties[selectedIndex][0] = newOffset;
 			tile.OffsetX = newOffset;
 		}
@@ -104,7 +104,7 @@ namespace NFTRedit {
 
 		private void ApplyWidth() {
 			Character tile = font.GetTileByIndex((UInt16)selectedIndex);
-			Byte newWidth = Byte.Parse(textBoxWidth.Text);
+			Byte newWidth = (Byte)Int16.Parse(textBoxWidth.Text);
 			font.Properties[selectedIndex][1] = newWidth;
 			tile.LetterWidth = newWidth;
 		}
@@ -176,7 +176,7 @@ namespace NFTRedit {
 			LoadTileFields();
 		}
 		private void CopyCharacter() {
-			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length) {
+			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length && font.GetTileByIndex((UInt16)selectedIndex) != null) {
 				Character tile = font.GetTileByIndex((UInt16)selectedIndex);
 				Clipboard.SetData("NFTRChar", Serialize(tile));
 			}
@@ -227,7 +227,8 @@ namespace NFTRedit {
 			pictureBoxMap.Image = mapBuffer;
 		}
 		private void DrawPixel(Int32 x, Int32 y, Int32 intensity) {
-			if (selectedIndex == -1) {
+			// A tile that no code maps to has no character to edit, and its fields stay empty.
+			if (selectedIndex == -1 || font.GetTileByIndex((UInt16)selectedIndex) == null) {
 				return;
 			}
 			if (x < 0 || x >= font.MaxWidth || y < 0 || y >= font.MaxHeight) {
@@ -426,7 +427,7 @@ namespace NFTRedit {
 		}
 
 		private void PasteCharacter() {
-			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length) {
+			if (selectedIndex >= 0 && selectedIndex < font.Tiles.Length && font.GetTileByIndex((UInt16)selectedIndex) != null) {
 				Object objectData = Clipboard.GetData("NFTRChar");
 				if (objectData != null) {
 					CharacterData copiedCharacter = Deserialize(objectData.ToString());
@@ -587,14 +588,14 @@ namespace NFTRedit {
 		}
 		private void TextBoxTextChanged(object sender, EventArgs e) {
 			TextBox s = sender as TextBox;
-			// An emptied number box is set back to 0, which keeps Byte.Parse in the apply methods
+			// An emptied number box is set back to 0, which keeps Int16.Parse in the apply methods
 			// from getting an empty string. The character box may stay empty to remove the
 			// mapping.
 			if (s.Text.Length == 0 && s != textBoxCharacter) {
 				s.Text = "0";
 				s.SelectAll();
 			}
-			if (isLoading || selectedIndex == -1) {
+			if (isLoading || selectedIndex == -1 || font.GetTileByIndex((UInt16)selectedIndex) == null) {
 				return;
 			}
 			if (!Utility.AutoApply) {
