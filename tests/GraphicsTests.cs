@@ -214,23 +214,34 @@ namespace Tests
             Assert.Equal(colors, back.pltt.paletas.SelectMany(p => p.colores));
         }
 
-        /// <summary>A TEXS block of one 16-colour 8x8 texture, "tex0": the left half colour 1, the right half colour 2.</summary>
-        string Texs()
+        /// <summary>A TEXS block of 16-colour 8x8 textures "tex0", "tex1"...: the left half colour 1, the right half colour
+        /// 2 of a palette of its own (texture k's colour i is grey i + 4k); the one at index direct is a red
+        /// direct-colour texture, with no palette.</summary>
+        string Texs(int count = 1, int direct = -1)
         {
             MemoryStream block = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(block);
             Action<string> tag = s => bw.Write(Encoding.ASCII.GetBytes(s));
             Action<string> named = s => { tag("NAME"); bw.Write(s.Length); tag(s); };
-            tag("TEXO"); bw.Write(40); bw.Write(new byte[8]); named("tex0"); named("tex0_pl");
-            // A 16-colour 8x8 picture: the left half colour 1, the right half colour 2.
-            tag("IMGO"); bw.Write(68); named("tex0");
-            bw.Write(3); bw.Write((short)8); bw.Write((short)8); bw.Write((short)0); bw.Write((byte)0); bw.Write((byte)0);
-            bw.Write(32); bw.Write(0); bw.Write(0);
-            for (int i = 0; i < 32; i++)
-                bw.Write((byte)(i % 4 < 2 ? 0x11 : 0x22));
-            tag("PLTO"); bw.Write(56); named("tex0_pl"); bw.Write(32); bw.Write(0);
-            for (int i = 0; i < 16; i++)
-                bw.Write((ushort)(i * 0x421));
+            for (int k = 0; k < count; k++)
+            {
+                tag("TEXO"); bw.Write(40); bw.Write(new byte[8]); named("tex" + k);
+                if (k != direct)
+                    named("tex" + k + "_pl");
+                tag("IMGO"); bw.Write(68); named("tex" + k);
+                bw.Write(k == direct ? 7 : 3); bw.Write((short)8); bw.Write((short)8); bw.Write((short)0); bw.Write((byte)0); bw.Write((byte)0);
+                bw.Write(k == direct ? 128 : 32); bw.Write(0); bw.Write(0);
+                for (int i = 0; i < 32; i++)
+                    if (k == direct)
+                        bw.Write(0x801F801Fu);
+                    else
+                        bw.Write((byte)(i % 4 < 2 ? 0x11 : 0x22));
+                if (k == direct)
+                    continue;
+                tag("PLTO"); bw.Write(56); named("tex" + k + "_pl"); bw.Write(32); bw.Write(0);
+                for (int i = 0; i < 16; i++)
+                    bw.Write((ushort)((i + 4 * k) * 0x421));
+            }
             byte[] records = block.ToArray();
 
             MemoryStream ms = new MemoryStream();
@@ -238,7 +249,7 @@ namespace Tests
             bw.Write(Encoding.ASCII.GetBytes("HEAD"));
             bw.Write(Encoding.ASCII.GetBytes("TEXS"));
             bw.Write(records.Length + 8);
-            bw.Write((short)1); bw.Write((short)1); bw.Write(1);
+            bw.Write((short)count); bw.Write((short)count); bw.Write(count);
             bw.Write(records);
             bw.Write(Encoding.ASCII.GetBytes("TAIL"));
             string file = Path.Combine(dir, "t.bin");
@@ -264,6 +275,19 @@ namespace Tests
             Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
             form.Close();
             Assert.Equal(original, File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void TexsFileOfOddLengthWithoutTheTagOpensEmpty()
+        {
+            string file = Path.Combine(dir, "odd.bin");
+            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("HEAD_TEXS"));
+            Assert.True(System.Threading.Tasks.Task.Run(() => TEXS_.Read(file)).Wait(10000));
+            TEXS_ form = new TEXS_(file);
+            form.Show();
+            Application.DoEvents();
+            Assert.Empty(((ListBox)Field(form, "listBox1")).Items);
+            form.Close();
         }
 
         /// <summary>A picture of four 4x4 squares in the given colours, left to right, top to bottom.</summary>
@@ -299,14 +323,7 @@ namespace Tests
                 Color[] squares = Enumerable.Range(0, 4).Select(i => Colors[(i + k) % 4]).ToArray();
                 // Not named .png: Mono's file dialog makes thumbnails of pictures on a thread
                 // that can deadlock with its closing.
-                ((OpenFileDialog)Field(form, "openFileDialog1")).FileName = Picture(k + ".pic", squares);
-                Answer("Open");
-                Call(form, imports[k], null, EventArgs.Empty);
-                for (int wait = 0; wait < 500 && Field(form, "bwr") != null; wait++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
+                Import(form, imports[k], Picture(k + ".pic", squares));
                 shows(form, squares);
                 Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
 
@@ -317,6 +334,68 @@ namespace Tests
                 shows(back, squares);
                 back.Close();
             }
+            form.Close();
+        }
+
+        /// <summary>Imports the file into the selected texture by the named menu item and waits for its worker, if
+        /// any; then, if given, presses the button of the dialog that the import opens.</summary>
+        static void Import(TEXS_ form, string item, string file, string answer = null)
+        {
+            ((OpenFileDialog)Field(form, "openFileDialog1")).FileName = file;
+            Answer("Open");
+            Call(form, item, null, EventArgs.Empty);
+            if (answer != null)
+                Answer(answer);
+            for (int wait = 0; wait < 500 && Field(form, "bwr") != null; wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        static void Shows(TEXS_ form, int index, params Color[] squares)
+        {
+            ((ListBox)Field(form, "listBox1")).SelectedIndex = index;
+            Bitmap shown = (Bitmap)((PictureBox)Field(form, "pictureBox1")).Image;
+            for (int i = 0; i < 4; i++)
+                Assert.Equal(squares[i].ToArgb(), shown.GetPixel(i % 2 * 4 + 1, i / 2 * 4 + 2).ToArgb());
+        }
+
+        [Fact]
+        public void TexsConvertedToAndFromDirectColourSaveAndReopen()
+        {
+            string file = Texs(3, 1);
+            Func<int, int, Color> grey = (k, i) => Convertir.BGR555((byte)((i + 4 * k) * 0x421), (byte)((i + 4 * k) * 0x421 >> 8));
+            Color[] a = { Colors[0], Colors[1], Colors[2], Colors[3] }, b = { Colors[3], Colors[0], Colors[1], Colors[2] };
+            Func<TEXS_> reopen = () =>
+            {
+                TEXS_ f = new TEXS_(file);
+                f.Show();
+                Application.DoEvents();
+                return f;
+            };
+            // tex1, direct colour, made 16 colours; then tex0, of 16 colours, made direct colour.
+            TEXS_ form = reopen();
+            ((ListBox)Field(form, "listBox1")).SelectedIndex = 1;
+            Import(form, "colorPaletteTextureToolStripMenuItem1_Click", Picture("a.pic", a));
+            Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
+            form.Close();
+            form = reopen();
+            Shows(form, 1, a);
+            Assert.Equal("tex1_pl", TEXS_.Read(file).TEXO[1].PalName);
+            Shows(form, 0, grey(0, 1), grey(0, 2), grey(0, 1), grey(0, 2));
+            Import(form, "directColorTextureToolStripMenuItem_Click", Picture("b.pic", b));
+            Call(form, "toolStripButton2_Click", null, EventArgs.Empty);
+            form.Close();
+            form = reopen();
+            Shows(form, 0, b);
+            Shows(form, 1, a);
+            Shows(form, 2, grey(2, 1), grey(2, 2), grey(2, 1), grey(2, 2));
+
+            // A file that is no picture is reported, and the texture and the buttons stay as they were.
+            Import(form, "directColorTextureToolStripMenuItem_Click", file, "OK");
+            Assert.False(((ToolStripButton)Field(form, "toolStripButton4")).Enabled);
+            Shows(form, 2, grey(2, 1), grey(2, 2), grey(2, 1), grey(2, 2));
             form.Close();
         }
 

@@ -115,9 +115,9 @@ namespace MKDS_Course_Editor
             int addit = 0;
 
             // The TEXS tag is searched for at every 4-byte step, so it must start on a 4-byte
-            // boundary. If it is never found, addit stays 0, nothing is copied into the prefix,
-            // and the form shows an empty list.
-            while (er.BaseStream.Length - er.BaseStream.Position != 4)
+            // boundary; the search stops with 4 bytes or fewer left. If it is never found, addit
+            // stays 0, nothing is copied into the prefix, and the form shows an empty list.
+            while (er.BaseStream.Length - er.BaseStream.Position > 4)
             {
                 sp.Magic = er.ReadString(Encoding.ASCII, 4);
                 if (sp.Magic == "TEXS")
@@ -204,9 +204,9 @@ namespace MKDS_Course_Editor
                             break;
                         case "PLTO":
                             // A PLTO record goes with the image at the same index; a direct-colour
-                            // (format 7) image has no palette, so its palette slot is skipped and
-                            // left empty, keeping PLTO[i] paired with IMGO[i].
-                            if (sp.IMGO[n].TexFormat == 7)
+                            // (format 7) image has no palette, so the palette slot of each one is
+                            // skipped and left empty, keeping PLTO[i] paired with IMGO[i].
+                            while (sp.IMGO[n].TexFormat == 7)
                                 n++;
                             sp.PLTO[n].Magic = "PLTO";
                             sp.PLTO[n].Lenght = er.ReadInt32();
@@ -247,7 +247,7 @@ namespace MKDS_Course_Editor
             bool f = false;
             int addit = 0;
 
-            while (er.BaseStream.Length - er.BaseStream.Position != 4)
+            while (er.BaseStream.Length - er.BaseStream.Position > 4)
             {
                 data.Magic = er.ReadString(Encoding.ASCII, 4);
                 if (data.Magic == "TEXS")
@@ -318,7 +318,7 @@ namespace MKDS_Course_Editor
                             data.order.Add(1);
                             break;
                         case "PLTO":
-                            if (data.IMGO[n].TexFormat == 7)
+                            while (data.IMGO[n].TexFormat == 7)
                                 n++;
 
                             data.PLTO[n].Magic = "PLTO";
@@ -630,6 +630,35 @@ namespace MKDS_Course_Editor
 
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
+            // A palette record is written for each image that is palettized now. An image
+            // converted from direct colour (format 7) gains one, named after the image, with that
+            // name in its TEXO; one converted to format 7 loses its record. The palettes then pair
+            // with their images again when the file is read.
+            for (int i = 0; i < sp.PLTO.Length; i++)
+            {
+                bool pal = sp.PLTO[i].Pal != null && sp.IMGO[i].TexFormat != 7;
+                if (pal && sp.PLTO[i].Magic != "PLTO")
+                {
+                    sp.PLTO[i].Magic = "PLTO";
+                    if (sp.PLTO[i].Name == null)
+                        sp.PLTO[i].Name = sp.IMGO[i].Name + "_pl";
+                    sp.PLTO[i].Stringlength = sp.PLTO[i].Name.Length;
+                    sp.PLTO[i].Lenght = 8 + sp.PLTO[i].Stringlength + 8 + sp.PLTO[i].Pallength;
+                    sp.order.Add(2);
+                    if (sp.TEXO[i].NameMagic2 != "NAME")
+                    {
+                        sp.TEXO[i].NameMagic2 = "NAME";
+                        sp.TEXO[i].PalName = sp.PLTO[i].Name;
+                        sp.TEXO[i].Stringlength2 = sp.TEXO[i].PalName.Length;
+                        sp.TEXO[i].Lenght += 8 + sp.TEXO[i].Stringlength2;
+                    }
+                }
+                else if (!pal && sp.PLTO[i].Magic == "PLTO")
+                {
+                    sp.PLTO[i].Magic = null;
+                    sp.order.RemoveAt(sp.order.LastIndexOf(2));
+                }
+            }
             // File.Create truncates the original file straight away, so a failure partway through
             // leaves it half-written.
             EndianBinaryWriter er = new EndianBinaryWriter(File.Create(file), Endianness.LittleEndian);
@@ -653,10 +682,9 @@ namespace MKDS_Course_Editor
                         er.Write("NAME", Encoding.ASCII, false);
                         er.Write(sp.TEXO[texo].Stringlength1);
                         er.Write(sp.TEXO[texo].TexName, Encoding.ASCII, false);
-                        // The palette-name record is written when one was read, or when the image
-                        // is palettized even if none was read, so a TEXO that lacked it on load
-                        // can gain one after its image is converted away from format 7.
-                        if (sp.TEXO[texo].NameMagic2 == "NAME" || sp.IMGO[texo].TexFormat != 7)
+                        // The palette-name record is written when one was read, or was given above
+                        // to a TEXO whose image was converted away from format 7.
+                        if (sp.TEXO[texo].NameMagic2 == "NAME")
                         {
                             er.Write("NAME", Encoding.ASCII, false);
                             er.Write(sp.TEXO[texo].Stringlength2);
@@ -690,10 +718,10 @@ namespace MKDS_Course_Editor
                         imgo++;
                         break;
                     case 2:
-                        // This repeats the index skip done on load, so palettes are written back
-                        // from the same slots they were read into; the two rules must stay in
-                        // step.
-                        if (sp.IMGO[plto].TexFormat == 7)
+                        // This repeats the index skip done on load, on the formats being saved, so
+                        // palettes are read back into the slots they are written from; the two
+                        // rules must stay in step.
+                        while (sp.IMGO[plto].TexFormat == 7)
                             plto++;
                         er.Write("PLTO", Encoding.ASCII, false);
                         er.Write(sp.PLTO[plto].Lenght);
@@ -1135,7 +1163,12 @@ namespace MKDS_Course_Editor
         {
             // Result is the list index that was passed in; it is selected again and the preview
             // redrawn from the new data (selecting the entry already selected raises no event).
-            listBox1.SetSelected((int)e.Result, true);
+            // A worker that failed, as on a file that is no picture, has no result; its error is
+            // shown instead.
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else
+                listBox1.SetSelected((int)e.Result, true);
             listBox1_SelectedIndexChanged(listBox1, EventArgs.Empty);
             this.bwr = null;
             toolStripButton4.Enabled = false;
