@@ -399,21 +399,38 @@ namespace Tests
             form.Close();
         }
 
-        [Fact]
-        public void LayoutEditorOpensSelectsAndSaves()
+        /// <summary>Opens a layout of objects of the one cell, an 8x8 object of colour 3 at the cell origin.</summary>
+        BNCL Layout(byte[] layout)
         {
             string nclr = WritePalette(), ncgr = Path.Combine(dir, "c.ncgr"), ncer = Path.Combine(dir, "c.ncer"), bncl = Path.Combine(dir, "l.bncl");
             File.WriteAllBytes(ncgr, Imagen_NCGR.Write(Graphic(ColorDepth.Depth4Bit, 0, Enumerable.Repeat((byte)3, 64).ToArray())));
-            // One 8x8 object at the cell origin.
             File.WriteAllBytes(ncer, Ncer(0, 0, 0));
-            byte[] layout = { (byte)'J', (byte)'N', (byte)'C', (byte)'L', 0, 0, 2, 0,
-                100, 0, 50, 0, 0, 0, 0, 0,
-                200, 0x20, 20, 0, 0, 0, 0, 0 };
             File.WriteAllBytes(bncl, layout);
-
             BNCL form = new BNCL(bncl, ncer, ncgr, nclr);
             form.Show();
             Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>Types the text into the grid's object item of the given label.</summary>
+        static void Edit(PropertyGridEx.PropertyGridEx grid, string label, string text)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            grid.SelectedGridItem = root.GridItems["Object"].GridItems[label];
+            TextBox box = All(grid).OfType<TextBox>().First();
+            box.Text = text;
+            Call(box.Parent.Parent, "ProcessDialogKey", Keys.Enter);
+        }
+
+        [Fact]
+        public void LayoutEditorOpensSelectsAndSaves()
+        {
+            byte[] layout = { (byte)'J', (byte)'N', (byte)'C', (byte)'L', 0, 0, 2, 0,
+                100, 0, 50, 0, 0, 0, 0, 0,
+                200, 0x20, 20, 0, 0, 0, 0, 0 };
+            BNCL form = Layout(layout);
             Bitmap painted = new Bitmap(form.ClientSize.Width, form.ClientSize.Height);
             form.DrawToBitmap(painted, new Rectangle(Point.Empty, painted.Size));
             Assert.Equal(Grid(3, 28, 1).ToArgb(), painted.GetPixel(104, 54).ToArgb());
@@ -427,17 +444,38 @@ namespace Tests
             Assert.False(grid.Item[1].IsReadOnly);
 
             // A new X typed into the grid is saved.
-            GridItem root = grid.SelectedGridItem;
-            while (root.Parent != null)
-                root = root.Parent;
-            grid.SelectedGridItem = root.GridItems["Object"].GridItems["X Position"];
-            TextBox box = All(grid).OfType<TextBox>().First();
-            box.Text = "120";
-            Call(box.Parent.Parent, "ProcessDialogKey", Keys.Enter);
+            Edit(grid, "X Position", "120");
             Call(form, "toolStripButton1_Click_1", null, EventArgs.Empty);
             form.Close();
             layout[8] = 120;
-            Assert.Equal(layout, File.ReadAllBytes(bncl));
+            Assert.Equal(layout, File.ReadAllBytes(Path.Combine(dir, "l.bncl")));
+        }
+
+        [Fact]
+        public void LayoutEditorClicksAtEdgesDeletesAndKeepsCellsInRange()
+        {
+            byte[] layout = { (byte)'J', (byte)'N', (byte)'C', (byte)'L', 0, 0, 2, 0,
+                100, 0, 50, 0, 0, 0, 0, 0,
+                100, 0, 100, 0, 0, 0, 0, 0 };
+            BNCL form = Layout(layout);
+            PropertyGridEx.PropertyGridEx grid = (PropertyGridEx.PropertyGridEx)Field(form, "propertyGridEx1");
+            // Just past the first object's last column, then on the second object, which is deleted; a second
+            // delete has nothing selected.
+            Call(form, "BNCL_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 108, 54, 0));
+            Call(form, "BNCL_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 104, 104, 0));
+            Call(form, "toolStripButton3_Click", null, EventArgs.Empty);
+            Call(form, "toolStripButton3_Click", null, EventArgs.Empty);
+            Assert.True(grid.Item[3].IsReadOnly);
+
+            // The cell file has one cell, so cell 1 is refused.
+            Call(form, "BNCL_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 104, 54, 0));
+            Edit(grid, "Cell Number", "1");
+            Assert.Equal(0, grid.Item[3].Value);
+            form.DrawToBitmap(new Bitmap(form.ClientSize.Width, form.ClientSize.Height), form.ClientRectangle);
+            Call(form, "toolStripButton1_Click_1", null, EventArgs.Empty);
+            form.Close();
+            layout[6] = 1;
+            Assert.Equal(layout.Take(16), File.ReadAllBytes(Path.Combine(dir, "l.bncl")));
         }
 
         [Fact]

@@ -487,7 +487,7 @@ namespace MKDS_Course_Editor
                             p.X = b.objects.X[i];
                             break;
                         case 0x01:
-                            p.X = b.objects.X[i];
+                            p.X = b.objects.X[i] * objs.Width;
                             break;
                         case 0x0f:
                             p.X = (255 - b.objects.X[i]) * 2;
@@ -529,7 +529,7 @@ namespace MKDS_Course_Editor
                             p.Y = b.objects.Y[i];
                             break;
                     }
-                    if (p.X <= e.X && (p.X + objs.Width) >= e.X && p.Y <= e.Y && (p.Y + objs.Height) >= e.Y && objs.GetPixel(e.X - p.X, e.Y - p.Y) != Color.Transparent)
+                    if (p.X <= e.X && (p.X + objs.Width) > e.X && p.Y <= e.Y && (p.Y + objs.Height) > e.Y && objs.GetPixel(e.X - p.X, e.Y - p.Y).A != 0)
                     {
                         o = i;
                     }
@@ -651,7 +651,15 @@ namespace MKDS_Course_Editor
                         Invalidate();
                         break;
                     case "Cell Number":
-                        b.objects.Cell[objselected] = (int)e.ChangedItem.Value;
+                        // A number with no cell in the cell file is refused, and the grid shows the
+                        // object's cell again.
+                        if ((int)e.ChangedItem.Value >= 0 && (int)e.ChangedItem.Value < ce.cebk.banks.Length)
+                            b.objects.Cell[objselected] = (int)e.ChangedItem.Value;
+                        else
+                        {
+                            propertyGridEx1.Item[3].Value = b.objects.Cell[objselected];
+                            propertyGridEx1.Refresh();
+                        }
                         Invalidate();
                         break;
                 }
@@ -791,6 +799,15 @@ namespace MKDS_Course_Editor
                 unknown2.RemoveAt(objselected);
                 this.b.objects.Unknown2 = unknown2.ToArray();
 
+                // The object is gone, so nothing is selected, as after a click on empty space.
+                objselected = -1;
+                propertyGridEx1.Item[1].Value = 0;
+                propertyGridEx1.Item[1].IsReadOnly = true;
+                propertyGridEx1.Item[2].Value = 0;
+                propertyGridEx1.Item[2].IsReadOnly = true;
+                propertyGridEx1.Item[3].Value = 0;
+                propertyGridEx1.Item[3].IsReadOnly = true;
+                propertyGridEx1.Refresh();
                 this.Invalidate();
             }
         }
