@@ -479,6 +479,17 @@ namespace Tests
         }
 
         [Fact]
+        public void PaletteGridWithoutAHandlerTakesClicksAndFreesOldSwatches()
+        {
+            nlcr_viewer grid = new nlcr_viewer() { Colors = new List<Color>(Colors) };
+            Control first = grid.Controls[0];
+            Call(first, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 4, 4, 0));
+            grid.Width += 40;
+            Assert.True(first.IsDisposed);
+            Assert.Equal(Colors, grid.getPallete());
+        }
+
+        [Fact]
         public void RawPictureIsLaidOutByItsScreen()
         {
             // Two 4 bpp tiles: tile 0 all colour 1, tile 1 colour 2 down its left column.

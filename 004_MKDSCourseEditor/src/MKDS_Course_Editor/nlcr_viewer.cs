@@ -136,7 +136,8 @@ namespace MKDS_Course_Editor
         //You must call this every time its changes...
         public void repaint()
         {
-            this.Controls.Clear();
+            while (this.Controls.Count > 0)
+                this.Controls[0].Dispose();
             int yOffset = 0;
             int xOffset = 0;
             for (int i = 0; i < colors_.Count; i++)
@@ -185,7 +186,8 @@ namespace MKDS_Course_Editor
         private void nlcr_viewer_Load(object sender, EventArgs e)
         {
             // Clears the swatches the Colors setter may have added before the control loaded.
-            this.Controls.Clear();
+            while (this.Controls.Count > 0)
+                this.Controls[0].Dispose();
             int yOffset = 0;
             int xOffset = 0;
             for (int i = 0; i < colors_.Count; i++)
@@ -295,8 +297,8 @@ namespace MKDS_Course_Editor
             ColorPanel Sender = new ColorPanel();
             Sender = (ColorPanel)sender;
 
-            // Throws NullReferenceException if no ColorClicked handler is attached.
-            ColorClicked(sender, e);
+            if (ColorClicked != null)
+                ColorClicked(sender, e);
         }
 
         private void p_DragOver(object sender, DragEventArgs e)
@@ -336,8 +338,9 @@ namespace MKDS_Course_Editor
         private void nlcr_viewer_Resize(object sender, EventArgs e)
         {
             // Rebuilds the grid on every resize, since the wrap point in bpp8 mode depends on
-            // Width.
-            this.Controls.Clear();
+            // Width. The old swatches are disposed, which also takes them out of Controls.
+            while (this.Controls.Count > 0)
+                this.Controls[0].Dispose();
             int yOffset = 0;
             int xOffset = 0;
             for (int i = 0; i < colors_.Count; i++)
