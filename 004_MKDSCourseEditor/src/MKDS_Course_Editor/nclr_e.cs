@@ -33,7 +33,7 @@ namespace MKDS_Course_Editor
         {
             InitializeComponent();
             this.unknown1 = unknown1;
-            // The grid raises ColorClicked without a null check, so the handler goes on first.
+            // Each swatch takes the ColorClicked handlers held when it is made, so the handler goes on first.
             nlcr_viewer1.ColorClicked += new MouseEventHandler(nlcr_viewer1_ColorClicked);
             nlcr_viewer1.bpp8 = is8bpp;
             toolStripButton4.Checked = is8bpp;
