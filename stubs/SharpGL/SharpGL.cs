@@ -8,14 +8,10 @@ namespace SharpGL
     {
         public void Begin(uint mode) { GL.Begin((PrimitiveType)mode); }
         public void End() { GL.End(); }
-        public void Scale(int x, int y, int z) { GL.Scale((double)x, y, z); }
         public void Scale(float x, float y, float z) { GL.Scale(x, y, z); }
-        public void Color(int red, int green, int blue) { GL.Color3(red, green, blue); }
         public void Color(float red, float green, float blue) { GL.Color3(red, green, blue); }
-        public void Normal3i(int x, int y, int z) { GL.Normal3(x, y, z); }
         public void Normal(float x, float y, float z) { GL.Normal3(x, y, z); }
         public void TexCoord2f(float s, float t) { GL.TexCoord2(s, t); }
-        public void Vertex3i(int x, int y, int z) { GL.Vertex3(x, y, z); }
         public void Vertex(float x, float y, float z) { GL.Vertex3(x, y, z); }
     }
 }
