@@ -38,12 +38,8 @@ namespace SmartControlDesigner
             get
             {
                 List<IRegion> regions = new List<IRegion>();
-                ImageItem[] images = new ImageItem[imagesList.Count];
-                imagesList.CopyTo(images);
-                regions.AddRange(images);
-                RectItem[] rects = new RectItem[rectList.Count];
-                rectList.CopyTo(rects);
-                regions.AddRange(rects);
+                regions.AddRange(imagesList);
+                regions.AddRange(rectList);
                 // Sorts by descending ZOrder so that painting in list order leaves the lowest
                 // ZOrder on top. Equal values return 0, and List.Sort is not stable, so their
                 // relative order is undefined.

@@ -189,7 +189,7 @@ namespace SyraNia.Controls
         /// Makes the specified region the selected one in the designer.
         /// </summary>
         /// <param name="region"></param>
-        internal void ChartRegionClicked(IRegion region)
+        internal void RegionClicked(IRegion region)
         {
             // The region must be a Component because the selection service and the change service
             // both work on components.
@@ -383,7 +383,7 @@ namespace SyraNia.Controls
                 {
                     // Pressing on an unselected region selects it and starts a move at once, so a
                     // single press-and-drag both selects and moves.
-                    ChartRegionClicked(region);
+                    RegionClicked(region);
 
                     if (selectedRegion.Bounds.Contains(pos))
                     {
@@ -885,7 +885,6 @@ namespace SyraNia.Controls
                  * the size must decrease as the location moves south-east, or the size must
                  * increase as the location moves north-west.
                  */
-                Size oldSize = selectedRegion.Bounds.Size;
                 int deltaX = newLocation.X - selectedRegion.Bounds.Location.X;
                 int deltaY = newLocation.Y - selectedRegion.Bounds.Location.Y;
                 Size newSize = new Size(selectedRegion.Bounds.Width - deltaX, selectedRegion.Bounds.Height - deltaY);
@@ -911,7 +910,6 @@ namespace SyraNia.Controls
             Point newLocation = CalcNewPointOfBoundingRect(newPosition);
 
             // While dragging the north (top) border, the control's size (Height) must increase
-            Size oldSize = selectedRegion.Bounds.Size;
             // Bottom stays fixed. For Y = 30, Height = 50, snapped to 40: deltaY = 10, giving
             // Height 40, and the bottom stays at 80.
             int deltaY = newLocation.Y - selectedRegion.Bounds.Location.Y;
@@ -938,7 +936,6 @@ namespace SyraNia.Controls
 
             // While dragging the north-east corner, the size mbust increase(decrease when right boundary of selection frame is less than current cursor X coordinates), 
             // and the location must increase in Y
-            Size oldSize = selectedRegion.Bounds.Size;
             // Left and bottom stay fixed. Width follows the snapped X relative to Right, and the
             // top moves to the snapped Y.
             int deltaX = newLocation.X - selectedRegion.Bounds.Right;
@@ -965,7 +962,6 @@ namespace SyraNia.Controls
             Point newLocation = CalcNewPointOfBoundingRect(newPosition);
 
             // While dragging the east (right) border, only the control's size (Width) must change
-            Size oldSize = selectedRegion.Bounds.Size;
             // For Right = 120 snapped to 135: deltaX = 15, so Width grows by 15. Location is
             // unchanged.
             int deltaX = newLocation.X - selectedRegion.Bounds.Right;
@@ -992,7 +988,6 @@ namespace SyraNia.Controls
 
             // While dragging the south-east (bottom-right) corner, the control's size must
             // grow or shrink (size.Width and size.Height must increase or decrease)
-            Size oldSize = selectedRegion.Bounds.Size;
             // Location stays fixed, and Right and Bottom move to the snapped point.
             int deltaX = newLocation.X - selectedRegion.Bounds.Right;
             int deltaY = newLocation.Y - selectedRegion.Bounds.Bottom;
@@ -1018,7 +1013,6 @@ namespace SyraNia.Controls
             Point newLocation = CalcNewPointOfBoundingRect(newPosition);
 
             // While dragging the south (bottom) border, only the control's size(Height) must change
-            Size oldSize = selectedRegion.Bounds.Size;
 
             int deltaY = newLocation.Y - selectedRegion.Bounds.Bottom;
 
@@ -1047,7 +1041,6 @@ namespace SyraNia.Controls
             // While dragging the south-west corner, the anchor "x" must not change, the size must grow
             // or shrink(control's size.Width must decrease or increase), and the location must increase in "x" to move
             // the control to the left while growing or decrease in X to move the control to the right while shrinking.      
-            Size oldSize = selectedRegion.Bounds.Size;
             // Right and top stay fixed. X moves by deltaX while Width shrinks by the same amount,
             // and Bottom follows the snapped Y.
             int deltaX = newLocation.X - selectedRegion.Bounds.Location.X;
@@ -1076,7 +1069,6 @@ namespace SyraNia.Controls
 
             // While dragging the west (left) border, the anchor "x" must not change, only control's size(Width) must grow
             // or shrink, and the location must increase in "x" for a growing control or decrease in X for a shrinking control.      
-            Size oldSize = selectedRegion.Bounds.Size;
             // Right stays fixed. For X = 20, Width = 100, snapped to 30: the region becomes X =
             // 30, Width = 90.
             int deltaX = newLocation.X - selectedRegion.Bounds.Location.X;
