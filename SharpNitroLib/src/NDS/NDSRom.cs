@@ -29,8 +29,7 @@ namespace SharpNitroLib.NDS
         /// <param name="file">The <see cref="FileInfo"/> identifying the NDS ROM file to open.</param>
         public static NDSRom FromFile(FileInfo file)
         {
-            NDSRom ndsRom = new NDSRom(file.OpenRead());
-            return ndsRom;
+            return new NDSRom(file.OpenRead());
         }
 
 		/// <summary>
@@ -153,17 +152,15 @@ namespace SharpNitroLib.NDS
 					break;
 				} else {
 					// ReadChars decodes with the reader's encoding, which is UTF-8 by default.
-					string name = new string(reader.ReadChars(nameLengthStruct & 0x7F));
-					string str = string.Empty;
+					string name = new string(reader.ReadChars(nameLength));
 					if (subEntry) {
 						ushort subEntryId = reader.ReadUInt16();
-						str += (prefix + name) + '/';
-						this.ScanDir(str, subEntryId);
+						this.ScanDir(prefix + name + '/', subEntryId);
 					} else {
-                        String string2 = prefix + name;                        
+                        string path = prefix + name;
                         // Every cached file path is also written to the console.
-                        Console.WriteLine(string2);
-						this._inodeCache[string2] = fileId;
+                        Console.WriteLine(path);
+						this._inodeCache[path] = fileId;
 						// File IDs run in order from firstFileId; subdirectory entries take none.
 						fileId++;
 					}
