@@ -44,11 +44,8 @@ namespace VIAShapePluginLib
         #region Event member function
         private void Init ()
         {
-            IConnectionPoint tmp = null;
-            // The bytes form the IID of the event interface whose connection point is requested.
-            Guid MyGUID = new Guid (new byte[] {50,191,30,145,02,202,91,75,182,96,223,134,028,104,114,168});
-            m_ConnectionPointContainer.FindConnectionPoint (ref MyGUID, out tmp);
-            m_ConnectionPoint  = (IConnectionPoint) tmp;
+            Guid eventsInterfaceId = typeof(_VIAShapePluginEventsInterface).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint (ref eventsInterfaceId, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList ();
         }
 
@@ -113,7 +110,7 @@ namespace VIAShapePluginLib
 					// Delegate equality compares target and method, so a newly built delegate for
 					// the same method and object matches the stored one.
 					if (	EvSink.m_OnEventDelegate != null && 
-						EvSink.m_OnEventDelegate.Equals((_VIAShapePluginEventsInterface_OnEventEventHandler) eventSink)
+						EvSink.m_OnEventDelegate.Equals(eventSink)
 					)
 					{
 						m_aEventSinkHelpers.RemoveAt(i) ;
