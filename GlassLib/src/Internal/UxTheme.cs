@@ -14,7 +14,7 @@ namespace GlassLib.Internal
             {
                 // For this message the default handling runs first, then the cached border colours
                 // are rebuilt.
-                if (m.Msg == 0x031A)
+                if (m.Msg == NativeMethods.WM_THEMECHANGED)
                 {
                     base.WndProc(ref m);
                     UxTheme.UpdateThemeBorders();
@@ -76,7 +76,7 @@ namespace GlassLib.Internal
             {
                 using (Graphics g = Graphics.FromImage(bmTheme))
                 {
-                    NativeMethods.DrawThemeBackground(UxTheme.g_hTheme, g.GetHdc(), 9, 1, ref rcBorderArea, IntPtr.Zero);
+                    NativeMethods.DrawThemeBackground(UxTheme.g_hTheme, g.GetHdc(), NativeMethods.WP_FRAMEBOTTOM, NativeMethods.FS_ACTIVE, ref rcBorderArea, IntPtr.Zero);
                     // The device context must be released before GetPixel reads the bitmap.
                     g.ReleaseHdc();
                 }
@@ -91,7 +91,7 @@ namespace GlassLib.Internal
                 {
                     // Same drawing with a different state value, giving the inactive border
                     // colour.
-                    NativeMethods.DrawThemeBackground(UxTheme.g_hTheme, g.GetHdc(), 9, 2, ref rcBorderArea, IntPtr.Zero);
+                    NativeMethods.DrawThemeBackground(UxTheme.g_hTheme, g.GetHdc(), NativeMethods.WP_FRAMEBOTTOM, NativeMethods.FS_INACTIVE, ref rcBorderArea, IntPtr.Zero);
                     g.ReleaseHdc();
                 }
 
