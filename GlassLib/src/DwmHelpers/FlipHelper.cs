@@ -134,25 +134,25 @@ namespace GlassLib.DwmHelpers
         public void EnterAltTab()
         {
             //alt state
-            NativeMethods.keybd_event((byte)Keys.Menu, 69, (uint)1,
+            NativeMethods.keybd_event((byte)Keys.Menu, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY,
                 IntPtr.Zero);
             //control state
-            NativeMethods.keybd_event((byte)Keys.ControlKey, 69, (uint)1,
+            NativeMethods.keybd_event((byte)Keys.ControlKey, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY,
                 IntPtr.Zero);
 
             //emulate tab 
-            NativeMethods.keybd_event((byte)Keys.Tab, 69, (uint)1,
+            NativeMethods.keybd_event((byte)Keys.Tab, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY,
                 IntPtr.Zero);
-            // Flag 3 adds key-up to the extended-key flag 1, so Tab is released right after being
+            // KEYEVENTF_KEYUP added to the extended-key flag releases Tab right after it is
             // pressed.
-            NativeMethods.keybd_event((byte)Keys.Tab, 69, (uint)3,
+            NativeMethods.keybd_event((byte)Keys.Tab, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY | NativeMethods.KEYEVENTF_KEYUP,
                 IntPtr.Zero);
 
             // Modifiers are released after Tab, in reverse order of pressing, so neither is left
             // held down.
-            NativeMethods.keybd_event((byte)Keys.ControlKey, 69, (uint)3,
+            NativeMethods.keybd_event((byte)Keys.ControlKey, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY | NativeMethods.KEYEVENTF_KEYUP,
                 IntPtr.Zero);
-            NativeMethods.keybd_event((byte)Keys.Menu, 69, (uint)3,
+            NativeMethods.keybd_event((byte)Keys.Menu, 69, NativeMethods.KEYEVENTF_EXTENDEDKEY | NativeMethods.KEYEVENTF_KEYUP,
                 IntPtr.Zero);
         }
     }
