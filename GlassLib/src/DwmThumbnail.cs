@@ -107,7 +107,7 @@ namespace GlassLib
                     NativeMethods.DwmRegisterThumbnail(m_hwndDest, m_hwndSrc, out m_hThumb));
                 // The source rectangle covers the whole source, using the size queried from the
                 // new thumbnail.
-                DwmRect rcSource = (DwmRect)new System.Drawing.Rectangle(0, 0, SourceSize.Width, SourceSize.Height);
+                DwmRect rcSource = new System.Drawing.Rectangle(0, 0, SourceSize.Width, SourceSize.Height);
                 this.SourceRectangle = rcSource;
 
                 double flRatio;

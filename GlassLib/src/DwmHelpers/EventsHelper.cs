@@ -230,12 +230,12 @@ namespace GlassLib.DwmHelpers
 
                         // Only client-area hits are changed; borders, buttons and caption keep
                         // their result.
-                        if (m.Result != (IntPtr)NativeMethods.HTCLIENT)
+                        if (m.Result != NativeMethods.HTCLIENT)
                             break;
 
-                        if (m.Result == (IntPtr)NativeMethods.HTCLIENT
+                        if (m.Result == NativeMethods.HTCLIENT
                             && EventsAttributes.IsOnGlass(m_hwnd, m_ncar, m_ga, m.LParam))
-                            m.Result = (IntPtr)NativeMethods.HTCAPTION;
+                            m.Result = NativeMethods.HTCAPTION;
                         break;
                 }
             }

@@ -70,7 +70,7 @@ namespace GlassLib.Internal
 
             UxTheme.g_hTheme = NativeMethods.OpenThemeData(IntPtr.Zero, "Window; Static");
             // A 50x50 area; the pixel sampled at 25,25 is its centre, away from the drawn edges.
-            DwmRect rcBorderArea = (DwmRect)new Rectangle(0, 0, 50, 50);
+            DwmRect rcBorderArea = new Rectangle(0, 0, 50, 50);
 
             using (Bitmap bmTheme = new Bitmap(rcBorderArea.Right, rcBorderArea.Bottom))
             {
