@@ -30,7 +30,7 @@ namespace GlassLib
             // here instead of returning false. Every caller that returns early on false then
             // throws instead.
             if ((ThrowExceptionTypes & DwmExceptionTypes.UnsupportedFeatures) != 0 && !fIsAvailable)
-                throw new InvalidOperationException("The selected operation is not available on the current operating system.");
+                throw new InvalidOperationException(DwmConst.FeatureUnavailable);
 
             return fIsAvailable;
         }

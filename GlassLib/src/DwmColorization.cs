@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
+using GlassLib.Internal;
 
 namespace GlassLib
 {
@@ -202,7 +203,7 @@ namespace GlassLib
 			{
 				// The read-only check runs before the write, so a preset is never altered.
 				if (this.m_fIsReadOnly)
-					throw new System.InvalidOperationException("The value of this GlassLib.DwmColorization instance is read-only.");
+					throw new System.InvalidOperationException(DwmConst.ColorizationIsReadOnly);
 
 				this.m_crColor = value;
 				// The field is updated first, so the instance handed to Dwm.Colorization already
@@ -224,7 +225,7 @@ namespace GlassLib
 			set
 			{
 				if (this.m_fIsReadOnly)
-					throw new System.InvalidOperationException("The value of this GlassLib.DwmColorization instance is read-only.");
+					throw new System.InvalidOperationException(DwmConst.ColorizationIsReadOnly);
 
 				this.m_fOpaqueBlend = value;
 				// The blend is written through in the same way as Color.

@@ -369,7 +369,7 @@ namespace GlassLib
                     // (0% to 100%)
                     if (value < 0
                         || value > 1)
-                        throw new DwmException(new ArgumentException("The selected value does not fall within the expected range (0.0 to 1.0)."));
+                        throw new DwmException(new ArgumentException(DwmConst.InvalidOpacity));
 
                     ThumbnailProperties tp = new ThumbnailProperties();
                     tp.dwFlags = ThumbnailPropertiesFlags.Opacity;
