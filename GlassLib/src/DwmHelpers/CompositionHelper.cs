@@ -32,15 +32,15 @@ using GlassLib.Internal;
 				// m_fDummy is never assigned, so without DWM this reports false.
 				get {
 					// Do a dummy call if we can't actually do a real call.
-					Boolean m_fDwmIsCompositionEnabled = m_fDummy;
+					Boolean fEnabled = m_fDummy;
 
 					// If we can actually call this...	
 					if (Dwm.IsFeatureAvailable())
 						// Get actual status.
-						NativeMethods.SUCCEEDED(NativeMethods.DwmIsCompositionEnabled(out m_fDwmIsCompositionEnabled));
+						NativeMethods.SUCCEEDED(NativeMethods.DwmIsCompositionEnabled(out fEnabled));
 
 					// Set.
-					return m_fDwmIsCompositionEnabled;
+					return fEnabled;
 				}
 				// Without DWM the assignment is silently ignored.
 				set {
