@@ -76,7 +76,7 @@ namespace GlassLib
 		private bool m_fVisible = true;
 		private bool m_fEnabled = true;
 		
-		private bool m_fHidden = false;  //used by the overflow calculator
+		private bool m_fEligible = false;  //used by the overflow calculator
 		private bool m_fIsMain = false;
 		private bool m_fIsNormal = true;
 		private bool m_fIsLeft = false;
@@ -297,13 +297,13 @@ namespace GlassLib
 		[Browsable(false)]
 		internal bool Eligble
 		{
-			// The setter writes only the hidden flag. The getter is true only if the flag is set
+			// The setter writes only the eligible flag. The getter is true only if the flag is set
 			// and the item is also visible, enabled and indexed (Index is -1 until the item is
 			// indexed).
-			get { return (m_fHidden && Visible && Enabled && (this.Index > -1)); }
+			get { return (m_fEligible && Visible && Enabled && (this.Index > -1)); }
 			set
 			{
-				m_fHidden = value;
+				m_fEligible = value;
 			}
 		}
 		[Browsable(false)]
