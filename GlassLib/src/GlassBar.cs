@@ -205,7 +205,7 @@ namespace GlassLib
 
 		/// <summary>
 		/// Hit-tests regular items first, then the main button, then the secondary buttons. Items
-		/// pushed out for lack of space (not Eligble) and items with CanFocus false are never hit,
+		/// pushed out for lack of space (not Eligible) and items with CanFocus false are never hit,
 		/// so they get no hover, press or click. Item locations come from the last OnPaint.
 		/// Contains with an empty rectangle also counts the right and bottom edges.
 		/// </summary>
@@ -214,7 +214,7 @@ namespace GlassLib
 			Rectangle rect = new Rectangle(point, Size.Empty);
 			foreach (GlassBarItem item in Items)
 			{
-				if (item.Eligble && item.CanFocus)
+				if (item.Eligible && item.CanFocus)
 				{
 					if (item.ClientRectangle.Contains(rect))
 					{
@@ -650,15 +650,15 @@ namespace GlassLib
 			int cxWidthOffset			= 0;
 			for (int i = 0; i < Items.Count; i++)
 			{
-				// Items that don't fit are marked not Eligble, which keeps them out of hit-testing
+				// Items that don't fit are marked not Eligible, which keeps them out of hit-testing
 				// and Tab navigation.
 				if (i >= cItemsVisible)
 				{
-					Items[i].Eligble	= false;
+					Items[i].Eligible	= false;
 				}
 				else
 				{
-					Items[i].Eligble	= true;
+					Items[i].Eligible	= true;
 					if (i < iItemsBeforeHalf)
 					{
 						Items[i].Location	= new Point(xZero + sizeLeft.Width + cxWidthOffset, yZeroSecondaries);
@@ -671,13 +671,13 @@ namespace GlassLib
 							if (ShowMainCommandButton)
 							{
 								m_gbiMainCmd.Index = index + (ShowSecondaryCommandButtons ? 1 : 0);
-								m_gbiMainCmd.Eligble = true;
+								m_gbiMainCmd.Eligible = true;
 								if (ShowSecondaryCommandButtons)
 								{
 									m_gbiSecBtnLeft.Index = index;
 									m_gbiSecBtnRight.Index = index + 2;
-									m_gbiSecBtnLeft.Eligble = true;
-									m_gbiSecBtnRight.Eligble = true;
+									m_gbiSecBtnLeft.Eligible = true;
+									m_gbiSecBtnRight.Eligible = true;
 								}
 							}
 							// Right-hand offsets restart at the centre.
@@ -696,7 +696,7 @@ namespace GlassLib
 							Items[i].Draw(g);
 						}
 					}
-					if (Items[i].Eligble)
+					if (Items[i].Eligible)
 					{
 						index++;
 					}
@@ -706,7 +706,7 @@ namespace GlassLib
 			// Needs keyboard focus, DrawFocusRectangle and the system's focus cues. It is skipped
 			// for an item pushed out of view.
 			if (ContainsFocus && m_fDrawFocusRect && ShowFocusCues
-				&& m_gbiLastCues != null && m_gbiLastCues.Eligble)
+				&& m_gbiLastCues != null && m_gbiLastCues.Eligible)
 			{
 				Renderer.DrawFocusRectangle(g, m_gbiLastCues);
 			}

@@ -56,22 +56,22 @@ namespace GlassLib
 			GlassBarItemCollection coll = new GlassBarItemCollection(null);
 			foreach (GlassBarItem item in Items)
 			{
-				if (item.Eligble)
+				if (item.Eligible)
 				{
 					coll.Add(item);
 				}
 			}
 			if (ShowMainCommandButton)
 			{
-				if (ShowSecondaryCommandButtons && m_gbiSecBtnLeft.Eligble)
+				if (ShowSecondaryCommandButtons && m_gbiSecBtnLeft.Eligible)
 				{
 					coll.Add(m_gbiSecBtnLeft);
 				}
-				if (m_gbiMainCmd.Eligble)
+				if (m_gbiMainCmd.Eligible)
 				{
 					coll.Add(m_gbiMainCmd);
 				}
-				if (ShowSecondaryCommandButtons && m_gbiSecBtnRight.Eligble)
+				if (ShowSecondaryCommandButtons && m_gbiSecBtnRight.Eligible)
 				{
 					coll.Add(m_gbiSecBtnRight);
 				}

@@ -295,7 +295,7 @@ namespace GlassLib
 		/// Internal use only.
 		/// </summary>
 		[Browsable(false)]
-		internal bool Eligble
+		internal bool Eligible
 		{
 			// The setter writes only the eligible flag. The getter is true only if the flag is set
 			// and the item is also visible, enabled and indexed (Index is -1 until the item is
