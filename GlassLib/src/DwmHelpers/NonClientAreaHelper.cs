@@ -40,7 +40,7 @@ namespace GlassLib.DwmHelpers
         {
             // Read live from DWM, unlike AllowPainting and RightToLeftLayout, which return the
             // last value set.
-            get { return WindowAttributes.GetValue(m_hwnd, WindowAttribute.NonClientRenderingEnabled) != (IntPtr)0; }
+            get { return WindowAttributes.GetValue(m_hwnd, WindowAttribute.NonClientRenderingEnabled) != NativeMethods.FALSE; }
 
             set
             {
