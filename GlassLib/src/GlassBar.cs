@@ -199,8 +199,7 @@ namespace GlassLib
 
 		private GlassBarItem GetItem()
 		{
-			Point point = this.PointToClient(MousePosition);
-			return GetItemAt(point);
+			return GetItemAt(this.PointToClient(MousePosition));
 		}
 
 		/// <summary>

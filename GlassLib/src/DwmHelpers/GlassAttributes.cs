@@ -174,8 +174,7 @@ namespace GlassLib.DwmHelpers
             if (rcClient.IntersectsWith(e.ClipRectangle))
                 e.Graphics.FillRectangle(Brushes.Black, rcClient);
 
-            Size s = m_frm.ClientSize;
-            rcClient = new Rectangle(s.Width - m_Margins.RightWidth, 0, m_Margins.RightWidth, m_frm.ClientSize.Height);
+            rcClient = new Rectangle(m_frm.ClientSize.Width - m_Margins.RightWidth, 0, m_Margins.RightWidth, m_frm.ClientSize.Height);
             if (rcClient.IntersectsWith(e.ClipRectangle))
                 e.Graphics.FillRectangle(Brushes.Black, rcClient);
             
