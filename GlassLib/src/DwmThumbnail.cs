@@ -107,7 +107,7 @@ namespace GlassLib
                     NativeMethods.DwmRegisterThumbnail(m_hwndDest, m_hwndSrc, out m_hThumb));
                 // The source rectangle covers the whole source, using the size queried from the
                 // new thumbnail.
-                DwmRect rcSource = (DwmRect)new System.Drawing.Rectangle(0, 0, SourceSize.Width, SourceSize.Height);
+                DwmRect rcSource = new System.Drawing.Rectangle(0, 0, SourceSize.Width, SourceSize.Height);
                 this.SourceRectangle = rcSource;
 
                 double flRatio;
@@ -369,7 +369,7 @@ namespace GlassLib
                     // (0% to 100%)
                     if (value < 0
                         || value > 1)
-                        throw new DwmException(new ArgumentException("The selected value does not fall within the expected range (0.0 to 1.0)."));
+                        throw new DwmException(new ArgumentException(DwmConst.InvalidOpacity));
 
                     ThumbnailProperties tp = new ThumbnailProperties();
                     tp.dwFlags = ThumbnailPropertiesFlags.Opacity;
