@@ -125,7 +125,7 @@ namespace Tests
             Find<NumericUpDown>(wizard, "numericUpDown1").Value = 5;
             wizard.Save(nsbtp);
 
-            var editor = new NSBPT_Edit(nsbtp, model);
+            var editor = new NSBTP_Edit(nsbtp, model);
             editor.Show();
             Application.DoEvents();
             var frames = Find<ListViewFrameControl>(editor, "listViewFrameControl1");

@@ -1129,25 +1129,25 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         {
                             if (System.IO.File.Exists(path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd")))
                             {
-                                MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
+                                MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
                                 file.ShowDialog();
                             }
                             else
                                 if (System.IO.File.Exists(path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx")))
                                 {
-                                    MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
+                                    MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path2 + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
                                     file.ShowDialog();
                                 }
                                 else
                                     if (System.IO.File.Exists(dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd")))
                                     {
-                                        MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
+                                        MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
                                         file.ShowDialog();
                                     }
                                     else
                                         if (System.IO.File.Exists(dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx")))
                                         {
-                                            MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
+                                            MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
                                             file.ShowDialog();
                                         }
                         }
@@ -1155,25 +1155,25 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         {
                             if (System.IO.File.Exists(path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd")))
                             {
-                                MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
+                                MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
                                 file.ShowDialog();
                             }
                             else
                                 if (System.IO.File.Exists(path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx")))
                                 {
-                                    MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
+                                    MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, path + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
                                     file.ShowDialog();
                                 }
                                 else
                                     if (System.IO.File.Exists(dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd")))
                                     {
-                                        MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
+                                        MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbmd"));
                                         file.ShowDialog();
                                     }
                                     else
                                         if (System.IO.File.Exists(dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx")))
                                         {
-                                            MKDS_Course_Editor.NSBTP.NSBPT_Edit file = new MKDS_Course_Editor.NSBTP.NSBPT_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
+                                            MKDS_Course_Editor.NSBTP.NSBTP_Edit file = new MKDS_Course_Editor.NSBTP.NSBTP_Edit(dirpath + "\\unpack\\" + e.Node.FullPath, dirpath + "\\unpack\\" + e.Node.FullPath.Replace("nsbtp", "nsbtx"));
                                             file.ShowDialog();
                                         }
                         }

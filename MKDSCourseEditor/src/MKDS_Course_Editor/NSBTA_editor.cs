@@ -26,7 +26,7 @@ namespace MKDS_Course_Editor
             file = NSBTA.NSBTA.Read(nsbtaPath);
             List<NsbmdTexture> textures;
             List<NsbmdPalette> palettes;
-            materials = NSBTP.NSBPT_Edit.LoadTextures(texOrModelPath, out textures, out palettes);
+            materials = NSBTP.NSBTP_Edit.LoadTextures(texOrModelPath, out textures, out palettes);
             listBox1.Items.AddRange(file.MAT.names);
             if (listBox1.Items.Count != 0) listBox1.SelectedIndex = 0;
         }

@@ -27,7 +27,7 @@ namespace MKDS_Course_Editor.NSBTP
 
         public void LoadTextures(string path)
         {
-            List<NsbmdMaterial> materials = NSBPT_Edit.LoadTextures(path, out textures, out palettes);
+            List<NsbmdMaterial> materials = NSBTP_Edit.LoadTextures(path, out textures, out palettes);
             comboBox1.Items.Clear();
             checkedListBox1.Items.Clear();
             comboBox2.Items.Clear();
@@ -41,7 +41,7 @@ namespace MKDS_Course_Editor.NSBTP
 
         private void checkedListBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            pictureBox1.Image = NSBPT_Edit.Image(textures, palettes, checkedListBox1.SelectedItem as string, comboBox2.SelectedItem as string);
+            pictureBox1.Image = NSBTP_Edit.Image(textures, palettes, checkedListBox1.SelectedItem as string, comboBox2.SelectedItem as string);
         }
 
         private void button2_Click(object sender, EventArgs e)

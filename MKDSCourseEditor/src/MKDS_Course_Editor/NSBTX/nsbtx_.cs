@@ -23,7 +23,7 @@ namespace MKDS_Course_Editor.NSBTX
             InitializeComponent();
             this.hasNsbtp = hasNsbtp;
             Text = Path.GetFileName(path);
-            materials = NSBTP.NSBPT_Edit.LoadTextures(path, out textures, out palettes);
+            materials = NSBTP.NSBTP_Edit.LoadTextures(path, out textures, out palettes);
             foreach (NsbmdTexture t in textures) listBox1.Items.Add(t.Name);
             foreach (NsbmdPalette p in palettes) listBox2.Items.Add(p.Name);
             if (listBox1.Items.Count > 0) listBox1.SelectedIndex = 0;

@@ -13,7 +13,7 @@ namespace MKDS_Course_Editor.NSBTP
     /// frame strip, each with the texture and palette it switches to, taken from the model or
     /// texture file beside the animation.
     /// </summary>
-    public partial class NSBPT_Edit : Form
+    public partial class NSBTP_Edit : Form
     {
         string path;
         NSBTP.NSBTP_File file;
@@ -23,7 +23,7 @@ namespace MKDS_Course_Editor.NSBTP
         NSBTP.Material mat;
         bool updating;
 
-        public NSBPT_Edit(string nsbtpPath, string modelOrTexPath)
+        public NSBTP_Edit(string nsbtpPath, string modelOrTexPath)
         {
             InitializeComponent();
             path = nsbtpPath;
