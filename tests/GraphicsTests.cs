@@ -191,7 +191,7 @@ namespace Tests
             nclr_e editor = new nclr_e(colors, false, 7);
             editor.Show();
             Application.DoEvents();
-            nlcr_viewer grid = (nlcr_viewer)Field(editor, "nlcr_viewer1");
+            nclr_viewer grid = (nclr_viewer)Field(editor, "nlcr_viewer1");
             Assert.Equal(colors, grid.getPallete());
 
             // Colour 3 changed, then the window widened, which lays the swatches out again.
@@ -481,7 +481,7 @@ namespace Tests
         [Fact]
         public void PaletteGridWithoutAHandlerTakesClicksAndFreesOldSwatches()
         {
-            nlcr_viewer grid = new nlcr_viewer() { Colors = new List<Color>(Colors) };
+            nclr_viewer grid = new nclr_viewer() { Colors = new List<Color>(Colors) };
             Control first = grid.Controls[0];
             Call(first, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 4, 4, 0));
             grid.Width += 40;

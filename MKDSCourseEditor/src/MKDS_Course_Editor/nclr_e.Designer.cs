@@ -17,7 +17,7 @@ namespace MKDS_Course_Editor
 
         private void InitializeComponent()
         {
-            this.nlcr_viewer1 = new MKDS_Course_Editor.nlcr_viewer();
+            this.nlcr_viewer1 = new MKDS_Course_Editor.nclr_viewer();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStripButton1 = new System.Windows.Forms.ToolStripButton();
             this.toolStripButton2 = new System.Windows.Forms.ToolStripButton();
@@ -117,7 +117,7 @@ namespace MKDS_Course_Editor
 
         #endregion
 
-        private nlcr_viewer nlcr_viewer1;
+        private nclr_viewer nlcr_viewer1;
         private System.Windows.Forms.ToolStrip toolStrip1;
         private System.Windows.Forms.ToolStripButton toolStripButton1;
         private System.Windows.Forms.ToolStripButton toolStripButton2;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace MKDS_Course_Editor
 {
     /// <summary>
-    /// Palette editor: the colours sit in an nlcr_viewer grid, where they can be added, removed,
+    /// Palette editor: the colours sit in an nclr_viewer grid, where they can be added, removed,
     /// reordered by drag and drop and changed, then saved as an NCLR.
     /// </summary>
     public partial class nclr_e : Form
@@ -22,7 +22,7 @@ namespace MKDS_Course_Editor
         public readonly ColorFormat BGR555 = ColorFormat.BGR555;
 
         private uint unknown1;
-        private nlcr_viewer.ColorPanel selected;
+        private nclr_viewer.ColorPanel selected;
 
         /// <summary>Only the colour encoder and the writer are used through this one.</summary>
         public nclr_e()
@@ -75,7 +75,7 @@ namespace MKDS_Course_Editor
 
         private void nlcr_viewer1_ColorClicked(object sender, MouseEventArgs e)
         {
-            selected = (nlcr_viewer.ColorPanel)sender;
+            selected = (nclr_viewer.ColorPanel)sender;
             toolStripLabel1.Text = "#" + nlcr_viewer1.Controls.IndexOf(selected) + ": " + selected.PanelColor.R + ", " + selected.PanelColor.G + ", " + selected.PanelColor.B;
         }
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace MKDS_Course_Editor
 {
-    public partial class nlcr_viewer : UserControl
+    public partial class nclr_viewer : UserControl
     {
         public event MouseEventHandler ColorClicked;
 
@@ -106,11 +106,11 @@ namespace MKDS_Course_Editor
         {
             this.SuspendLayout();
             // 
-            // nlcr_viewer
+            // nclr_viewer
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Name = "nlcr_viewer";
+            this.Name = "nclr_viewer";
             this.Size = new System.Drawing.Size(287, 226);
             this.Load += new System.EventHandler(this.nlcr_viewer_Load);
             this.SizeChanged += new System.EventHandler(this.nlcr_viewer_SizeChanged);
@@ -121,7 +121,7 @@ namespace MKDS_Course_Editor
 
         #endregion
 
-        public nlcr_viewer()
+        public nclr_viewer()
         {
             InitializeComponent();
         }
