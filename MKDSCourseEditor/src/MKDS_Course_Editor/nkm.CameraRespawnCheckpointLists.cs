@@ -137,12 +137,12 @@ namespace MKDS_Course_Editor
                 var cam = nkmEditorControl1.CAME[listView19.SelectedIndices[0]];
                 nkmEditorControl1.CAME.RemoveAt(listView19.SelectedIndices[0]);
                 nkmEditorControl1.CAME.Insert(listView19.SelectedIndices[0] - 1, cam);
-                var temglitchitem = listView19.SelectedItems[0];
+                var item = listView19.SelectedItems[0];
                 // The index is saved before removal because, once the item is gone,
                 // SelectedIndices no longer holds it.
                 var selection = listView19.SelectedIndices[0];
                 listView19.Items.RemoveAt(listView19.SelectedIndices[0]);
-                listView19.Items.Insert(selection - 1, temglitchitem);
+                listView19.Items.Insert(selection - 1, item);
             }
         }
 
@@ -160,11 +160,11 @@ namespace MKDS_Course_Editor
                 var cam = nkmEditorControl1.CAME[listView19.SelectedIndices[0]];
                 nkmEditorControl1.CAME.RemoveAt(listView19.SelectedIndices[0]);
                 nkmEditorControl1.CAME.Insert(listView19.SelectedIndices[0] + 1, cam);
-                var temglitchitem = listView19.SelectedItems[0];
+                var item = listView19.SelectedItems[0];
                 // Saved before removal, as in the move up.
                 var selection = listView19.SelectedIndices[0];
                 listView19.Items.RemoveAt(listView19.SelectedIndices[0]);
-                listView19.Items.Insert(selection + 1, temglitchitem);
+                listView19.Items.Insert(selection + 1, item);
             }
         }
 
@@ -245,20 +245,20 @@ namespace MKDS_Course_Editor
                 // routes of 5 and 3 points and route 2 linked, its points start at row 8 of
                 // listView3. A camera whose route number names no route gets no route points.
                 int route = m.CAME.Items[listView19.SelectedIndices[0]].LinkedRoute;
-                int k = 0;
-                List<ListViewItem> l = new List<ListViewItem>();
+                int firstPoint = 0;
+                List<ListViewItem> routePoints = new List<ListViewItem>();
                 if (route >= 0 && route < m.PATH.Items.Count)
                 {
                     for (int i = 0; i < route; i++)
                     {
-                        k += m.PATH.Items[i].NrPoit;
+                        firstPoint += m.PATH.Items[i].NrPoit;
                     }
                     for (int i = 0; i < m.PATH.Items[route].NrPoit; i++)
                     {
-                        l.Add(listView3.Items[k + i]);
+                        routePoints.Add(listView3.Items[firstPoint + i]);
                     }
                 }
-                Form frm = new nsbmd_came(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd"), listView19.SelectedItems[0], l.ToArray());
+                Form frm = new nsbmd_came(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd"), listView19.SelectedItems[0], routePoints.ToArray());
                 frm.Show(this);
             }
         }
@@ -269,7 +269,7 @@ namespace MKDS_Course_Editor
             {
                 nsbmd newnsbmd = new nsbmd(File.ReadAllBytes(path_.Replace(Path.GetFileName(path_), "course_model.nsbmd")));
                 // The handler goes on before Show, which may raise Shown before it returns.
-                newnsbmd.Shown += b_Shown;
+                newnsbmd.Shown += courseModel_Shown;
                 newnsbmd.Show(this);
             }
         }
@@ -278,10 +278,10 @@ namespace MKDS_Course_Editor
         /// Centres the model view on the row selected in listView5, using columns 1 to 3. It throws
         /// if listView5 has no selection when the form appears.
         /// </summary>
-        void b_Shown(object sender, EventArgs e)
+        void courseModel_Shown(object sender, EventArgs e)
         {
-            nsbmd aa = (nsbmd)sender;
-            aa.lookAt(Convert.ToDouble(listView5.SelectedItems[0].SubItems[1].Text), Convert.ToDouble(listView5.SelectedItems[0].SubItems[2].Text), Convert.ToDouble(listView5.SelectedItems[0].SubItems[3].Text));
+            nsbmd viewer = (nsbmd)sender;
+            viewer.lookAt(Convert.ToDouble(listView5.SelectedItems[0].SubItems[1].Text), Convert.ToDouble(listView5.SelectedItems[0].SubItems[2].Text), Convert.ToDouble(listView5.SelectedItems[0].SubItems[3].Text));
         }
 
         private void toolStripButton13_Click(object sender, EventArgs e)
