@@ -225,7 +225,7 @@ namespace MKDS_Course_Editor
         //Object A record helper
         public class NKMObject
         {
-            private byte[] type;
+            private byte[] objectID;
             private byte[] s1;
             private byte[] s2;
             private byte[] s3;
@@ -236,29 +236,29 @@ namespace MKDS_Course_Editor
             /// array afterwards changes what the grid shows until a property setter replaces the
             /// array.
             /// </summary>
-            public void SetObjectID(byte[] Type)
+            public void SetObjectID(byte[] bytes)
             {
-                type = Type;
+                objectID = bytes;
             }
 
-            public void SetSetting1(byte[] Type)
+            public void SetSetting1(byte[] bytes)
             {
-                s1 = Type;
+                s1 = bytes;
             }
 
-            public void SetSetting2(byte[] Type)
+            public void SetSetting2(byte[] bytes)
             {
-                s2 = Type;
+                s2 = bytes;
             }
 
-            public void SetSetting3(byte[] Type)
+            public void SetSetting3(byte[] bytes)
             {
-                s3 = Type;
+                s3 = bytes;
             }
 
-            public void SetSetting4(byte[] Type)
+            public void SetSetting4(byte[] bytes)
             {
-                s4 = Type;
+                s4 = bytes;
             }
 
             private short route;
@@ -347,7 +347,7 @@ namespace MKDS_Course_Editor
             Editor(typeof(NKMObjectEditor), typeof(UITypeEditor)),
             DisplayName("Object ID"),
             Description("The object ID.")]
-            public ushort ObjectID { get { return ushort.Parse(BitConverter.ToString(type).Replace("-", string.Empty), NumberStyles.HexNumber); } set { type = stringtobyte(string.Format("{0:x4}", value)); } }
+            public ushort ObjectID { get { return ushort.Parse(BitConverter.ToString(objectID).Replace("-", string.Empty), NumberStyles.HexNumber); } set { objectID = stringtobyte(string.Format("{0:x4}", value)); } }
 
             [Category("Object Properties"),
             DefaultValueAttribute(0),
@@ -499,25 +499,22 @@ namespace MKDS_Course_Editor
             Editor(typeof(RotationSelector), typeof(UITypeEditor))]
             public float Zrot { get { return zrot; } set { zrot = value; } }
 
-            Int16 index;
-            /// <summary>
-            /// Inside this class, item means this field, which hides the static nkm.item.
-            /// </summary>
-            Int16 item;
+            Int16 enemyIndex;
+            Int16 itemIndex;
 
-            int index2;
+            int index;
 
             [Category("Settings"),
             DefaultValue(-1),
             DisplayName("Enemey Point ID"),
             Description("The index of the Enemey Point.")]
-            public Int16 EnemeyIndex { get { return index; } set { index = value; } }
+            public Int16 EnemeyIndex { get { return enemyIndex; } set { enemyIndex = value; } }
 
             [Category("Settings"),
             DefaultValue(-1),
             DisplayName("Item Point ID"),
             Description("The index of the Item Point.")]
-            public Int16 ItemIndex { get { return item; } set { item = value; } }
+            public Int16 ItemIndex { get { return itemIndex; } set { itemIndex = value; } }
 
             /// <summary>
             /// This is an int to match KTPj.Index, while EnemeyIndex and ItemIndex stay Int16 to
@@ -527,7 +524,7 @@ namespace MKDS_Course_Editor
             DefaultValue(-1),
             DisplayName("Index"),
             Description("The index of the object.")]
-            public int Index { get { return index2; } set { index2 = value; } }
+            public int Index { get { return index; } set { index = value; } }
         }
 
         //Kart KTP record helper
@@ -580,14 +577,14 @@ namespace MKDS_Course_Editor
             /// The cannon settings are kept as a plain ushort and shown in hex. Per the
             /// description, 0xFFFF means a cannon that fires in a straight line.
             /// </summary>
-            ushort Type;
+            ushort settings;
 
             [Category("Settings"),
             DefaultValue(-1),
             TypeConverter(typeof(UInt16HexTypeConverter)),
             DisplayName("Cannon Settings"),
             Description("Some unknown settings. 0xFFFF is a cannon in a straight line.")]
-            public ushort Settings { get { return Type; } set { Type = value; } }
+            public ushort Settings { get { return settings; } set { settings = value; } }
 
             Int16 index;
 
