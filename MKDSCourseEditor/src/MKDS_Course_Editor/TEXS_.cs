@@ -141,9 +141,9 @@ namespace MKDS_Course_Editor
                 // Both TEXO and IMGO are sized by Unknown1 and PLTO by Unknown2, so these header
                 // counts must not be smaller than the number of records of each kind, or the parse
                 // runs past the arrays.
-                sp.TEXO = new TEXS.TEXo[(int)sp.Unknown1];
-                sp.IMGO = new TEXS.IMGo[(int)sp.Unknown1];
-                sp.PLTO = new TEXS.PLTo[(int)sp.Unknown2];
+                sp.TEXO = new TEXS.TEXo[sp.Unknown1];
+                sp.IMGO = new TEXS.IMGo[sp.Unknown1];
+                sp.PLTO = new TEXS.PLTo[sp.Unknown2];
                 sp.order = new List<int>();
                 int t = 0, m = 0, n = 0;
                 // The loop stops only when the position lands exactly on the block end (start of
@@ -266,9 +266,9 @@ namespace MKDS_Course_Editor
                 data.Unknown1 = er.ReadInt16();
                 data.Unknown2 = er.ReadInt16();
                 data.NrTex = er.ReadInt32();
-                data.TEXO = new TEXS.TEXo[(int)data.Unknown1];
-                data.IMGO = new TEXS.IMGo[(int)data.Unknown1];
-                data.PLTO = new TEXS.PLTo[(int)data.Unknown2];
+                data.TEXO = new TEXS.TEXo[data.Unknown1];
+                data.IMGO = new TEXS.IMGo[data.Unknown1];
+                data.PLTO = new TEXS.PLTo[data.Unknown2];
                 data.order = new List<int>();
                 int t = 0, m = 0, n = 0;
                 while (er.BaseStream.Position != addit + data.Length + 8)
@@ -349,7 +349,6 @@ namespace MKDS_Course_Editor
         {
             // The list index is used directly as the IMGO and PLTO index, so listBox order must
             // match the record order.
-            LibNDSFormats.NSBMD.RGBA[] rgba = new LibNDSFormats.NSBMD.RGBA[sp.IMGO[listBox1.SelectedIndex].Height * sp.IMGO[listBox1.SelectedIndex].Width];
             int result = sp.IMGO[listBox1.SelectedIndex].Height * sp.IMGO[listBox1.SelectedIndex].Width;
             Bitmap BB1 = new Bitmap(sp.IMGO[listBox1.SelectedIndex].Width, sp.IMGO[listBox1.SelectedIndex].Height);
             try
@@ -537,32 +536,32 @@ namespace MKDS_Course_Editor
                                 case 0:
                                     // The palette offset counts pairs of colours, so it is doubled
                                     // to get a colour index; offset 5 with pix 2 reads pal[12].
-                                    actualColor = pal[(int)((palOffset << 1) + pix)];
+                                    actualColor = pal[(palOffset << 1) + pix];
                                     if (pix == 3) actualColor = Color.Transparent;
                                     break;
                                 case 2:
-                                    actualColor = pal[(int)((palOffset << 1) + pix)];
+                                    actualColor = pal[(palOffset << 1) + pix];
                                     break;
                                 case 1:
                                     switch (pix)
                                     {
-                                        case 0: actualColor = pal[(int)((palOffset << 1) + pix)]; break;
-                                        case 1: actualColor = pal[(int)((palOffset << 1) + pix)]; break;
+                                        case 0: actualColor = pal[(palOffset << 1) + pix]; break;
+                                        case 1: actualColor = pal[(palOffset << 1) + pix]; break;
                                         // Mode 1: index 2 is the average of the first two colours;
                                         // for example, red 200 and 100 give 150.
-                                        case 2: actualColor = Color.FromArgb(0xFF, ( int )((pal[palOffset << 1].R + pal[(palOffset << 1) + 1].R) / 2), (int)((pal[palOffset << 1].G + pal[(palOffset << 1) + 1].G) / 2), (int)((pal[palOffset << 1].B + pal[(palOffset << 1) + 1].B) / 2)); break; // The mean of both pixels
+                                        case 2: actualColor = Color.FromArgb(0xFF, (pal[palOffset << 1].R + pal[(palOffset << 1) + 1].R) / 2, (pal[palOffset << 1].G + pal[(palOffset << 1) + 1].G) / 2, (pal[palOffset << 1].B + pal[(palOffset << 1) + 1].B) / 2); break; // The mean of both pixels
                                         case 3: actualColor = Color.Transparent; break; // Transparent color
                                     }
                                     break;
                                 case 3:
                                     switch (pix)
                                     {
-                                        case 0: actualColor = pal[(int)((palOffset << 1) + pix)]; break;
-                                        case 1: actualColor = pal[(int)((palOffset << 1) + pix)]; break;
+                                        case 0: actualColor = pal[(palOffset << 1) + pix]; break;
+                                        case 1: actualColor = pal[(palOffset << 1) + pix]; break;
                                         // Mode 3: 5/8 and 3/8 blends of the two colours; for
                                         // example, red 200 and 120 give (1000+360)/8 = 170.
-                                        case 2: actualColor = Color.FromArgb(0xFF, (int)((pal[palOffset << 1].R * 5 + pal[(palOffset << 1) + 1].R * 3) / 8), (int)((pal[palOffset << 1].G * 5 + pal[(palOffset << 1) + 1].G * 3) / 8), (int)((pal[palOffset << 1].B * 5 + pal[(palOffset << 1) + 1].B * 3) / 8)); break; // 5/8 * first color + 3/8 * second color
-                                        case 3: actualColor = Color.FromArgb(0xFF, (int)((pal[palOffset << 1].R * 3 + pal[(palOffset << 1) + 1].R * 5) / 8), (int)((pal[palOffset << 1].G * 3 + pal[(palOffset << 1) + 1].G * 5) / 8), (int)((pal[palOffset << 1].B * 3 + pal[(palOffset << 1) + 1].B * 5) / 8)); break; // 3/8 * first color + 5/8 * second color
+                                        case 2: actualColor = Color.FromArgb(0xFF, (pal[palOffset << 1].R * 5 + pal[(palOffset << 1) + 1].R * 3) / 8, (pal[palOffset << 1].G * 5 + pal[(palOffset << 1) + 1].G * 3) / 8, (pal[palOffset << 1].B * 5 + pal[(palOffset << 1) + 1].B * 3) / 8); break; // 5/8 * first color + 3/8 * second color
+                                        case 3: actualColor = Color.FromArgb(0xFF, (pal[palOffset << 1].R * 3 + pal[(palOffset << 1) + 1].R * 5) / 8, (pal[palOffset << 1].G * 3 + pal[(palOffset << 1) + 1].G * 5) / 8, (pal[palOffset << 1].B * 3 + pal[(palOffset << 1) + 1].B * 5) / 8); break; // 3/8 * first color + 5/8 * second color
                                     }
                                     break;
                             }
@@ -588,7 +587,7 @@ namespace MKDS_Course_Editor
             for (int n = 0; n < (data.Length + 1) / 2; n++)
                 listb.Add(LibNDSFormats.Utils.Read2BytesAsUInt16(data, n * 2));
 
-            var hasThirdColor = convert_4x4texel(lista.ToArray(), width, height, listb.ToArray(), pal, rgbaOut);
+            convert_4x4texel(lista.ToArray(), width, height, listb.ToArray(), pal, rgbaOut);
         }
 
         /// <summary>

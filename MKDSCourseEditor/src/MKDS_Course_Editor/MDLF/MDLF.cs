@@ -464,7 +464,7 @@ namespace MKDS_Course_Editor.MDLF
             for (int i = 0; i < (data.Length + 1) / 2; i++)
                 datal.Add(Utils.Read2BytesAsUInt16(data, i * 2));
 
-            bool reval = convert_4x4texel(texl.ToArray(), width, height, datal.ToArray(), pal, rgbaOut);
+            convert_4x4texel(texl.ToArray(), width, height, datal.ToArray(), pal, rgbaOut);
         }
 
         /// <summary>
