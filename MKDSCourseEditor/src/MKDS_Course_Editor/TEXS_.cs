@@ -729,18 +729,18 @@ namespace MKDS_Course_Editor
                         er.Write(sp.PLTO[plto].Name, Encoding.ASCII, false);
                         er.Write(sp.PLTO[plto].Pallength);
                         er.Write(sp.PLTO[plto].Unknown);
-                        nclr_e nc1 = new nclr_e();
-                        List<Int16> nc1c = new List<Int16>();
+                        nclr_e encoder = new nclr_e();
+                        List<Int16> colors = new List<Int16>();
                         for (int i1 = 0; i1 < sp.PLTO[plto].Pal.Length; i1++)
                         {
-                            Color ccc = sp.PLTO[plto].Pal[i1];
+                            Color color = sp.PLTO[plto].Pal[i1];
                             int w = 0;
                             // Palettes are re-encoded from Color to BGR555 on every save, so
                             // colours that do not fall on the 5-bit grid are rounded.
-                            w = nc1.encodeColor(ccc.ToArgb(), nc1.BGR555);
-                            nc1c.Add((Int16)w);
+                            w = encoder.encodeColor(color.ToArgb(), encoder.BGR555);
+                            colors.Add((Int16)w);
                         }
-                        er.Write(nc1c.ToArray(), 0, nc1c.Count);
+                        er.Write(colors.ToArray(), 0, colors.Count);
 
                         plto++;
                         break;
@@ -916,13 +916,13 @@ namespace MKDS_Course_Editor
             }
             else if (bpp == 16)
             {
-                nclr_e nc1 = new nclr_e();
-                Int16 nc1c = (Int16)(nc1.encodeColor(v, nc1.BGR555));
+                nclr_e encoder = new nclr_e();
+                Int16 pixel = (Int16)(encoder.encodeColor(v, encoder.BGR555));
                 // Opaque pixels set bit 15. For alpha 0 this ORs with ~0x8000, which sets every
                 // other bit as well.
-                nc1c |= (Int16)((Color.FromArgb(v).A == 0) ? ~0x8000 : 0x8000);
-                pict[pitch * 2] = BitConverter.GetBytes(nc1c)[0];
-                pict[pitch * 2 + 1] = BitConverter.GetBytes(nc1c)[1];
+                pixel |= (Int16)((Color.FromArgb(v).A == 0) ? ~0x8000 : 0x8000);
+                pict[pitch * 2] = BitConverter.GetBytes(pixel)[0];
+                pict[pitch * 2 + 1] = BitConverter.GetBytes(pixel)[1];
                 return pict;
             }
             else
