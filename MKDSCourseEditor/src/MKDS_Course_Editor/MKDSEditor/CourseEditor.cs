@@ -108,7 +108,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         /// One renderer per model. Each is built with the running material offset, so material
         /// numbers stay unique across all loaded models.
         /// </summary>
-        List<NsbmdGlRenderer> t = new List<NsbmdGlRenderer>();
+        List<NsbmdGlRenderer> renderers = new List<NsbmdGlRenderer>();
         /// <summary>
         /// Only ever set and never read in the shown code.
         /// </summary>
@@ -199,7 +199,7 @@ namespace MKDS_Course_Editor.MKDSEditor
             pos.Add(new Vector3(0.0f, 0.0f, 0.0f));
             scale.Add(new Vector3(1.0f, 1.0f, 1.0f));
             rot.Add(new Vector3(0.0f, 0.0f, 0.0f));
-            t.Add(new NsbmdGlRenderer());
+            renderers.Add(new NsbmdGlRenderer());
             tt.Add(true);
             // Textures come from path2, while the model and animation come from path. Without the
             // file, the model keeps whatever textures it was loaded with.
@@ -248,7 +248,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                 tt.Add(true);
                 // The renderer's material offset is the course model's material count, so the V
                 // model's materials are numbered after the course model's.
-                t.Add(new NsbmdGlRenderer(nsbm[0].models[0].Materials.Count));
+                renderers.Add(new NsbmdGlRenderer(nsbm[0].models[0].Materials.Count));
                 if (File.Exists(path2 + "\\unpack\\course_model_V.nsbtx"))
                     nsbm[1].materials = NsbtxLoader.LoadNsbtx(File.OpenRead(path2 + "\\unpack\\course_model_V.nsbtx"), out nsbm[1].Textures, out nsbm[1].Palettes);
 
@@ -1180,7 +1180,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                 return mats;
             nsbm.Add(NsbmdLoader.LoadNsbmd(File.OpenRead(pathh)));
             nsbm[nsbm.Count - 1].MatchTextures();
-            t.Add(new NsbmdGlRenderer(mats));
+            renderers.Add(new NsbmdGlRenderer(mats));
             mats += nsbm[nsbm.Count - 1].models[0].Materials.Count;
             pos.Add(posi);
             scale.Add(sc);
@@ -1414,7 +1414,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                     // assignment.
                     if (tex == false)
                     {
-                        t[i].Model = nsbm[i].models[0];
+                        renderers[i].Model = nsbm[i].models[0];
                     }
                     {
                         Gl.glMatrixMode(Gl.GL_MODELVIEW);
@@ -1424,10 +1424,10 @@ namespace MKDS_Course_Editor.MKDSEditor
                         // Positions are in course units and the course model is drawn in its
                         // own units, course units divided by its modelScale: on a course model
                         // scaled by 64, a stored X of 128 moves 2 units.
-                        float d1 = nsbm[0].models[0].modelScale;
-                        Gl.glTranslatef(pos[i].X / d1,
-                            pos[i].Y / d1,
-                            pos[i].Z / d1);
+                        float courseScale = nsbm[0].models[0].modelScale;
+                        Gl.glTranslatef(pos[i].X / courseScale,
+                            pos[i].Y / courseScale,
+                            pos[i].Z / courseScale);
 
                         Gl.glRotatef(rot[i].X, 1.0f, 0.0f, 0.0f);
                         Gl.glRotatef(rot[i].Y, 0.0f, 1.0f, 0.0f);
@@ -1443,11 +1443,11 @@ namespace MKDS_Course_Editor.MKDSEditor
                         Gl.glReadPixels(mouse.X, simpleOpenGlControl1.Height - 1 - mouse.Y, 1, 1, Gl.GL_DEPTH_COMPONENT, Gl.GL_FLOAT, before);
                         if (i == selected)
                         {
-                            t[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(),nsbm[i]);
+                            renderers[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(),nsbm[i]);
                         }
                         else
                         {
-                            t[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(), nsbm[i]);
+                            renderers[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(), nsbm[i]);
                         }
 
                         Gl.glPopMatrix();
@@ -1573,8 +1573,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         }
         private byte[] inttobyte(int a)
         {
-            byte[] b = BitConverter.GetBytes(a);
-            return b;
+            return BitConverter.GetBytes(a);
         }
         
         private void toolStripButton1_Click(object sender, EventArgs e)
