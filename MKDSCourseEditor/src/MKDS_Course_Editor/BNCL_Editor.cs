@@ -189,7 +189,7 @@ namespace MKDS_Course_Editor
             if (this.b.header.Stamp == "JNCL")
             {
                 b_R.ReadBytes(2);
-                this.b.header.nrObject = (int)b_R.ReadInt16();
+                this.b.header.nrObject = b_R.ReadInt16();
                 this.b.objects.X = new int[this.b.header.nrObject];
                 this.b.objects.Unknown1 = new byte[this.b.header.nrObject];
                 this.b.objects.Y = new int[this.b.header.nrObject];
@@ -203,7 +203,7 @@ namespace MKDS_Course_Editor
                     this.b.objects.Y[i] = b_R.ReadByte();
                     this.b.objects.Unknown2[i] = b_R.ReadByte();
 
-                    this.b.objects.Cell[i] = (int)b_R.ReadInt32();
+                    this.b.objects.Cell[i] = b_R.ReadInt32();
                 }
                 b_R.Close();
                 // The overlay file is found by replacing ".bncl" with ".bnbl" in the path. The
@@ -217,7 +217,7 @@ namespace MKDS_Course_Editor
                     if (this.bb.header.Stamp == "JNBL")
                     {
                         bb_R.ReadBytes(2);
-                        this.bb.header.nrObject = (int)bb_R.ReadInt16();
+                        this.bb.header.nrObject = bb_R.ReadInt16();
                         this.bb.objects.X = new int[this.bb.header.nrObject];
                         this.bb.objects.Unknown1 = new byte[this.bb.header.nrObject];
                         this.bb.objects.Y = new int[this.bb.header.nrObject];
@@ -319,7 +319,7 @@ namespace MKDS_Course_Editor
                     Bitmap objs = new Bitmap(TrimBitmap(Imagen_NCER.Obtener_Imagen(ce.cebk.banks[b.objects.Cell[i]],
                         ce.cebk.block_size, cg, cl, false, false, false, false, true)));
                     // Colour 0 of the palette used by the first tile becomes transparent.
-                    objs.MakeTransparent(cl.pltt.paletas[(int)cg.rahc.tileData.nPaleta[0]].colores[0]);
+                    objs.MakeTransparent(cl.pltt.paletas[cg.rahc.tileData.nPaleta[0]].colores[0]);
                     Point p = new Point();
 
                     // Unknown1 selects how X becomes a screen position. With X = 100 and a
@@ -480,7 +480,7 @@ namespace MKDS_Course_Editor
                 {
                     Bitmap objs = new Bitmap(TrimBitmap(Imagen_NCER.Obtener_Imagen(ce.cebk.banks[b.objects.Cell[i]],
                         ce.cebk.block_size, cg, cl, false, false, false, false, true)));
-                    objs.MakeTransparent(cl.pltt.paletas[(int)cg.rahc.tileData.nPaleta[0]].colores[0]);
+                    objs.MakeTransparent(cl.pltt.paletas[cg.rahc.tileData.nPaleta[0]].colores[0]);
                     switch (b.objects.Unknown1[i])
                     {
                         case 0x00:
@@ -549,7 +549,7 @@ namespace MKDS_Course_Editor
                     {
                         Bitmap objs = new Bitmap(TrimBitmap(Imagen_NCER.Obtener_Imagen(ce.cebk.banks[b.objects.Cell[o]],
                             ce.cebk.block_size, cg, cl, false, false, false, false, true)));
-                        objs.MakeTransparent(cl.pltt.paletas[(int)cg.rahc.tileData.nPaleta[0]].colores[0]);
+                        objs.MakeTransparent(cl.pltt.paletas[cg.rahc.tileData.nPaleta[0]].colores[0]);
                         switch (b.objects.Unknown1[o])
                         {
                             case 0x00:
