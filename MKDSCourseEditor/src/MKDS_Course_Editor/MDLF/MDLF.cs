@@ -158,15 +158,14 @@ namespace MKDS_Course_Editor.MDLF
         {
             for (int i = 0; i < Objects.Count; i++)
             {
-                int Objects2 = i;
                 // Never true, because i starts at 0.
-                if (Objects2 == -1)
+                if (i == -1)
                 {
                     Gl.glBindTexture(Gl.GL_TEXTURE_2D, 0);
                 }
                 else
                 {
-                    Gl.glBindTexture(Gl.GL_TEXTURE_2D, Objects2 + 1);
+                    Gl.glBindTexture(Gl.GL_TEXTURE_2D, i + 1);
                     // Leaves the texture matrix current, with its scale set so texture coordinates
                     // in texels map to the 0..1 range. A 64x32 texture is scaled by 1/64 and 1/32.
                     Gl.glMatrixMode(Gl.GL_TEXTURE);
@@ -318,7 +317,7 @@ namespace MKDS_Course_Editor.MDLF
                         list.Add(rgbaOut[i0].B);
                         list.Add(rgbaOut[i0].A);
                     }
-                    byte[] array = list.ToArray();
+                    byte[] rgba = list.ToArray();
 
                     Gl.glEnable(Gl.GL_ALPHA_TEST);
                     Gl.glBlendFunc(Gl.GL_SRC_ALPHA, Gl.GL_ONE_MINUS_SRC_ALPHA);
@@ -336,7 +335,7 @@ namespace MKDS_Course_Editor.MDLF
                     Gl.glTexEnvi(Gl.GL_TEXTURE_ENV, Gl.GL_TEXTURE_ENV_MODE, Gl.GL_MODULATE);
                     // Width and height go to GL exactly as stored; nothing here pads or resizes
                     // them.
-                    Gl.glTexImage2D(Gl.GL_TEXTURE_2D, 0, Gl.GL_RGBA, texInfo.Width, texInfo.Height, 0, Gl.GL_RGBA, Gl.GL_UNSIGNED_BYTE, array);
+                    Gl.glTexImage2D(Gl.GL_TEXTURE_2D, 0, Gl.GL_RGBA, texInfo.Width, texInfo.Height, 0, Gl.GL_RGBA, Gl.GL_UNSIGNED_BYTE, rgba);
                     // Nearest filtering keeps the texel look. It also matters because no mipmaps
                     // are made, and the default minifying filter would otherwise leave the texture
                     // incomplete.
