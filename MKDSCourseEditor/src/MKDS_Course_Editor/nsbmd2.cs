@@ -191,7 +191,7 @@ namespace MKDS_Course_Editor
             // Absolute seek. With TPO 0x40, model1[0] 0x10 and nSize 0x10, this gives
             // 0x40+0x10+0x10+4 = 0x64. This needs at least one model; with nmodel 0 the index into
             // model1 throws.
-            br.BaseStream.Position = TPO + model1[0] + nSize + ((int)0x4);
+            br.BaseStream.Position = TPO + model1[0] + nSize + 0x4;
             OTS = br.ReadInt16();
             OPS = br.ReadInt16();
             br.ReadByte(); //section index 2

@@ -47,8 +47,7 @@ namespace MKDS_Course_Editor.NKM
         }
         private void ExpandNode(TreeView treeView)
         {
-            var a = treeView.Nodes;
-            foreach (TreeNode i in a)
+            foreach (TreeNode i in treeView.Nodes)
             {
                 if (ExpandNode(i))
                 {

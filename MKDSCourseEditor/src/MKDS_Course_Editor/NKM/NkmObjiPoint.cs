@@ -47,7 +47,7 @@ namespace MKDS_Course_Editor.NKM {
             if (rotated != null)
                 rotated.Dispose();
             if (img != null) {
-                e.Graphics.DrawImage((Image)(img), this.X * ScaleX - img.Width / 2 + e.ClipRectangle.Width / 2,
+                e.Graphics.DrawImage(img, this.X * ScaleX - img.Width / 2 + e.ClipRectangle.Width / 2,
                                              (this.Z * ScaleY - img.Height / 2 + e.ClipRectangle.Height / 2));
                 img.Dispose();
             } else {
