@@ -22,8 +22,7 @@ namespace MKDS_Course_Editor
             List<Color> newcolors = new List<Color>();
             for (int i = 0; i < this.Controls.Count; i++)
             {
-                ColorPanel colors = new ColorPanel();
-                colors = (ColorPanel)this.Controls[i];
+                ColorPanel colors = (ColorPanel)this.Controls[i];
                 newcolors.Add(colors.PanelColor);
             }
             this.Colors.Clear();
@@ -40,8 +39,7 @@ namespace MKDS_Course_Editor
 
             for (int i = 0; i < this.Controls.Count; i++)
             {
-                ColorPanel colors = new ColorPanel();
-                colors = (ColorPanel)this.Controls[i];
+                ColorPanel colors = (ColorPanel)this.Controls[i];
                 newcolors.Add(colors.PanelColor);
             }
             this.Colors.Clear();
@@ -237,8 +235,7 @@ namespace MKDS_Course_Editor
         {
             if (e.Button == MouseButtons.Left)
             {
-                ColorPanel item = new ColorPanel();
-                item = (ColorPanel)sender;
+                ColorPanel item = (ColorPanel)sender;
 
                 // Starts a drag on any left-button move over a swatch, with the swatch itself as
                 // the data.
@@ -252,8 +249,7 @@ namespace MKDS_Course_Editor
 
         private void p_DragLeave(object sender, EventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
+            ColorPanel Sender = (ColorPanel)sender;
 
             try
             {
@@ -272,8 +268,7 @@ namespace MKDS_Course_Editor
 
         private void p_DragDrop(object sender, DragEventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
+            ColorPanel Sender = (ColorPanel)sender;
 
             e.Effect = DragDropEffects.Move;
 
@@ -294,17 +289,13 @@ namespace MKDS_Course_Editor
 
         private void p_MouseDown(object sender, MouseEventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
-
             if (ColorClicked != null)
                 ColorClicked(sender, e);
         }
 
         private void p_DragOver(object sender, DragEventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
+            ColorPanel Sender = (ColorPanel)sender;
 
             // DragOver only swaps the two swatches' BackColor as a preview; PanelColor, which
             // getPallete reads, is left unchanged until DragDrop.
@@ -320,16 +311,14 @@ namespace MKDS_Course_Editor
 
         private void p_MouseEnter(object sender, EventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
+            ColorPanel Sender = (ColorPanel)sender;
 
             Sender.BorderStyle = BorderStyle.None;
         }
 
         private void p_MouseLeave(object sender, EventArgs e)
         {
-            ColorPanel Sender = new ColorPanel();
-            Sender = (ColorPanel)sender;
+            ColorPanel Sender = (ColorPanel)sender;
 
             Sender.BorderStyle = BorderStyle.FixedSingle;
         }
@@ -393,8 +382,7 @@ namespace MKDS_Course_Editor
             List<Color> col = new List<Color>();
             for (int i = 0; i < this.Controls.Count; i++)
             {
-                ColorPanel colors = new ColorPanel();
-                colors = (ColorPanel)this.Controls[i];
+                ColorPanel colors = (ColorPanel)this.Controls[i];
                 col.Add(colors.PanelColor);
             }
             return col.ToArray();
