@@ -71,7 +71,6 @@ namespace MKDS_Course_Editor.NSBTP
             // added.
             if (SelectedIndices.Count != 0)
             {
-                int OriginalSelectedIndex = SelectedIndices[0];
                 // Clicks below y 80 or past the last tile are ignored. Example: X 150 with offset
                 // 60 gives (150+60)/69 = tile 3.
                 if (e.Y <= 80)
@@ -211,8 +210,8 @@ namespace MKDS_Course_Editor.NSBTP
                 using (SolidBrush brush = new SolidBrush(transparentNoAlpha)) g.FillRectangle(brush, 0, 0, width, height);
                 // Ceiling covers a partial last cell. Example: 53/4 gives 14 cells, and the last
                 // one is clipped by the bitmap.
-                int itX = (int)Math.Ceiling((double)width / (double)tw);
-                for (int y = 0, itY = (int)Math.Ceiling((double)height / (double)th); y < itY; y++)
+                int itX = (int)Math.Ceiling((double)width / tw);
+                for (int y = 0, itY = (int)Math.Ceiling((double)height / th); y < itY; y++)
                 {
                     for (int x = 0; x < itX; x++)
                     {
