@@ -1233,9 +1233,9 @@ namespace MKDS_Course_Editor.MKDSEditor
             pos.Z = pos.Z - depth * (float)Math.Sin(elev) * (float)Math.Cos(ang);
 
             // A control with a height of zero makes this division produce infinity or NaN.
-            float aspectratio = (float)simpleOpenGlControl1.Width / (float)simpleOpenGlControl1.Height;
-            float pixelWidth = 2 * (float)Math.Tan(0.6108652381980153) * aspectratio / (float)simpleOpenGlControl1.Width;
-            float pixelHeight = 2 * ((float)Math.Tan(0.6108652381980153)) / (float)simpleOpenGlControl1.Height;
+            float aspectratio = (float)simpleOpenGlControl1.Width / simpleOpenGlControl1.Height;
+            float pixelWidth = 2 * (float)Math.Tan(0.6108652381980153) * aspectratio / simpleOpenGlControl1.Width;
+            float pixelHeight = 2 * ((float)Math.Tan(0.6108652381980153)) / simpleOpenGlControl1.Height;
 
             float mx = (coords2d.X - (float)simpleOpenGlControl1.Width / 2) * pixelWidth * depth;
             float my = -(coords2d.Y - (float)simpleOpenGlControl1.Height / 2) * pixelHeight * depth;
@@ -1364,7 +1364,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         {
             Gl.glViewport(0, 0, simpleOpenGlControl1.Width, simpleOpenGlControl1.Height);
 
-            float aspectratio = (float)simpleOpenGlControl1.Width / (float)simpleOpenGlControl1.Height;
+            float aspectratio = (float)simpleOpenGlControl1.Width / simpleOpenGlControl1.Height;
             Gl.glMatrixMode(Gl.GL_PROJECTION);
             Gl.glLoadIdentity();
             // Uses a 90-degree field of view with near 0.02 and far 1000. With 16 depth bits, a

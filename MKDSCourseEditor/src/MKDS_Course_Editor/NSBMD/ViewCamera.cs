@@ -42,7 +42,7 @@ namespace MKDS_Course_Editor.NSBMD
             Gl.glViewport(0, 0, view.Width, view.Height);
             Gl.glMatrixMode(Gl.GL_PROJECTION);
             Gl.glLoadIdentity();
-            Glu.gluPerspective(60, (float)view.Width / (float)view.Height, dist / 100 + 0.01f, dist * 10 + 100);
+            Glu.gluPerspective(60, (float)view.Width / view.Height, dist / 100 + 0.01f, dist * 10 + 100);
 
             Gl.glMatrixMode(Gl.GL_MODELVIEW);
             Gl.glLoadIdentity();
