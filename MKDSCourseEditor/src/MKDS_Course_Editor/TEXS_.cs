@@ -734,10 +734,9 @@ namespace MKDS_Course_Editor
                         for (int i1 = 0; i1 < sp.PLTO[plto].Pal.Length; i1++)
                         {
                             Color color = sp.PLTO[plto].Pal[i1];
-                            int w = 0;
                             // Palettes are re-encoded from Color to BGR555 on every save, so
                             // colours that do not fall on the 5-bit grid are rounded.
-                            w = encoder.encodeColor(color.ToArgb(), encoder.BGR555);
+                            int w = encoder.encodeColor(color.ToArgb(), encoder.BGR555);
                             colors.Add((Int16)w);
                         }
                         er.Write(colors.ToArray(), 0, colors.Count);
@@ -976,8 +975,7 @@ namespace MKDS_Course_Editor
                     for (int y = 0; y < BB1.Height; y++)
                     {
                         Color c = BB1.GetPixel(x, y);
-                        int clr = c.ToArgb();
-                        clr = getClosestColor(c, ctt);
+                        int clr = getClosestColor(c, ctt);
                         pict = setPixel(x, y, clr, BB1.Width, BB1.Height, 1, pict, c.A);
 
                     }
@@ -1025,8 +1023,7 @@ namespace MKDS_Course_Editor
                     for (int y = 0; y < BB1.Height; y++)
                     {
                         Color c = BB1.GetPixel(x, y);
-                        int clr = c.ToArgb();
-                        clr = getClosestColor(c, ctt);
+                        int clr = getClosestColor(c, ctt);
                         pict = setPixel(x, y, clr, BB1.Width, BB1.Height, 2, pict, c.A);
                     }
                 }
@@ -1070,8 +1067,7 @@ namespace MKDS_Course_Editor
                     for (int y = 0; y < BB1.Height; y++)
                     {
                         Color c = BB1.GetPixel(x, y);
-                        int clr = c.ToArgb();
-                        clr = getClosestColor(c, ctt);
+                        int clr = getClosestColor(c, ctt);
                         pict = setPixel(x, y, clr, BB1.Width, BB1.Height, 3, pict, c.A);
                     }
                 }
@@ -1114,8 +1110,7 @@ namespace MKDS_Course_Editor
                     for (int y = 0; y < BB1.Height; y++)
                     {
                         Color c = BB1.GetPixel(x, y);
-                        int clr = c.ToArgb();
-                        clr = getClosestColor(c, ctt);
+                        int clr = getClosestColor(c, ctt);
                         pict = setPixel(x, y, clr, BB1.Width, BB1.Height, 4, pict, c.A);
                     }
                 }
@@ -1238,8 +1233,7 @@ namespace MKDS_Course_Editor
                     for (int y = 0; y < BB1.Height; y++)
                     {
                         Color c = BB1.GetPixel(x, y);
-                        int clr = c.ToArgb();
-                        clr = getClosestColor(c, ctt);
+                        int clr = getClosestColor(c, ctt);
                         pict = setPixel(x, y, clr, BB1.Width, BB1.Height, 6, pict, c.A);
 
                     }
