@@ -275,12 +275,12 @@ namespace MKDS_Course_Editor
             {
                 // Only the X and Y of each position are used. The class holds no Z, so the angle
                 // lies in that plane alone.
-                double s = AngleBetween(new Vector2(x1, y1), new Vector2(x2, y2));
+                double angle = AngleBetween(new Vector2(x1, y1), new Vector2(x2, y2));
 
-                sin = (float)Math.Sin(s);
+                sin = (float)Math.Sin(angle);
                 // The stored Cos is the negated cosine of the angle. Sin keeps its usual sign.
                 // Code that reads the pair has to take this sign into account.
-                cos = -(float)Math.Cos(s);
+                cos = -(float)Math.Cos(angle);
             }
 
             /// <summary>
