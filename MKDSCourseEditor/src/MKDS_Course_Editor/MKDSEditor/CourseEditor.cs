@@ -1610,30 +1610,30 @@ namespace MKDS_Course_Editor.MKDSEditor
                 // Only map-object entries are selectable. Entries whose obj is null are ignored.
                 if (obj[s] is nkm.OBJi)
                 {
-                    nkm.OBJi c = (obj[s] as nkm.OBJi);
+                    nkm.OBJi picked = (obj[s] as nkm.OBJi);
                     selected = s;
 
-                    OBJIProperty c1 = new OBJIProperty();
-                    c1.X = c.TransX;
-                    c1.Y = c.TransY;
-                    c1.Z = c.TransZ;
+                    OBJIProperty properties = new OBJIProperty();
+                    properties.X = picked.TransX;
+                    properties.Y = picked.TransY;
+                    properties.Z = picked.TransZ;
 
-                    c1.RotationX = c.RotX;
-                    c1.RotationY = c.RotY;
-                    c1.RotationZ = c.RotZ;
+                    properties.RotationX = picked.RotX;
+                    properties.RotationY = picked.RotY;
+                    properties.RotationZ = picked.RotZ;
 
-                    c1.ScaleX = c.ScaleX;
-                    c1.ScaleY = c.ScaleY;
-                    c1.ScaleZ = c.ScaleZ;
+                    properties.ScaleX = picked.ScaleX;
+                    properties.ScaleY = picked.ScaleY;
+                    properties.ScaleZ = picked.ScaleZ;
 
-                    c1.Object = c.ObjectID;
-                    c1.Setting1 = c.Setting1;
-                    c1.Setting2 = c.Setting2;
-                    c1.Setting3 = c.Setting3;
-                    c1.Setting4 = c.Setting4;
-                    c1.Setting5 = c.TT;
+                    properties.Object = picked.ObjectID;
+                    properties.Setting1 = picked.Setting1;
+                    properties.Setting2 = picked.Setting2;
+                    properties.Setting3 = picked.Setting3;
+                    properties.Setting4 = picked.Setting4;
+                    properties.Setting5 = picked.TT;
 
-                    propertyGrid1.SelectedObject = c1;
+                    propertyGrid1.SelectedObject = properties;
 
                     simpleOpenGlControl1.Refresh();
                 }
