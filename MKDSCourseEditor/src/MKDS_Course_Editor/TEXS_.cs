@@ -24,7 +24,7 @@ namespace MKDS_Course_Editor
         /// <summary>
         /// Bits per pixel, indexed by texture format 0-7. Formats 1, 4 and 6 use one byte per
         /// pixel, 2 uses 2 bits, 3 uses 4 bits, 7 uses 16 bits; the 8 for format 5 is not used by
-        /// the shown import paths.
+        /// the import paths.
         /// </summary>
         int[] bpp = new int[] { 0, 8, 2, 4, 8, 2, 8, 16 };
 

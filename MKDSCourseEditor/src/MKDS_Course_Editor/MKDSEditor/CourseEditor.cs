@@ -110,7 +110,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         /// </summary>
         List<NsbmdGlRenderer> renderers = new List<NsbmdGlRenderer>();
         /// <summary>
-        /// Only ever set and never read in the shown code.
+        /// Only ever set and never read.
         /// </summary>
         bool wrote = false;
         /// <summary>
@@ -125,7 +125,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         
         public bool wire = false;
         /// <summary>
-        /// Not read in the shown code.
+        /// Not read anywhere.
         /// </summary>
         public int fix = 0;
 
