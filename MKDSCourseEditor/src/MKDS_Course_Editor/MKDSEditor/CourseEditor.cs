@@ -108,9 +108,9 @@ namespace MKDS_Course_Editor.MKDSEditor
         /// One renderer per model. Each is built with the running material offset, so material
         /// numbers stay unique across all loaded models.
         /// </summary>
-        List<NsbmdGlRenderer> t = new List<NsbmdGlRenderer>();
+        List<NsbmdGlRenderer> renderers = new List<NsbmdGlRenderer>();
         /// <summary>
-        /// Only ever set and never read in the shown code.
+        /// Only ever set and never read.
         /// </summary>
         bool wrote = false;
         /// <summary>
@@ -125,7 +125,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         
         public bool wire = false;
         /// <summary>
-        /// Not read in the shown code.
+        /// Not read anywhere.
         /// </summary>
         public int fix = 0;
 
@@ -199,7 +199,7 @@ namespace MKDS_Course_Editor.MKDSEditor
             pos.Add(new Vector3(0.0f, 0.0f, 0.0f));
             scale.Add(new Vector3(1.0f, 1.0f, 1.0f));
             rot.Add(new Vector3(0.0f, 0.0f, 0.0f));
-            t.Add(new NsbmdGlRenderer());
+            renderers.Add(new NsbmdGlRenderer());
             tt.Add(true);
             // Textures come from path2, while the model and animation come from path. Without the
             // file, the model keeps whatever textures it was loaded with.
@@ -248,7 +248,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                 tt.Add(true);
                 // The renderer's material offset is the course model's material count, so the V
                 // model's materials are numbered after the course model's.
-                t.Add(new NsbmdGlRenderer(nsbm[0].models[0].Materials.Count));
+                renderers.Add(new NsbmdGlRenderer(nsbm[0].models[0].Materials.Count));
                 if (File.Exists(path2 + "\\unpack\\course_model_V.nsbtx"))
                     nsbm[1].materials = NsbtxLoader.LoadNsbtx(File.OpenRead(path2 + "\\unpack\\course_model_V.nsbtx"), out nsbm[1].Textures, out nsbm[1].Palettes);
 
@@ -1180,7 +1180,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                 return mats;
             nsbm.Add(NsbmdLoader.LoadNsbmd(File.OpenRead(pathh)));
             nsbm[nsbm.Count - 1].MatchTextures();
-            t.Add(new NsbmdGlRenderer(mats));
+            renderers.Add(new NsbmdGlRenderer(mats));
             mats += nsbm[nsbm.Count - 1].models[0].Materials.Count;
             pos.Add(posi);
             scale.Add(sc);
@@ -1233,9 +1233,9 @@ namespace MKDS_Course_Editor.MKDSEditor
             pos.Z = pos.Z - depth * (float)Math.Sin(elev) * (float)Math.Cos(ang);
 
             // A control with a height of zero makes this division produce infinity or NaN.
-            float aspectratio = (float)simpleOpenGlControl1.Width / (float)simpleOpenGlControl1.Height;
-            float pixelWidth = 2 * (float)Math.Tan(0.6108652381980153) * aspectratio / (float)simpleOpenGlControl1.Width;
-            float pixelHeight = 2 * ((float)Math.Tan(0.6108652381980153)) / (float)simpleOpenGlControl1.Height;
+            float aspectratio = (float)simpleOpenGlControl1.Width / simpleOpenGlControl1.Height;
+            float pixelWidth = 2 * (float)Math.Tan(0.6108652381980153) * aspectratio / simpleOpenGlControl1.Width;
+            float pixelHeight = 2 * ((float)Math.Tan(0.6108652381980153)) / simpleOpenGlControl1.Height;
 
             float mx = (coords2d.X - (float)simpleOpenGlControl1.Width / 2) * pixelWidth * depth;
             float my = -(coords2d.Y - (float)simpleOpenGlControl1.Height / 2) * pixelHeight * depth;
@@ -1364,7 +1364,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         {
             Gl.glViewport(0, 0, simpleOpenGlControl1.Width, simpleOpenGlControl1.Height);
 
-            float aspectratio = (float)simpleOpenGlControl1.Width / (float)simpleOpenGlControl1.Height;
+            float aspectratio = (float)simpleOpenGlControl1.Width / simpleOpenGlControl1.Height;
             Gl.glMatrixMode(Gl.GL_PROJECTION);
             Gl.glLoadIdentity();
             // Uses a 90-degree field of view with near 0.02 and far 1000. With 16 depth bits, a
@@ -1414,7 +1414,7 @@ namespace MKDS_Course_Editor.MKDSEditor
                     // assignment.
                     if (tex == false)
                     {
-                        t[i].Model = nsbm[i].models[0];
+                        renderers[i].Model = nsbm[i].models[0];
                     }
                     {
                         Gl.glMatrixMode(Gl.GL_MODELVIEW);
@@ -1424,10 +1424,10 @@ namespace MKDS_Course_Editor.MKDSEditor
                         // Positions are in course units and the course model is drawn in its
                         // own units, course units divided by its modelScale: on a course model
                         // scaled by 64, a stored X of 128 moves 2 units.
-                        float d1 = nsbm[0].models[0].modelScale;
-                        Gl.glTranslatef(pos[i].X / d1,
-                            pos[i].Y / d1,
-                            pos[i].Z / d1);
+                        float courseScale = nsbm[0].models[0].modelScale;
+                        Gl.glTranslatef(pos[i].X / courseScale,
+                            pos[i].Y / courseScale,
+                            pos[i].Z / courseScale);
 
                         Gl.glRotatef(rot[i].X, 1.0f, 0.0f, 0.0f);
                         Gl.glRotatef(rot[i].Y, 0.0f, 1.0f, 0.0f);
@@ -1443,11 +1443,11 @@ namespace MKDS_Course_Editor.MKDSEditor
                         Gl.glReadPixels(mouse.X, simpleOpenGlControl1.Height - 1 - mouse.Y, 1, 1, Gl.GL_DEPTH_COMPONENT, Gl.GL_FLOAT, before);
                         if (i == selected)
                         {
-                            t[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(),nsbm[i]);
+                            renderers[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(),nsbm[i]);
                         }
                         else
                         {
-                            t[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(), nsbm[i]);
+                            renderers[i].RenderModel("", ani[i], aniframeS[i], aniframeT[i], aniScaleS[i], aniScaleT[i], aniframeR[i], new NSBCA_File(), anim, -1, X, Y, dist, elev, ang, new NSBTP_File(), nsbm[i]);
                         }
 
                         Gl.glPopMatrix();
@@ -1573,8 +1573,7 @@ namespace MKDS_Course_Editor.MKDSEditor
         }
         private byte[] inttobyte(int a)
         {
-            byte[] b = BitConverter.GetBytes(a);
-            return b;
+            return BitConverter.GetBytes(a);
         }
         
         private void toolStripButton1_Click(object sender, EventArgs e)
@@ -1611,30 +1610,30 @@ namespace MKDS_Course_Editor.MKDSEditor
                 // Only map-object entries are selectable. Entries whose obj is null are ignored.
                 if (obj[s] is nkm.OBJi)
                 {
-                    nkm.OBJi c = (obj[s] as nkm.OBJi);
+                    nkm.OBJi picked = (obj[s] as nkm.OBJi);
                     selected = s;
 
-                    OBJIProperty c1 = new OBJIProperty();
-                    c1.X = c.TransX;
-                    c1.Y = c.TransY;
-                    c1.Z = c.TransZ;
+                    OBJIProperty properties = new OBJIProperty();
+                    properties.X = picked.TransX;
+                    properties.Y = picked.TransY;
+                    properties.Z = picked.TransZ;
 
-                    c1.RotationX = c.RotX;
-                    c1.RotationY = c.RotY;
-                    c1.RotationZ = c.RotZ;
+                    properties.RotationX = picked.RotX;
+                    properties.RotationY = picked.RotY;
+                    properties.RotationZ = picked.RotZ;
 
-                    c1.ScaleX = c.ScaleX;
-                    c1.ScaleY = c.ScaleY;
-                    c1.ScaleZ = c.ScaleZ;
+                    properties.ScaleX = picked.ScaleX;
+                    properties.ScaleY = picked.ScaleY;
+                    properties.ScaleZ = picked.ScaleZ;
 
-                    c1.Object = c.ObjectID;
-                    c1.Setting1 = c.Setting1;
-                    c1.Setting2 = c.Setting2;
-                    c1.Setting3 = c.Setting3;
-                    c1.Setting4 = c.Setting4;
-                    c1.Setting5 = c.TT;
+                    properties.Object = picked.ObjectID;
+                    properties.Setting1 = picked.Setting1;
+                    properties.Setting2 = picked.Setting2;
+                    properties.Setting3 = picked.Setting3;
+                    properties.Setting4 = picked.Setting4;
+                    properties.Setting5 = picked.TT;
 
-                    propertyGrid1.SelectedObject = c1;
+                    propertyGrid1.SelectedObject = properties;
 
                     simpleOpenGlControl1.Refresh();
                 }
