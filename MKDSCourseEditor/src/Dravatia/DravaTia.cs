@@ -64,11 +64,11 @@ namespace Dravatia
             {
                 bool checkHeader;
                 bool iconBuilt;
-                int[] numArray;
+                int[] writePoint;
                 NdsIconBuilder builder = new NdsIconBuilder {
                     NdsFile = this.RomFile.Text
                 };
-                ROMEditor r = new ROMEditor();
+                ROMEditor romEditor = new ROMEditor();
                 builder.NewEmbedTitle = this.EditEmbedTitle.Text;
                 builder.NewRomTitle = this.EditRomTitle.Text;
                 builder.NewCountryCode = this.EditCountryCode.Text;
@@ -88,7 +88,7 @@ namespace Dravatia
                     MessageBox.Show("ERROR: No image selected for homebrew", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
-                r.Philsbyte = builder.RAWIcon;
+                romEditor.Philsbyte = builder.RAWIcon;
                 // For homebrew images FileWritePoint and WriteBannerStart run before the icon is
                 // appended, and checkHeader is passed on so AppendIcon can handle that case. The
                 // checkbox is cleared so a second apply in the same session takes the other branch
@@ -97,23 +97,21 @@ namespace Dravatia
                 {
                     checkHeader = true;
                     this.checkBox1.Checked = false;
-                    r.NdsFile = this.RomFile.Text;
-                    r.FileWritePoint();
-                    r.WriteBannerStart();
+                    romEditor.NdsFile = this.RomFile.Text;
+                    romEditor.FileWritePoint();
+                    romEditor.WriteBannerStart();
                 }
                 else
                 {
-                    r.NdsFile = this.RomFile.Text;
+                    romEditor.NdsFile = this.RomFile.Text;
                     checkHeader = false;
                 }
                 // When the icon build fails, nothing is written and no message is shown.
                 if (iconBuilt)
                 {
-                    numArray = new int[2];
-                    // Only the second element returned by FileWritePoint is passed to AppendIcon;
-                    // the array created on the line above is replaced straight away.
-                    numArray = r.FileWritePoint();
-                    r.AppendIcon(checkHeader, numArray[1]);
+                    // Only the second element returned by FileWritePoint is passed to AppendIcon.
+                    writePoint = romEditor.FileWritePoint();
+                    romEditor.AppendIcon(checkHeader, writePoint[1]);
                     builder.NdsFile = this.RomFile.Text;
                     // Header and logo checksums are repaired after the banner is written, so they
                     // cover the final bytes; RefreshIcon then reads the file again so the checksum
@@ -153,15 +151,10 @@ namespace Dravatia
             NdsIcon icon = new NdsIcon {
                 NdsFile = this.RomFile.Text
             };
-            NdsIconBuilder builder = new NdsIconBuilder {
-                NdsFile = this.RomFile.Text
-            };
-            Bitmap bitmap = new Bitmap(0x20, 0x20);
             icon.GetBounds();
             icon.GetPallete();
             icon.GetTile();
-            bitmap = icon.GetIcon();
-            this.pictureBox1.Image = bitmap;
+            this.pictureBox1.Image = icon.GetIcon();
             this.EmbTitle.Text = icon.GetTitle(icon.GetIdex(Convert.ToString(this.comboBox1.SelectedText)));
         }
 
@@ -170,20 +163,19 @@ namespace Dravatia
         /// </summary>
         private void button4_Click_1(object sender, EventArgs e)
         {
-            int num = 0x4762;
-            int num2 = num % 0x200;
-            int[] numArray = new int[] { num, num2 };
-            MessageBox.Show(Convert.ToString(numArray[0] + " and " + numArray[1]));
+            int value = 0x4762;
+            int remainder = value % 0x200;
+            MessageBox.Show(value + " and " + remainder);
         }
 
         private void button4_Click_2(object sender, EventArgs e)
         {
-            ulong num = 0x4000L;
-            MessageBox.Show(Convert.ToString(num));
-            num = 0x7fffL;
-            MessageBox.Show(Convert.ToString(num));
-            num = 0x3fffL;
-            MessageBox.Show(Convert.ToString(num));
+            ulong value = 0x4000L;
+            MessageBox.Show(Convert.ToString(value));
+            value = 0x7fffL;
+            MessageBox.Show(Convert.ToString(value));
+            value = 0x3fffL;
+            MessageBox.Show(Convert.ToString(value));
         }
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
