@@ -152,10 +152,10 @@ namespace Dravatia
                 NdsFile = this.RomFile.Text
             };
             icon.GetBounds();
-            icon.GetPallete();
+            icon.GetPalette();
             icon.GetTile();
             this.pictureBox1.Image = icon.GetIcon();
-            this.EmbTitle.Text = icon.GetTitle(icon.GetIdex(Convert.ToString(this.comboBox1.SelectedText)));
+            this.EmbTitle.Text = icon.GetTitle(icon.GetIndex(this.comboBox1.SelectedText));
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Dravatia
             // This instance never receives NdsFile before GetBounds and GetTitle are called.
             NdsIcon icon = new NdsIcon();
             icon.GetBounds();
-            this.EmbTitle.Text = icon.GetTitle(icon.GetIdex(Convert.ToString(this.comboBox1.SelectedText)));
+            this.EmbTitle.Text = icon.GetTitle(icon.GetIndex(this.comboBox1.SelectedText));
         }
 
         private void comboBox1_SelectedIndexChanged_1(object sender, EventArgs e)
@@ -527,14 +527,14 @@ namespace Dravatia
                     NdsFile = this.RomFile.Text
                 };
                 icon.GetBounds();
-                icon.GetPallete();
+                icon.GetPalette();
                 icon.GetTile();
                 this.myBitmap = icon.GetIcon();
                 this.pictureBox1.Image = this.myBitmap;
                 this.EditBitmap.Image = this.myBitmap;
                 // Trailing spaces are trimmed for display; the edit boxes get these trimmed
                 // values, so the title length written back comes from the trimmed text.
-                this.EmbTitle.Text = icon.GetTitle(icon.GetIdex(Convert.ToString(this.comboBox1.SelectedText))).TrimEnd(new char[] { ' ' });
+                this.EmbTitle.Text = icon.GetTitle(icon.GetIndex(this.comboBox1.SelectedText)).TrimEnd(new char[] { ' ' });
                 this.CRC.Text = Convert.ToString(icon.CheckHeaderCRC());
                 this.RomTitle.Text = icon.GetROMTitle().TrimEnd(new char[] { ' ' });
                 this.CountryCode.Text = icon.GetCountryCode().TrimEnd(new char[] { ' ' });
@@ -579,12 +579,12 @@ namespace Dravatia
                 NdsFile = this.RomFile.Text
             };
             icon.GetBounds();
-            icon.GetPallete();
+            icon.GetPalette();
             icon.GetTile();
             this.myBitmap = icon.GetIcon();
             this.pictureBox1.Image = this.myBitmap;
             this.EditBitmap.Image = this.myBitmap;
-            this.EmbTitle.Text = icon.GetTitle(icon.GetIdex(Convert.ToString(this.comboBox1.SelectedText))).TrimEnd(new char[] { ' ' });
+            this.EmbTitle.Text = icon.GetTitle(icon.GetIndex(this.comboBox1.SelectedText)).TrimEnd(new char[] { ' ' });
             this.CRC.Text = Convert.ToString(icon.CheckHeaderCRC());
             this.RomTitle.Text = icon.GetROMTitle().TrimEnd(new char[] { ' ' });
             this.CountryCode.Text = icon.GetCountryCode().TrimEnd(new char[] { ' ' });

@@ -50,8 +50,8 @@ namespace Dravatia
             // Only the low 16 bits of the computed value are compared, because GetBytes is
             // little-endian and ToUInt16 reads its first two bytes.
             UInt64 calculated = BitConverter.ToUInt16(BitConverter.GetBytes(CRCheck.crcbitbybit(headerbytes)), 0);
-            UInt64 suppost = BitConverter.ToUInt16(headercrc, 0);
-            return calculated == suppost;
+            UInt64 stored = BitConverter.ToUInt16(headercrc, 0);
+            return calculated == stored;
         }
 
 
@@ -128,7 +128,7 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// GetPallete and GetTile must have filled bNDSPalette and bNDSTile first, or the defaults
+        /// GetPalette and GetTile must have filled bNDSPalette and bNDSTile first, or the defaults
         /// give an all-black icon.
         /// </summary>
         public Bitmap GetIcon(out Color[] palette)
@@ -269,7 +269,7 @@ namespace Dravatia
         /// <summary>
         /// Maps a language tag to the title slot used by GetTitle. Unknown tags fall back to 2.
         /// </summary>
-        public int GetIdex(string LanguageSelect)
+        public int GetIndex(string LanguageSelect)
         {
             string Language = LanguageSelect;
             switch (Language)
@@ -291,7 +291,7 @@ namespace Dravatia
             }
         }
 
-        public void GetPallete()
+        public void GetPalette()
         {
             FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);

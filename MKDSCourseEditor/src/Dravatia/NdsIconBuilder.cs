@@ -61,7 +61,7 @@ namespace Dravatia
                         for (int x = 0; x < 32; x++)
                         {
                             Col = InputImage.GetPixel(y, x); ;
-                            IntImgArray[y, x] = SelectPallete(Col, intPalArray);
+                            IntImgArray[y, x] = SelectPalette(Col, intPalArray);
                         }
 
                     }
@@ -353,7 +353,7 @@ namespace Dravatia
         /// Matches by joining the decimal R, G and B into one comma-separated string, so only the
         /// same colour compares equal; a colour with no match maps to index 0.
         /// </summary>
-        private int SelectPallete(Color color, int[,] PaletteArray)
+        private int SelectPalette(Color color, int[,] PaletteArray)
         {
             for (int i = 0; i < 16; i++)
             {
