@@ -191,8 +191,8 @@ namespace Dravatia
             crchelper.Init(CRCTool.CRCCode.CRC16);
 
             //read the original header
-            FileStream str = new FileStream(NdsFile, System.IO.FileMode.Open);
-            BinaryReader br = new BinaryReader(str);
+            FileStream readStream = new FileStream(NdsFile, System.IO.FileMode.Open);
+            BinaryReader br = new BinaryReader(readStream);
             br.BaseStream.Position = 0;
             ndsFile = br.ReadBytes(350);//first 350 bytes of the original nds file
             br.BaseStream.Position = 0;
@@ -218,8 +218,8 @@ namespace Dravatia
             //match used ROM size to the file length
             if (Properties.Settings.Default.headersize)
             {
-                // str.Length is a long; only its low 4 bytes are kept at 0x80..0x83.
-                bytOut = BitConverter.GetBytes(str.Length);
+                // readStream.Length is a long; only its low 4 bytes are kept at 0x80..0x83.
+                bytOut = BitConverter.GetBytes(readStream.Length);
                 ndsFile[0x80] = bytOut[0];
                 ndsFile[0x81] = bytOut[1];
                 ndsFile[0x82] = bytOut[2];
@@ -227,7 +227,7 @@ namespace Dravatia
             }
 
             // The file is closed here because the header is written later through a second stream.
-            str.Close();
+            readStream.Close();
 
             //fix logo CRC
             if (Properties.Settings.Default.checksum)
@@ -272,11 +272,11 @@ namespace Dravatia
                 ndsheader[0x15E] = bytOut[0];
                 ndsheader[0x15F] = bytOut[1];
             }
-            FileStream str2 = new FileStream(NdsFile, System.IO.FileMode.Open);
-            BinaryWriter bw = new BinaryWriter(str2);
+            FileStream writeStream = new FileStream(NdsFile, System.IO.FileMode.Open);
+            BinaryWriter bw = new BinaryWriter(writeStream);
             bw.BaseStream.Position = 0;
             bw.Write(ndsheader);
-            str2.Close();
+            writeStream.Close();
         }
 
         /// <summary>
