@@ -219,7 +219,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         public string ncgr = "";
         public string nclr = "";
         public string nscr = "";
-        public string narn = "";
+        public string nanr = "";
         public string ncer = "";
         public string bncl = "";
         public string dirpath = "";
@@ -1028,7 +1028,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             ncer = dirpath + "\\unpack\\" + e.Node.FullPath;
                             break;
                         case ".nanr":
-                            narn = dirpath + "\\unpack\\" + e.Node.FullPath;
+                            nanr = dirpath + "\\unpack\\" + e.Node.FullPath;
                             break;
 
                     }
@@ -1277,18 +1277,18 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         }
                         break;
                     case ".nanr":
-                        narn = dirpath + "\\unpack\\" + e.Node.FullPath;
-                        if (nclr != "" & narn != "" & ncgr != "")
+                        nanr = dirpath + "\\unpack\\" + e.Node.FullPath;
+                        if (nclr != "" & nanr != "" & ncgr != "")
                         {
                             if (ncer != "")
                             {
                                 panel1.Controls.Clear();
                                 PluginInterface.NCGR NCGR = Tinke.Imagen_NCGR.Leer(ncgr);
                                 PluginInterface.NCLR NCLR2 = Tinke.Imagen_NCLR.Leer(nclr);
-                                PluginInterface.NANR NANR = Tinke.Imagen_NANR.Leer(narn);
+                                PluginInterface.NANR NANR = Tinke.Imagen_NANR.Leer(nanr);
                                 PluginInterface.NCER block = Tinke.Imagen_NCER.Leer(ncer);
-                                Tinke.iNANR nanr = new Tinke.iNANR(NCLR2, NCGR, block, NANR);
-                                panel1.Controls.Add(nanr);
+                                Tinke.iNANR nanrControl = new Tinke.iNANR(NCLR2, NCGR, block, NANR);
+                                panel1.Controls.Add(nanrControl);
                             }
                         }
                         break;
