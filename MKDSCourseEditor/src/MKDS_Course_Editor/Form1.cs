@@ -610,14 +610,14 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             // (160x160). Drawing stops at the first index equal to the colour
                             // count, so short palettes leave the rest transparent.
                             Bitmap bit = new Bitmap(160, 160, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                            bool a = false;
-                            for (int hl = 0; hl < 16 && !a; hl++)
+                            bool done = false;
+                            for (int hl = 0; hl < 16 && !done; hl++)
                             {
                                 for (int hl2 = 0; hl2 < 16; hl2++)
                                 {
                                     if (colors.Length == hl2 + 16 * hl)
                                     {
-                                        a = true;
+                                        done = true;
                                         break;
                                     }
                                     for (int hl3 = 0; hl3 < 10; hl3++)
@@ -629,11 +629,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                                     }
                                 }
                             }
-                            PictureBox a11 = new PictureBox();
-                            a11.SizeMode = PictureBoxSizeMode.AutoSize;
-                            a11.Image = bit;
+                            PictureBox swatches = new PictureBox();
+                            swatches.SizeMode = PictureBoxSizeMode.AutoSize;
+                            swatches.Image = bit;
                             panel1.Controls.Clear();
-                            panel1.Controls.Add(a11);
+                            panel1.Controls.Add(swatches);
 
                         }
                         else
@@ -642,11 +642,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             {
                                 // For graphic .bin files, a second dialog asks for the palette.
                                 // Cancelling it shows nothing.
-                                string narc = openFileDialog1.FileName;
+                                string graphic = openFileDialog1.FileName;
                                 if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                 {
-                                    string pl2 = openFileDialog1.FileName;
-                                    Pictures.Picture form = new Pictures.Picture(narc, pl2, UI.GraphicsControl.GraphicsType.Raw, null);
+                                    string palette = openFileDialog1.FileName;
+                                    Pictures.Picture form = new Pictures.Picture(graphic, palette, UI.GraphicsControl.GraphicsType.Raw, null);
                                     form.ShowDialog();
                                 }
                                 break;
@@ -704,14 +704,14 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                                             // Screen .bin files need two more picks, graphic then
                                             // palette. The first selected file is passed as the
                                             // last argument.
-                                            string narc = openFileDialog1.FileName;
+                                            string screen = openFileDialog1.FileName;
                                             if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                             {
-                                                string pl = openFileDialog1.FileName;
+                                                string graphic = openFileDialog1.FileName;
                                                 if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                                 {
-                                                    string pl2 = openFileDialog1.FileName;
-                                                    Pictures.Picture form = new Pictures.Picture(pl, pl2, UI.GraphicsControl.GraphicsType.Raw, narc);
+                                                    string palette = openFileDialog1.FileName;
+                                                    Pictures.Picture form = new Pictures.Picture(graphic, palette, UI.GraphicsControl.GraphicsType.Raw, screen);
                                                     form.ShowDialog();
                                                 }
 
@@ -1055,13 +1055,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             {
                 // Any running process named "nsbmd" is killed before opening something new, and
                 // the stored window handle is cleared with it.
-                Process[] all2 = Process.GetProcessesByName("nsbmd");
-                for (int i = 0; i < all2.Length; i++)
+                Process[] nsbmdProcesses = Process.GetProcessesByName("nsbmd");
+                for (int i = 0; i < nsbmdProcesses.Length; i++)
                 {
-                    all2[i].Kill();
+                    nsbmdProcesses[i].Kill();
                 }
                 handle2 = IntPtr.Zero;
-                all2 = null;
+                nsbmdProcesses = null;
                 switch (e.Node.Text.Remove(0, e.Node.Text.LastIndexOf(".")).ToLower())
                 {
                     case ".bmd":
