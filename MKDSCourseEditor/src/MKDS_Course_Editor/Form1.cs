@@ -270,9 +270,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView1.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView1.Nodes.AddRange(topNodes);
                     foreach (TreeNode nodex in treeView1.Nodes)
                     {
                         ParseNode(nodex, 1);
@@ -299,9 +299,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                    nodeCollection2.CopyTo(array2, 0);
-                    treeView1.Nodes.AddRange(array2);
+                    System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                    nodeCollection2.CopyTo(topNodes2, 0);
+                    treeView1.Nodes.AddRange(topNodes2);
                                        foreach (TreeNode nodex in treeView1.Nodes)
                     {
                         ParseNode(nodex, 1);
@@ -404,9 +404,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView2.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView2.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView2.Nodes.AddRange(topNodes);
                     foreach (TreeNode nodex in treeView2.Nodes)
                     {
                         ParseNode(nodex, 2);
@@ -430,9 +430,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView2.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                    nodeCollection2.CopyTo(array2, 0);
-                    treeView2.Nodes.AddRange(array2);
+                    System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                    nodeCollection2.CopyTo(topNodes2, 0);
+                    treeView2.Nodes.AddRange(topNodes2);
                     foreach (TreeNode nodex in treeView2.Nodes)
                     {
                         ParseNode(nodex, 2);
@@ -1439,9 +1439,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                         treeView2.Nodes.Clear();
 
-                        System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                        nodeCollection.CopyTo(array, 0);
-                        treeView2.Nodes.AddRange(array);
+                        System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                        nodeCollection.CopyTo(topNodes, 0);
+                        treeView2.Nodes.AddRange(topNodes);
                         foreach (TreeNode node in treeView2.Nodes)
                         {
                             ParseNode(node, 2);
@@ -1463,9 +1463,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                         treeView2.Nodes.Clear();
 
-                        System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                        nodeCollection2.CopyTo(array2, 0);
-                        treeView2.Nodes.AddRange(array2);
+                        System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                        nodeCollection2.CopyTo(topNodes2, 0);
+                        treeView2.Nodes.AddRange(topNodes2);
                         foreach (TreeNode node in treeView2.Nodes)
                         {
                             ParseNode(node, 2);
@@ -1948,9 +1948,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView1.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView1.Nodes.AddRange(topNodes);
                     foreach (TreeNode node in treeView1.Nodes)
                     {
                         ParseNode(node, 1);
