@@ -55,16 +55,15 @@ namespace MKDS_Course_Editor
             SSAR_File returnFile = new SSAR_File();
             EndianBinaryReader reader = new EndianBinaryReader(new MemoryStream(file), Endianness.LittleEndian);
 
-            string type;
             // Type is stored even when it does not match.
-            if ((returnFile.Header.Type = type = reader.ReadString(Encoding.ASCII, 4)) == "SSAR")
+            if ((returnFile.Header.Type = reader.ReadString(Encoding.ASCII, 4)) == "SSAR")
             {
                 returnFile.Header.Magic = reader.ReadUInt32();
                 returnFile.Header.FileSize = reader.ReadInt32();
                 returnFile.Header.BlockSize = reader.ReadInt16();
                 returnFile.Header.NrBlocks = reader.ReadInt16();
 
-                if ((returnFile.Data.Type = type = reader.ReadString(Encoding.ASCII, 4)) == "DATA")
+                if ((returnFile.Data.Type = reader.ReadString(Encoding.ASCII, 4)) == "DATA")
                 {
                     returnFile.Data.BlockSize = reader.ReadInt32();
                     returnFile.Data.DataOffset = reader.ReadInt32();

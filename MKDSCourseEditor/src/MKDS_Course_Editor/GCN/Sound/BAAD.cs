@@ -41,7 +41,7 @@ namespace MKDS_Course_Editor.GCN.Sound
         /// </summary>
         public static List<BAAD.BaaContentFile> ReadBAA(string file)
         {
-            var l = new List<BAAD.BaaContentFile>();
+            var files = new List<BAAD.BaaContentFile>();
             var reader = new EndianBinaryReader(File.OpenRead(file), Endianness.BigEndian);
             long wsStart = 0;
             long pos = 0;
@@ -69,7 +69,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             // data and must come back.
                             var curP = reader.BaseStream.Position;
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bst, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bst, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -80,7 +80,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             offset += (int)pos;
                             curP = reader.BaseStream.Position;
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bstn, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bstn, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -96,7 +96,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             reader.BaseStream.Position = offset + 4;
                             size = reader.ReadInt32();
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.ws, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.ws, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -109,7 +109,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             reader.BaseStream.Position = offset + 4;
                             size = reader.ReadInt32();
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bnk, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bnk, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -121,7 +121,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             reader.BaseStream.Position = offset + 4;
                             size = reader.ReadInt32();
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bfca, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bfca, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -133,7 +133,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             reader.BaseStream.Position = offset + 4;
                             size = reader.ReadInt32();
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bsft, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bsft, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -144,7 +144,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             offset += (int)pos;
                             curP = reader.BaseStream.Position;
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bsc, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bsc, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -156,7 +156,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             offset += (int)pos;
                             curP = reader.BaseStream.Position;
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.bms, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.bms, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -168,7 +168,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                             reader.BaseStream.Position = offset + 4;
                             size = reader.ReadInt32();
                             reader.BaseStream.Position = offset;
-                            l.Add(new BAAD.BaaContentFile(BAAD.FileType.baac, reader.ReadBytes(size)));
+                            files.Add(new BAAD.BaaContentFile(BAAD.FileType.baac, reader.ReadBytes(size)));
                             if (offset + size > wsStart)
                                 wsStart = offset + size;
                             reader.BaseStream.Position = curP;
@@ -190,7 +190,7 @@ namespace MKDS_Course_Editor.GCN.Sound
                 }
             }
             reader.Close();
-            return l;
+            return files;
         }
     }
 }
