@@ -130,8 +130,8 @@ namespace NFTRedit {
             mFileInfo = new FINFChunk(reader);
             mTileGraphics = new CGLPChunk(reader);
 
-            int cwdhOffset = (int)this.mFileInfo.FirstCwdhOffset;
-            int cmapOffset = (int)this.mFileInfo.FirstCmapOffset;
+            int cwdhOffset = this.mFileInfo.FirstCwdhOffset;
+            int cmapOffset = this.mFileInfo.FirstCmapOffset;
 
             if (cwdhOffset >= this.mFileSize) {
                 throw new FormatException("CWDH offset " + String.Format("0x{0:x4}", cwdhOffset) + " points past end of file.");
@@ -257,8 +257,8 @@ namespace NFTRedit {
             this.mFileInfo.Save(writer);
             this.mTileGraphics.Save(writer);
 
-            int firstCwdhOffset = (int)this.mFileInfo.FirstCwdhOffset;
-            int firstCmapOffset = (int)this.mFileInfo.FirstCmapOffset;
+            int firstCwdhOffset = this.mFileInfo.FirstCwdhOffset;
+            int firstCmapOffset = this.mFileInfo.FirstCmapOffset;
 
             // Zero bytes fill any gap up to the recorded offset. If the stream is already past it,
             // nothing is written.

@@ -62,8 +62,8 @@ namespace NFTRedit {
 					table.Remove(tile.Code);
 				}
 			}
-			else if (table.Exists((Char)textBoxCharacter.Text[0])) {
-				Char textBoxChar = (Char)textBoxCharacter.Text[0];
+			else if (table.Exists(textBoxCharacter.Text[0])) {
+				Char textBoxChar = textBoxCharacter.Text[0];
 				// The character already maps to a code. It is rejected only when that code belongs
 				// to a different glyph, and re-entering the glyph's own character does nothing.
 				if (table.GetCodeByChar(textBoxChar) != tile.Code) {
@@ -74,7 +74,7 @@ namespace NFTRedit {
 			else {
 				// Reassign old character,
 				// new character is not used
-				table.Reassign(tile.Code, (Char)textBoxCharacter.Text[0]);
+				table.Reassign(tile.Code, textBoxCharacter.Text[0]);
 			}
 		}
 
@@ -213,8 +213,8 @@ namespace NFTRedit {
 		}
 		private void DrawMap() {
 			numRows = (Int32)Math.Ceiling(1.0 * font.Tiles.Length / numCols);
-			Int32 cellWidth = ((Int32)font.MaxWidth) + 1;
-			Int32 cellHeight = ((Int32)font.MaxHeight) + 1;
+			Int32 cellWidth = font.MaxWidth + 1;
+			Int32 cellHeight = font.MaxHeight + 1;
 			// Each cell is one pixel larger than the glyph in both directions, leaving a one pixel
 			// gap. The last gap is dropped: 16 columns of 8 pixel glyphs give 16*9-1 = 143 pixels.
 			mapBuffer = new Bitmap(numCols * cellWidth - 1, numRows * cellHeight - 1);
@@ -253,11 +253,11 @@ namespace NFTRedit {
 			if (index < 0 || index >= font.Tiles.Length) {
 				return;
 			}
-			Int32 cellWidth = ((Int32)font.MaxWidth) + 1;
-			Int32 cellHeight = ((Int32)font.MaxHeight) + 1;
+			Int32 cellWidth = font.MaxWidth + 1;
+			Int32 cellHeight = font.MaxHeight + 1;
 			Int32 cellX = (index % numCols) * cellWidth;
 			Int32 cellY = (index / numCols) * cellHeight;
-			Rectangle bounds = new Rectangle(cellX, cellY, (Int32)font.MaxWidth, (Int32)font.MaxHeight);
+			Rectangle bounds = new Rectangle(cellX, cellY, font.MaxWidth, font.MaxHeight);
 			Graphics g = Graphics.FromImage(mapBuffer);
 			Brush background = new SolidBrush(Color.White);
 			g.FillRectangle(background, bounds);
@@ -270,7 +270,7 @@ namespace NFTRedit {
 			// The remap table rewrites fully transparent pixels only, so a glyph's empty area is
 			// drawn in the selection or hover color. The default table is restored right after
 			// because attr is shared by every cell.
-			g.DrawImage(font.Tiles[index], bounds, 0, 0, (Int32)font.MaxWidth, (Int32)font.MaxHeight, GraphicsUnit.Pixel, attr);
+			g.DrawImage(font.Tiles[index], bounds, 0, 0, font.MaxWidth, font.MaxHeight, GraphicsUnit.Pixel, attr);
 			attr.SetRemapTable(MapForm.colorMap);
 			g.Dispose();
 			pictureBoxMap.Invalidate();
@@ -309,7 +309,7 @@ namespace NFTRedit {
 			textBoxWidth.Top += sizeY;
 			panelTile.Width = scale * font.MaxWidth + 2;
 			panelTile.Height = scale * font.MaxHeight + 2;
-			tileBuffer = new Bitmap((Int32)font.MaxWidth, (Int32)font.MaxHeight);
+			tileBuffer = new Bitmap(font.MaxWidth, font.MaxHeight);
 			gridBuffer = new Bitmap(panelTile.Width, panelTile.Height);
 			Graphics bg = Graphics.FromImage(gridBuffer);
 			bg.Clear(Color.Transparent);
@@ -353,7 +353,7 @@ namespace NFTRedit {
 			else {
 				textBoxMapping.Text = "";
 				textBoxCharacter.Text = "";
-				tileBuffer = new Bitmap((Int32)font.MaxWidth, (Int32)font.MaxHeight);
+				tileBuffer = new Bitmap(font.MaxWidth, font.MaxHeight);
 				textBoxWidth.Text = "";
 				textBoxOffset.Text = "";
 				textBoxNextOffset.Text = "";
@@ -437,9 +437,9 @@ namespace NFTRedit {
 						Graphics graphics = Graphics.FromImage(font.Tiles[selectedIndex]);
 						graphics.Clear(Color.Transparent);
 						graphics.DrawImage(copiedCharacter.Tile, 0, 0);
-						font.Properties[selectedIndex][0] = (Byte)copiedCharacter.OffsetX;
-						font.Properties[selectedIndex][1] = (Byte)copiedCharacter.LetterWidth;
-						font.Properties[selectedIndex][2] = (Byte)copiedCharacter.Width;
+						font.Properties[selectedIndex][0] = copiedCharacter.OffsetX;
+						font.Properties[selectedIndex][1] = copiedCharacter.LetterWidth;
+						font.Properties[selectedIndex][2] = copiedCharacter.Width;
 						Character tile = font.GetTileByIndex((UInt16)selectedIndex);
 						tile.OffsetX = copiedCharacter.OffsetX;
 						tile.LetterWidth = copiedCharacter.LetterWidth;
