@@ -104,7 +104,7 @@ namespace Dravatia
             string region = Encoding.UTF8.GetString(bNDSCountry);
             icon.Close();
             Console.WriteLine("BREAK: GETTILE");
-            return region.ToString();
+            return region;
         }
 
         public UInt32 GetCRC()
@@ -271,8 +271,7 @@ namespace Dravatia
         /// </summary>
         public int GetIndex(string LanguageSelect)
         {
-            string Language = LanguageSelect;
-            switch (Language)
+            switch (LanguageSelect)
             {
                 case ("Jap"):
                     return 1;
@@ -313,7 +312,7 @@ namespace Dravatia
             string title = Encoding.UTF8.GetString(bNDSROMTitle);
             icon.Close();
             Console.WriteLine("BREAK: GETTILE");
-            return title.ToString();
+            return title;
         }
 
         public void GetTile()
@@ -331,14 +330,14 @@ namespace Dravatia
         {
             // The titles are 256-byte UTF-16 slots starting at 576, so language 1 reads at +576
             // and language 2 at +832.
-            int LENGTH = 576 + ((language - 1) * 256);
+            int titleOffset = 576 + ((language - 1) * 256);
             FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
-            br.BaseStream.Position = SeekByte + LENGTH;
+            br.BaseStream.Position = SeekByte + titleOffset;
             bNDSTitle = br.ReadBytes(256);
             // A decoding failure yields an empty string and sets Homebrew.
-            string title = U16ToString(bNDSTitle).ToString();
+            string title = U16ToString(bNDSTitle);
             icon.Close();
             Console.WriteLine("BREAK: GETTITLE");
             return title;

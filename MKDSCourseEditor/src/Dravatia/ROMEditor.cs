@@ -16,20 +16,20 @@ namespace Dravatia
             GetBounds();
             int currentadd = 0;
             FileStream fs = new FileStream(NdsFile, System.IO.FileMode.Open);
-            BinaryWriter br = new BinaryWriter(fs);
+            BinaryWriter bw = new BinaryWriter(fs);
 
             if (check == true)
             {
                 // Expects FileWritePoint to have set bytepointer; with Addtostart equal to its
                 // padding, writing starts at the old file end and the zeros fill up to
                 // bytepointer.
-                br.BaseStream.Position = bytepointer - Addtostart;
+                bw.BaseStream.Position = bytepointer - Addtostart;
             }
 
             else
             {
                 // Reuses the banner offset already in the header, so no padding is written.
-                br.BaseStream.Position = BitConverter.ToInt32(BoundArray, 0);
+                bw.BaseStream.Position = BitConverter.ToInt32(BoundArray, 0);
                 Addtostart = 0;
             
             }
@@ -44,7 +44,7 @@ namespace Dravatia
                     currentadd++;
                 }
             
-            br.Write(output);
+            bw.Write(output);
             fs.Close();
             Console.WriteLine("BREAK: ROM EDITED");
             BoundArray = null;
