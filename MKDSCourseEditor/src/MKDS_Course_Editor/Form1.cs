@@ -198,7 +198,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         private const int WS_VISIBLE = 0x10000000;
         private const int WM_CLOSE = 0x0010;
         private const int WS_CHILD = 0x40000000;
-        private const int WS_MAXIMIZE = 0x3;
+        private const int SW_MAXIMIZE = 0x3;
 
         [DllImport("user32.dll", SetLastError=true)]
         static extern bool MoveWindow(IntPtr hwnd, int x, int y, int cx, int cy, bool repaint);
@@ -1408,7 +1408,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             if (Process.GetProcessesByName("nsbmd").Length > 0)
             {
                 ShowWindow(handle2, 9);
-                ShowWindow(handle2, 3);
+                ShowWindow(handle2, SW_MAXIMIZE);
             }
 
         }
