@@ -154,22 +154,21 @@ namespace NFTRedit {
 
 			// Auto scroll logic
 			if (selectedIndex != -1) {
-				Int32 selectedCol = selectedIndex % numCols;
 				Int32 selectedRow = selectedIndex / numCols;
 				// Row tops are measured in cells of MaxHeight + 1. The 3 extra pixels on the
 				// bottom edge keep the cell's lower gap and the panel border in view.
 				Int32 topDist = selectedRow * (font.MaxHeight + 1);
 				Int32 bottomDist = (selectedRow + 1) * (font.MaxHeight + 1) + 3;
 				// Scroll up
-				Int32 botView = -panelMap.AutoScrollPosition.Y;
+				Int32 viewTop = -panelMap.AutoScrollPosition.Y;
 				// AutoScrollPosition reads back as negative and is set as positive, so the sign is
 				// flipped when reading.
-				if (botView > topDist) {
+				if (viewTop > topDist) {
 					panelMap.AutoScrollPosition = new Point(0, topDist);
 				}
 				// Scroll down
-				Int32 topView = panelMap.Height - panelMap.AutoScrollPosition.Y;
-				if (topView < bottomDist) {
+				Int32 viewBottom = panelMap.Height - panelMap.AutoScrollPosition.Y;
+				if (viewBottom < bottomDist) {
 					panelMap.AutoScrollPosition = new Point(0, bottomDist - panelMap.Height);
 				}
 			}
