@@ -611,20 +611,20 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             // count, so short palettes leave the rest transparent.
                             Bitmap bit = new Bitmap(160, 160, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                             bool done = false;
-                            for (int hl = 0; hl < 16 && !done; hl++)
+                            for (int row = 0; row < 16 && !done; row++)
                             {
-                                for (int hl2 = 0; hl2 < 16; hl2++)
+                                for (int column = 0; column < 16; column++)
                                 {
-                                    if (colors.Length == hl2 + 16 * hl)
+                                    if (colors.Length == column + 16 * row)
                                     {
                                         done = true;
                                         break;
                                     }
-                                    for (int hl3 = 0; hl3 < 10; hl3++)
+                                    for (int y = 0; y < 10; y++)
                                     {
-                                        for (int hl4 = 0; hl4 < 10; hl4++)
+                                        for (int x = 0; x < 10; x++)
                                         {
-                                            bit.SetPixel(hl2 * 10 + hl4, hl * 10 + hl3, colors[hl2 + 16 * hl]);
+                                            bit.SetPixel(column * 10 + x, row * 10 + y, colors[column + 16 * row]);
                                         }
                                     }
                                 }
@@ -840,7 +840,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         /// answers yes to the prompt) and an uncompressed layout of 2-byte tile entries, shifted by
         /// TileOffset.
         /// </summary>
-        private Bitmap RenderBackground(byte[] GFXFile, byte[] Palette2, byte[] LayoutFile, int TileOffset)
+        private Bitmap RenderBackground(byte[] GFXFile, byte[] PaletteFile, byte[] LayoutFile, int TileOffset)
         {
             bool issm64 = false;
             if (MessageBox.Show("Is sm64ds map?", "?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -855,11 +855,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             byte[] palette;
             if (issm64 == false)
             {
-                palette = ROM.LZ77_Decompress(Palette2);
+                palette = ROM.LZ77_Decompress(PaletteFile);
             }
             else
             {
-                palette = Palette2;
+                palette = PaletteFile;
             }
             // 512 slots leave room for two 256-colour halves. Palettes shorter than that leave the
             // rest of the slots as empty Color values.
