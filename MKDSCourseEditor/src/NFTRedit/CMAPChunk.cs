@@ -57,7 +57,7 @@ namespace NFTRedit {
 
         private void ReadBody(BinaryReader reader) {
             mMappings = new Dictionary<ushort, ushort>();
-            ushort charCount, currentCharCode, tmpIndex;
+            ushort charCount, currentCharCode, glyphIndex;
 
             switch (mType) {
                 case 0:
@@ -67,12 +67,12 @@ namespace NFTRedit {
 
                     // Layout 0 stores only the first glyph index; the rest follow consecutively,
                     // so base 10 maps start code to 10, the next to 11, and so on.
-                    tmpIndex = reader.ReadUInt16();
-                    mType0BaseIndex = tmpIndex;
+                    glyphIndex = reader.ReadUInt16();
+                    mType0BaseIndex = glyphIndex;
                     for (var i = 0; i < charCount; i++) {
-                        mMappings.Add(currentCharCode, tmpIndex);
+                        mMappings.Add(currentCharCode, glyphIndex);
                         currentCharCode++;
-                        tmpIndex++;
+                        glyphIndex++;
                     }
                     break;
 
@@ -83,9 +83,9 @@ namespace NFTRedit {
                     // Layout 1 holds one index per code in the range, in code order.
                     mType1Indices = new ushort[charCount];
                     for (var i = 0; i < charCount; i++) {
-                        tmpIndex = reader.ReadUInt16();
-                        mType1Indices[i] = tmpIndex;
-                        mMappings.Add(currentCharCode, tmpIndex);
+                        glyphIndex = reader.ReadUInt16();
+                        mType1Indices[i] = glyphIndex;
+                        mMappings.Add(currentCharCode, glyphIndex);
                         currentCharCode++;
                     }
                     break;
@@ -97,12 +97,12 @@ namespace NFTRedit {
                     mType2Mappings = new ushort[mappingCount][];
                     for (var i = 0; i < mappingCount; i++) {
                         currentCharCode = reader.ReadUInt16();
-                        tmpIndex = reader.ReadUInt16();
+                        glyphIndex = reader.ReadUInt16();
                         mType2Mappings[i] = new ushort[] {
 							currentCharCode,
-							tmpIndex
+							glyphIndex
 						};
-                        mMappings.Add(currentCharCode, tmpIndex);
+                        mMappings.Add(currentCharCode, glyphIndex);
                     }
                     break;
             }
