@@ -240,9 +240,9 @@ namespace Dravatia
             }
 
             //Change maker code
-            System.Text.UTF8Encoding uni = new System.Text.UTF8Encoding();
+            System.Text.UTF8Encoding utf8 = new System.Text.UTF8Encoding();
             // The maker code at 0x10..0x11 is always set, whatever the settings.
-            uni.GetBytes("KX",0, 2, bytOut, 0);
+            utf8.GetBytes("KX",0, 2, bytOut, 0);
             ndsFile[0x10] = bytOut[0];
             ndsFile[0x11] = bytOut[1];
 
@@ -437,12 +437,12 @@ namespace Dravatia
 
         private void WriteCountryCode()
         {
-            UTF8Encoding ascii = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             byte[] bytCode = new byte[4];
             // Pads with 'X' to four characters and writes as many of them as fit whole in the four
             // bytes at file offset 12; anything after the fourth character is dropped.
             string NCC = NewCountryCode.PadRight(4, 'X');
-            ascii.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
+            utf8.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 12;
             oFile.Write(bytCode, 0, 4);
@@ -477,10 +477,10 @@ namespace Dravatia
         /// </summary>
         private void WriteRomTitle()
         {
-            UTF8Encoding ascii = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             byte[] bytTitle = new byte[12];
             string NRT = NewRomTitle.PadRight(12, ' ');
-            ascii.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
+            utf8.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 0;
             oFile.Write(bytTitle, 0, 12);
