@@ -50,8 +50,8 @@ namespace Dravatia
             // Only the low 16 bits of the computed value are compared, because GetBytes is
             // little-endian and ToUInt16 reads its first two bytes.
             UInt64 calculated = BitConverter.ToUInt16(BitConverter.GetBytes(CRCheck.crcbitbybit(headerbytes)), 0);
-            UInt64 suppost = BitConverter.ToUInt16(headercrc, 0);
-            return calculated == suppost;
+            UInt64 stored = BitConverter.ToUInt16(headercrc, 0);
+            return calculated == stored;
         }
 
 
@@ -104,7 +104,7 @@ namespace Dravatia
             string region = Encoding.UTF8.GetString(bNDSCountry);
             icon.Close();
             Console.WriteLine("BREAK: GETTILE");
-            return region.ToString();
+            return region;
         }
 
         public UInt32 GetCRC()
@@ -128,7 +128,7 @@ namespace Dravatia
         }
 
         /// <summary>
-        /// GetPallete and GetTile must have filled bNDSPalette and bNDSTile first, or the defaults
+        /// GetPalette and GetTile must have filled bNDSPalette and bNDSTile first, or the defaults
         /// give an all-black icon.
         /// </summary>
         public Bitmap GetIcon(out Color[] palette)
@@ -269,10 +269,9 @@ namespace Dravatia
         /// <summary>
         /// Maps a language tag to the title slot used by GetTitle. Unknown tags fall back to 2.
         /// </summary>
-        public int GetIdex(string LanguageSelect)
+        public int GetIndex(string LanguageSelect)
         {
-            string Language = LanguageSelect;
-            switch (Language)
+            switch (LanguageSelect)
             {
                 case ("Jap"):
                     return 1;
@@ -291,7 +290,7 @@ namespace Dravatia
             }
         }
 
-        public void GetPallete()
+        public void GetPalette()
         {
             FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
@@ -313,7 +312,7 @@ namespace Dravatia
             string title = Encoding.UTF8.GetString(bNDSROMTitle);
             icon.Close();
             Console.WriteLine("BREAK: GETTILE");
-            return title.ToString();
+            return title;
         }
 
         public void GetTile()
@@ -331,14 +330,14 @@ namespace Dravatia
         {
             // The titles are 256-byte UTF-16 slots starting at 576, so language 1 reads at +576
             // and language 2 at +832.
-            int LENGTH = 576 + ((language - 1) * 256);
+            int titleOffset = 576 + ((language - 1) * 256);
             FileStream icon = new FileStream(NdsFile, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(icon);
             SeekByte = BitConverter.ToInt32(BoundArray, 0);
-            br.BaseStream.Position = SeekByte + LENGTH;
+            br.BaseStream.Position = SeekByte + titleOffset;
             bNDSTitle = br.ReadBytes(256);
             // A decoding failure yields an empty string and sets Homebrew.
-            string title = U16ToString(bNDSTitle).ToString();
+            string title = U16ToString(bNDSTitle);
             icon.Close();
             Console.WriteLine("BREAK: GETTITLE");
             return title;

@@ -61,7 +61,7 @@ namespace Dravatia
                         for (int x = 0; x < 32; x++)
                         {
                             Col = InputImage.GetPixel(y, x); ;
-                            IntImgArray[y, x] = SelectPallete(Col, intPalArray);
+                            IntImgArray[y, x] = SelectPalette(Col, intPalArray);
                         }
 
                     }
@@ -191,8 +191,8 @@ namespace Dravatia
             crchelper.Init(CRCTool.CRCCode.CRC16);
 
             //read the original header
-            FileStream str = new FileStream(NdsFile, System.IO.FileMode.Open);
-            BinaryReader br = new BinaryReader(str);
+            FileStream readStream = new FileStream(NdsFile, System.IO.FileMode.Open);
+            BinaryReader br = new BinaryReader(readStream);
             br.BaseStream.Position = 0;
             ndsFile = br.ReadBytes(350);//first 350 bytes of the original nds file
             br.BaseStream.Position = 0;
@@ -218,8 +218,8 @@ namespace Dravatia
             //match used ROM size to the file length
             if (Properties.Settings.Default.headersize)
             {
-                // str.Length is a long; only its low 4 bytes are kept at 0x80..0x83.
-                bytOut = BitConverter.GetBytes(str.Length);
+                // readStream.Length is a long; only its low 4 bytes are kept at 0x80..0x83.
+                bytOut = BitConverter.GetBytes(readStream.Length);
                 ndsFile[0x80] = bytOut[0];
                 ndsFile[0x81] = bytOut[1];
                 ndsFile[0x82] = bytOut[2];
@@ -227,7 +227,7 @@ namespace Dravatia
             }
 
             // The file is closed here because the header is written later through a second stream.
-            str.Close();
+            readStream.Close();
 
             //fix logo CRC
             if (Properties.Settings.Default.checksum)
@@ -240,9 +240,9 @@ namespace Dravatia
             }
 
             //Change maker code
-            System.Text.UTF8Encoding uni = new System.Text.UTF8Encoding();
+            System.Text.UTF8Encoding utf8 = new System.Text.UTF8Encoding();
             // The maker code at 0x10..0x11 is always set, whatever the settings.
-            uni.GetBytes("KX",0, 2, bytOut, 0);
+            utf8.GetBytes("KX",0, 2, bytOut, 0);
             ndsFile[0x10] = bytOut[0];
             ndsFile[0x11] = bytOut[1];
 
@@ -272,11 +272,11 @@ namespace Dravatia
                 ndsheader[0x15E] = bytOut[0];
                 ndsheader[0x15F] = bytOut[1];
             }
-            FileStream str2 = new FileStream(NdsFile, System.IO.FileMode.Open);
-            BinaryWriter bw = new BinaryWriter(str2);
+            FileStream writeStream = new FileStream(NdsFile, System.IO.FileMode.Open);
+            BinaryWriter bw = new BinaryWriter(writeStream);
             bw.BaseStream.Position = 0;
             bw.Write(ndsheader);
-            str2.Close();
+            writeStream.Close();
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace Dravatia
         /// Matches by joining the decimal R, G and B into one comma-separated string, so only the
         /// same colour compares equal; a colour with no match maps to index 0.
         /// </summary>
-        private int SelectPallete(Color color, int[,] PaletteArray)
+        private int SelectPalette(Color color, int[,] PaletteArray)
         {
             for (int i = 0; i < 16; i++)
             {
@@ -437,12 +437,12 @@ namespace Dravatia
 
         private void WriteCountryCode()
         {
-            UTF8Encoding ascii = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             byte[] bytCode = new byte[4];
             // Pads with 'X' to four characters and writes as many of them as fit whole in the four
             // bytes at file offset 12; anything after the fourth character is dropped.
             string NCC = NewCountryCode.PadRight(4, 'X');
-            ascii.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
+            utf8.GetEncoder().Convert(NCC.ToCharArray(), 0, 4, bytCode, 0, 4, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 12;
             oFile.Write(bytCode, 0, 4);
@@ -477,10 +477,10 @@ namespace Dravatia
         /// </summary>
         private void WriteRomTitle()
         {
-            UTF8Encoding ascii = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             byte[] bytTitle = new byte[12];
             string NRT = NewRomTitle.PadRight(12, ' ');
-            ascii.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
+            utf8.GetEncoder().Convert(NRT.ToCharArray(), 0, 11, bytTitle, 0, 11, true, out int charsUsed, out int bytesUsed, out bool completed);
             FileStream oFile = new FileStream(NdsFile, System.IO.FileMode.Open);
             oFile.Position = 0;
             oFile.Write(bytTitle, 0, 12);

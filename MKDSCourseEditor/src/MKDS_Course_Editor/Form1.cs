@@ -198,7 +198,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         private const int WS_VISIBLE = 0x10000000;
         private const int WM_CLOSE = 0x0010;
         private const int WS_CHILD = 0x40000000;
-        private const int WS_MAXIMIZE = 0x3;
+        private const int SW_MAXIMIZE = 0x3;
 
         [DllImport("user32.dll", SetLastError=true)]
         static extern bool MoveWindow(IntPtr hwnd, int x, int y, int cx, int cy, bool repaint);
@@ -219,7 +219,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         public string ncgr = "";
         public string nclr = "";
         public string nscr = "";
-        public string narn = "";
+        public string nanr = "";
         public string ncer = "";
         public string bncl = "";
         public string dirpath = "";
@@ -270,9 +270,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView1.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView1.Nodes.AddRange(topNodes);
                     foreach (TreeNode nodex in treeView1.Nodes)
                     {
                         ParseNode(nodex, 1);
@@ -299,9 +299,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                    nodeCollection2.CopyTo(array2, 0);
-                    treeView1.Nodes.AddRange(array2);
+                    System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                    nodeCollection2.CopyTo(topNodes2, 0);
+                    treeView1.Nodes.AddRange(topNodes2);
                                        foreach (TreeNode nodex in treeView1.Nodes)
                     {
                         ParseNode(nodex, 1);
@@ -404,9 +404,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView2.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView2.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView2.Nodes.AddRange(topNodes);
                     foreach (TreeNode nodex in treeView2.Nodes)
                     {
                         ParseNode(nodex, 2);
@@ -430,9 +430,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView2.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                    nodeCollection2.CopyTo(array2, 0);
-                    treeView2.Nodes.AddRange(array2);
+                    System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                    nodeCollection2.CopyTo(topNodes2, 0);
+                    treeView2.Nodes.AddRange(topNodes2);
                     foreach (TreeNode nodex in treeView2.Nodes)
                     {
                         ParseNode(nodex, 2);
@@ -610,30 +610,30 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             // (160x160). Drawing stops at the first index equal to the colour
                             // count, so short palettes leave the rest transparent.
                             Bitmap bit = new Bitmap(160, 160, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                            bool a = false;
-                            for (int hl = 0; hl < 16 && !a; hl++)
+                            bool done = false;
+                            for (int row = 0; row < 16 && !done; row++)
                             {
-                                for (int hl2 = 0; hl2 < 16; hl2++)
+                                for (int column = 0; column < 16; column++)
                                 {
-                                    if (colors.Length == hl2 + 16 * hl)
+                                    if (colors.Length == column + 16 * row)
                                     {
-                                        a = true;
+                                        done = true;
                                         break;
                                     }
-                                    for (int hl3 = 0; hl3 < 10; hl3++)
+                                    for (int y = 0; y < 10; y++)
                                     {
-                                        for (int hl4 = 0; hl4 < 10; hl4++)
+                                        for (int x = 0; x < 10; x++)
                                         {
-                                            bit.SetPixel(hl2 * 10 + hl4, hl * 10 + hl3, colors[hl2 + 16 * hl]);
+                                            bit.SetPixel(column * 10 + x, row * 10 + y, colors[column + 16 * row]);
                                         }
                                     }
                                 }
                             }
-                            PictureBox a11 = new PictureBox();
-                            a11.SizeMode = PictureBoxSizeMode.AutoSize;
-                            a11.Image = bit;
+                            PictureBox swatches = new PictureBox();
+                            swatches.SizeMode = PictureBoxSizeMode.AutoSize;
+                            swatches.Image = bit;
                             panel1.Controls.Clear();
-                            panel1.Controls.Add(a11);
+                            panel1.Controls.Add(swatches);
 
                         }
                         else
@@ -642,11 +642,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             {
                                 // For graphic .bin files, a second dialog asks for the palette.
                                 // Cancelling it shows nothing.
-                                string narc = openFileDialog1.FileName;
+                                string graphic = openFileDialog1.FileName;
                                 if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                 {
-                                    string pl2 = openFileDialog1.FileName;
-                                    Pictures.Picture form = new Pictures.Picture(narc, pl2, UI.GraphicsControl.GraphicsType.Raw, null);
+                                    string palette = openFileDialog1.FileName;
+                                    Pictures.Picture form = new Pictures.Picture(graphic, palette, UI.GraphicsControl.GraphicsType.Raw, null);
                                     form.ShowDialog();
                                 }
                                 break;
@@ -704,14 +704,14 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                                             // Screen .bin files need two more picks, graphic then
                                             // palette. The first selected file is passed as the
                                             // last argument.
-                                            string narc = openFileDialog1.FileName;
+                                            string screen = openFileDialog1.FileName;
                                             if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                             {
-                                                string pl = openFileDialog1.FileName;
+                                                string graphic = openFileDialog1.FileName;
                                                 if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.Length > 0)
                                                 {
-                                                    string pl2 = openFileDialog1.FileName;
-                                                    Pictures.Picture form = new Pictures.Picture(pl, pl2, UI.GraphicsControl.GraphicsType.Raw, narc);
+                                                    string palette = openFileDialog1.FileName;
+                                                    Pictures.Picture form = new Pictures.Picture(graphic, palette, UI.GraphicsControl.GraphicsType.Raw, screen);
                                                     form.ShowDialog();
                                                 }
 
@@ -840,7 +840,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
         /// answers yes to the prompt) and an uncompressed layout of 2-byte tile entries, shifted by
         /// TileOffset.
         /// </summary>
-        private Bitmap RenderBackground(byte[] GFXFile, byte[] Palette2, byte[] LayoutFile, int TileOffset)
+        private Bitmap RenderBackground(byte[] GFXFile, byte[] PaletteFile, byte[] LayoutFile, int TileOffset)
         {
             bool issm64 = false;
             if (MessageBox.Show("Is sm64ds map?", "?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -855,11 +855,11 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             byte[] palette;
             if (issm64 == false)
             {
-                palette = ROM.LZ77_Decompress(Palette2);
+                palette = ROM.LZ77_Decompress(PaletteFile);
             }
             else
             {
-                palette = Palette2;
+                palette = PaletteFile;
             }
             // 512 slots leave room for two 256-colour halves. Palettes shorter than that leave the
             // rest of the slots as empty Color values.
@@ -1028,7 +1028,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                             ncer = dirpath + "\\unpack\\" + e.Node.FullPath;
                             break;
                         case ".nanr":
-                            narn = dirpath + "\\unpack\\" + e.Node.FullPath;
+                            nanr = dirpath + "\\unpack\\" + e.Node.FullPath;
                             break;
 
                     }
@@ -1055,13 +1055,13 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             {
                 // Any running process named "nsbmd" is killed before opening something new, and
                 // the stored window handle is cleared with it.
-                Process[] all2 = Process.GetProcessesByName("nsbmd");
-                for (int i = 0; i < all2.Length; i++)
+                Process[] nsbmdProcesses = Process.GetProcessesByName("nsbmd");
+                for (int i = 0; i < nsbmdProcesses.Length; i++)
                 {
-                    all2[i].Kill();
+                    nsbmdProcesses[i].Kill();
                 }
                 handle2 = IntPtr.Zero;
-                all2 = null;
+                nsbmdProcesses = null;
                 switch (e.Node.Text.Remove(0, e.Node.Text.LastIndexOf(".")).ToLower())
                 {
                     case ".bmd":
@@ -1277,18 +1277,18 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
                         }
                         break;
                     case ".nanr":
-                        narn = dirpath + "\\unpack\\" + e.Node.FullPath;
-                        if (nclr != "" & narn != "" & ncgr != "")
+                        nanr = dirpath + "\\unpack\\" + e.Node.FullPath;
+                        if (nclr != "" & nanr != "" & ncgr != "")
                         {
                             if (ncer != "")
                             {
                                 panel1.Controls.Clear();
                                 PluginInterface.NCGR NCGR = Tinke.Imagen_NCGR.Leer(ncgr);
                                 PluginInterface.NCLR NCLR2 = Tinke.Imagen_NCLR.Leer(nclr);
-                                PluginInterface.NANR NANR = Tinke.Imagen_NANR.Leer(narn);
+                                PluginInterface.NANR NANR = Tinke.Imagen_NANR.Leer(nanr);
                                 PluginInterface.NCER block = Tinke.Imagen_NCER.Leer(ncer);
-                                Tinke.iNANR nanr = new Tinke.iNANR(NCLR2, NCGR, block, NANR);
-                                panel1.Controls.Add(nanr);
+                                Tinke.iNANR nanrControl = new Tinke.iNANR(NCLR2, NCGR, block, NANR);
+                                panel1.Controls.Add(nanrControl);
                             }
                         }
                         break;
@@ -1408,7 +1408,7 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
             if (Process.GetProcessesByName("nsbmd").Length > 0)
             {
                 ShowWindow(handle2, 9);
-                ShowWindow(handle2, 3);
+                ShowWindow(handle2, SW_MAXIMIZE);
             }
 
         }
@@ -1439,9 +1439,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                         treeView2.Nodes.Clear();
 
-                        System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                        nodeCollection.CopyTo(array, 0);
-                        treeView2.Nodes.AddRange(array);
+                        System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                        nodeCollection.CopyTo(topNodes, 0);
+                        treeView2.Nodes.AddRange(topNodes);
                         foreach (TreeNode node in treeView2.Nodes)
                         {
                             ParseNode(node, 2);
@@ -1463,9 +1463,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                         treeView2.Nodes.Clear();
 
-                        System.Windows.Forms.TreeNode[] array2 = new TreeNode[nodeCollection2.Count];
-                        nodeCollection2.CopyTo(array2, 0);
-                        treeView2.Nodes.AddRange(array2);
+                        System.Windows.Forms.TreeNode[] topNodes2 = new TreeNode[nodeCollection2.Count];
+                        nodeCollection2.CopyTo(topNodes2, 0);
+                        treeView2.Nodes.AddRange(topNodes2);
                         foreach (TreeNode node in treeView2.Nodes)
                         {
                             ParseNode(node, 2);
@@ -1948,9 +1948,9 @@ static extern Int64 SetWindowPos(IntPtr hwnd, Int64 hWndInsertAfter, Int64 x, In
 
                     treeView1.Nodes.Clear();
 
-                    System.Windows.Forms.TreeNode[] array = new TreeNode[nodeCollection.Count];
-                    nodeCollection.CopyTo(array, 0);
-                    treeView1.Nodes.AddRange(array);
+                    System.Windows.Forms.TreeNode[] topNodes = new TreeNode[nodeCollection.Count];
+                    nodeCollection.CopyTo(topNodes, 0);
+                    treeView1.Nodes.AddRange(topNodes);
                     foreach (TreeNode node in treeView1.Nodes)
                     {
                         ParseNode(node, 1);

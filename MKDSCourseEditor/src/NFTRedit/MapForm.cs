@@ -62,8 +62,8 @@ namespace NFTRedit {
 					table.Remove(tile.Code);
 				}
 			}
-			else if (table.Exists((Char)textBoxCharacter.Text[0])) {
-				Char textBoxChar = (Char)textBoxCharacter.Text[0];
+			else if (table.Exists(textBoxCharacter.Text[0])) {
+				Char textBoxChar = textBoxCharacter.Text[0];
 				// The character already maps to a code. It is rejected only when that code belongs
 				// to a different glyph, and re-entering the glyph's own character does nothing.
 				if (table.GetCodeByChar(textBoxChar) != tile.Code) {
@@ -74,7 +74,7 @@ namespace NFTRedit {
 			else {
 				// Reassign old character,
 				// new character is not used
-				table.Reassign(tile.Code, (Char)textBoxCharacter.Text[0]);
+				table.Reassign(tile.Code, textBoxCharacter.Text[0]);
 			}
 		}
 
@@ -154,22 +154,21 @@ namespace NFTRedit {
 
 			// Auto scroll logic
 			if (selectedIndex != -1) {
-				Int32 selectedCol = selectedIndex % numCols;
 				Int32 selectedRow = selectedIndex / numCols;
 				// Row tops are measured in cells of MaxHeight + 1. The 3 extra pixels on the
 				// bottom edge keep the cell's lower gap and the panel border in view.
 				Int32 topDist = selectedRow * (font.MaxHeight + 1);
 				Int32 bottomDist = (selectedRow + 1) * (font.MaxHeight + 1) + 3;
 				// Scroll up
-				Int32 botView = -panelMap.AutoScrollPosition.Y;
+				Int32 viewTop = -panelMap.AutoScrollPosition.Y;
 				// AutoScrollPosition reads back as negative and is set as positive, so the sign is
 				// flipped when reading.
-				if (botView > topDist) {
+				if (viewTop > topDist) {
 					panelMap.AutoScrollPosition = new Point(0, topDist);
 				}
 				// Scroll down
-				Int32 topView = panelMap.Height - panelMap.AutoScrollPosition.Y;
-				if (topView < bottomDist) {
+				Int32 viewBottom = panelMap.Height - panelMap.AutoScrollPosition.Y;
+				if (viewBottom < bottomDist) {
 					panelMap.AutoScrollPosition = new Point(0, bottomDist - panelMap.Height);
 				}
 			}
@@ -213,8 +212,8 @@ namespace NFTRedit {
 		}
 		private void DrawMap() {
 			numRows = (Int32)Math.Ceiling(1.0 * font.Tiles.Length / numCols);
-			Int32 cellWidth = ((Int32)font.MaxWidth) + 1;
-			Int32 cellHeight = ((Int32)font.MaxHeight) + 1;
+			Int32 cellWidth = font.MaxWidth + 1;
+			Int32 cellHeight = font.MaxHeight + 1;
 			// Each cell is one pixel larger than the glyph in both directions, leaving a one pixel
 			// gap. The last gap is dropped: 16 columns of 8 pixel glyphs give 16*9-1 = 143 pixels.
 			mapBuffer = new Bitmap(numCols * cellWidth - 1, numRows * cellHeight - 1);
@@ -253,11 +252,11 @@ namespace NFTRedit {
 			if (index < 0 || index >= font.Tiles.Length) {
 				return;
 			}
-			Int32 cellWidth = ((Int32)font.MaxWidth) + 1;
-			Int32 cellHeight = ((Int32)font.MaxHeight) + 1;
+			Int32 cellWidth = font.MaxWidth + 1;
+			Int32 cellHeight = font.MaxHeight + 1;
 			Int32 cellX = (index % numCols) * cellWidth;
 			Int32 cellY = (index / numCols) * cellHeight;
-			Rectangle bounds = new Rectangle(cellX, cellY, (Int32)font.MaxWidth, (Int32)font.MaxHeight);
+			Rectangle bounds = new Rectangle(cellX, cellY, font.MaxWidth, font.MaxHeight);
 			Graphics g = Graphics.FromImage(mapBuffer);
 			Brush background = new SolidBrush(Color.White);
 			g.FillRectangle(background, bounds);
@@ -270,7 +269,7 @@ namespace NFTRedit {
 			// The remap table rewrites fully transparent pixels only, so a glyph's empty area is
 			// drawn in the selection or hover color. The default table is restored right after
 			// because attr is shared by every cell.
-			g.DrawImage(font.Tiles[index], bounds, 0, 0, (Int32)font.MaxWidth, (Int32)font.MaxHeight, GraphicsUnit.Pixel, attr);
+			g.DrawImage(font.Tiles[index], bounds, 0, 0, font.MaxWidth, font.MaxHeight, GraphicsUnit.Pixel, attr);
 			attr.SetRemapTable(MapForm.colorMap);
 			g.Dispose();
 			pictureBoxMap.Invalidate();
@@ -309,7 +308,7 @@ namespace NFTRedit {
 			textBoxWidth.Top += sizeY;
 			panelTile.Width = scale * font.MaxWidth + 2;
 			panelTile.Height = scale * font.MaxHeight + 2;
-			tileBuffer = new Bitmap((Int32)font.MaxWidth, (Int32)font.MaxHeight);
+			tileBuffer = new Bitmap(font.MaxWidth, font.MaxHeight);
 			gridBuffer = new Bitmap(panelTile.Width, panelTile.Height);
 			Graphics bg = Graphics.FromImage(gridBuffer);
 			bg.Clear(Color.Transparent);
@@ -353,7 +352,7 @@ namespace NFTRedit {
 			else {
 				textBoxMapping.Text = "";
 				textBoxCharacter.Text = "";
-				tileBuffer = new Bitmap((Int32)font.MaxWidth, (Int32)font.MaxHeight);
+				tileBuffer = new Bitmap(font.MaxWidth, font.MaxHeight);
 				textBoxWidth.Text = "";
 				textBoxOffset.Text = "";
 				textBoxNextOffset.Text = "";
@@ -437,9 +436,9 @@ namespace NFTRedit {
 						Graphics graphics = Graphics.FromImage(font.Tiles[selectedIndex]);
 						graphics.Clear(Color.Transparent);
 						graphics.DrawImage(copiedCharacter.Tile, 0, 0);
-						font.Properties[selectedIndex][0] = (Byte)copiedCharacter.OffsetX;
-						font.Properties[selectedIndex][1] = (Byte)copiedCharacter.LetterWidth;
-						font.Properties[selectedIndex][2] = (Byte)copiedCharacter.Width;
+						font.Properties[selectedIndex][0] = copiedCharacter.OffsetX;
+						font.Properties[selectedIndex][1] = copiedCharacter.LetterWidth;
+						font.Properties[selectedIndex][2] = copiedCharacter.Width;
 						Character tile = font.GetTileByIndex((UInt16)selectedIndex);
 						tile.OffsetX = copiedCharacter.OffsetX;
 						tile.LetterWidth = copiedCharacter.LetterWidth;
